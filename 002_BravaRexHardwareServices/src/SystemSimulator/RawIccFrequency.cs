@@ -1,0 +1,7 @@
+namespace BravaRex.HardwareServices.SystemSimulator
+{
+    public class RawIccFrequency
+    {
+        public ulong Frequency { get; set; }
+    }
+}

@@ -1,0 +1,38 @@
+namespace OblaNix.Page.View
+{
+    /// <summary>
+    /// ApplyEnvironmentPage.xaml 的互動邏輯
+    /// </summary>
+    using OblaNix.Page.ViewModel;
+    using System.Windows;
+    using System.Windows.Controls;
+
+    public partial class ApplyEnvironmentPage : Window
+    {
+        private ApplyEnvironmentPage_ViewModel g_ApplyPage_ViewModel=null;
+        public ApplyEnvironmentPage(bool IsWindowMode)
+        {
+            InitializeComponent();
+            
+            g_ApplyPage_ViewModel = (DataContext as ApplyEnvironmentPage_ViewModel);
+
+            if (IsWindowMode)
+            {
+                WindowBorder.Visibility = Visibility.Visible;
+            }
+            else
+            {
+                WindowBorder.Visibility = Visibility.Collapsed;
+            }
+        }
+
+        public void SendBackgroundFromParentWindow(Window window)
+        {
+            //把父頁面的背景快照照片送到此頁面
+            if (g_ApplyPage_ViewModel != null)
+            {
+                g_ApplyPage_ViewModel.SetBackgroundFromParentWindow(window);
+            }
+        }
+    }
+}

@@ -1,0 +1,19 @@
+namespace OblaNix.Page.View
+{
+    /// <summary>
+    /// LoadingAnimationPage.xaml 的互動邏輯
+    /// </summary>
+    using System.Windows;
+    using System.Windows.Controls;
+    using OblaNix.Page.ViewModel;
+    using OblaNix.Unit.View;
+    using OblaNix.Page.Model;
+
+    public partial class LoadingAnimationPage : Window
+    {
+        public LoadingAnimationPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

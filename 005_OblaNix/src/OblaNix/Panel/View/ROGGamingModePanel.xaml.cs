@@ -1,0 +1,36 @@
+using System.Windows;
+using System.Windows.Controls;
+using OblaNix.Panel.ViewModel;
+
+namespace OblaNix.Panel.View
+{
+    public partial class ROGGamingModePanel : UserControl
+    {
+        ROGGamingModePanel_ViewModel ViewModel;
+
+        public ROGGamingModePanel()
+        {
+            InitializeComponent();
+            this.ViewModel = this.DataContext as ROGGamingModePanel_ViewModel;
+        }
+
+        public event CreateSecondWindowHandler CreateSecondWindowEvent
+        {
+            add
+            {
+
+                if (this.ViewModel != null)
+                {
+                    this.ViewModel.g_CreateSecondWindowEvent += value;
+                }
+            }
+            remove
+            {
+                if (this.ViewModel != null)
+                {
+                    this.ViewModel.g_CreateSecondWindowEvent -= value;
+                }
+            }
+        }
+    }
+}

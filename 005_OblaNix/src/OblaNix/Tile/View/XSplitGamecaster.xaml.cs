@@ -1,0 +1,17 @@
+using OblaNix.Unit;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace OblaNix.Tile.View
+{
+    /// <summary>
+    /// XSplitGamecaster.xaml 的交互逻辑
+    /// </summary>
+    public partial class XSplitGamecaster : UserControl
+    {
+        public XSplitGamecaster()
+        {
+            InitializeComponent();
+        }
+    }
+}

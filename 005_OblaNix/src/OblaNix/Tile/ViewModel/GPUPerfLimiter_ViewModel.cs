@@ -1,0 +1,130 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Threading;
+using PriraVan.ROGGPUControl;
+using OblaNix.Tile.Model;
+using OblaNix.Tile.View;
+
+namespace OblaNix.Tile.ViewModel
+{
+    public class GPUPerfLimiter_ViewModel : BaseAppTile_ViewModel
+    {
+        private static ROGGPUMonitorHelper g_ROGGPUControlHelper = null;
+        private static int ProlicyID = 0;
+        private GPUPerfLimiter g_OblaNix = null;
+        private DispatcherTimer g_displathcerTimer = null;
+
+        public static bool IsInstalled()
+        {
+            bool IsInstalled = false;
+            g_ROGGPUControlHelper = new ROGGPUMonitorHelper();
+            if (g_ROGGPUControlHelper.Initialization(1) == true)
+            {
+                IsInstalled = (g_ROGGPUControlHelper.GetPerfLimiter(ref ProlicyID) == 0);
+            }
+            
+            if(IsInstalled == false)
+            {
+                g_ROGGPUControlHelper.UnInitialization();
+                g_ROGGPUControlHelper = null;
+            }
+
+            return IsInstalled;
+        }
+
+        public GPUPerfLimiter_ViewModel() :
+            base(1, "GPU_icon.png")
+        {
+        }
+
+        ~GPUPerfLimiter_ViewModel()
+        {
+            if (g_ROGGPUControlHelper != null)
+                g_ROGGPUControlHelper.UnInitialization();
+            g_ROGGPUControlHelper = null;
+        }
+
+        protected override void OblaNix_Loaded(object sender)
+        {
+            g_OblaNix = sender as GPUPerfLimiter;
+            if(g_OblaNix != null)
+            {
+                g_OblaNix.IsEnabledChanged += g_OblaNix_IsEnabledChanged;
+                DisplayMessageChangeEvent();
+
+                g_displathcerTimer = new DispatcherTimer();
+                g_displathcerTimer.Interval += new TimeSpan(0, 0, (int)TimeSpan.FromSeconds(3).TotalSeconds);
+                g_displathcerTimer.Tick += new EventHandler(g_displathcerTimer_Tick);
+            }
+        }
+
+        void g_OblaNix_IsEnabledChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            if ((bool)e.NewValue == true)
+            {
+                g_displathcerTimer.Start();
+            }
+            else
+            {
+                g_displathcerTimer.Stop();
+            }
+        }
+
+        void g_displathcerTimer_Tick(object sender, EventArgs e)
+        {
+            if(g_ROGGPUControlHelper != null)
+            {
+                g_ROGGPUControlHelper.GetPerfLimiter(ref ProlicyID);
+                DisplayMessageChangeEvent();
+            }
+        }
+
+        private void DisplayMessageChangeEvent()
+        {
+            object obj = null;
+
+            try
+            {
+                switch (ProlicyID)
+                {
+                    case 0:
+                        {
+                            obj = "POWER";
+                            break;
+                        }
+                    case 1:
+                        {
+                            obj = "THERMAL";
+                            break;
+                        }
+                    case 2:
+                        {
+                            obj = "Voltage";
+                            break;
+                        }
+                    case 3:
+                        {
+                            obj = "OPERATING";
+                            break;
+                        }
+                    case 4:
+                        {
+                            obj = "UTILIZATION";
+                            break;
+                        }
+                    case 5:
+                        {
+                            obj = "SLI GPU BOOST SYNC";
+                            break;
+                        }
+                }
+            }
+            catch
+            {
+            }
+            if (obj != null)
+                AppTileDisplayStatusContent = obj.ToString();
+        }
+    }
+}

@@ -1,0 +1,68 @@
+using System.Windows;
+using System.Windows.Controls;
+using OblaNix.Unit.ViewModel;
+
+namespace OblaNix.Unit.View
+{
+    /// <summary>
+    /// ELVAVELCheckBox.xaml 的互動邏輯
+    /// </summary>
+    public partial class ELVAVELCheckBox : UserControl
+    {
+        public static readonly DependencyProperty IsCheckedProperty =
+            DependencyProperty.Register("IsChecked", typeof(bool), typeof(ELVAVELRadio), new PropertyMetadata(false, IsCheckedChangedEvent));
+
+        private static void IsCheckedChangedEvent(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs args)
+        {
+            ELVAVELCheckBox Obj = dependencyObject as ELVAVELCheckBox;
+            if (Obj != null)
+            {
+                if (args.NewValue != null)
+                    Obj.IsChecked = (bool)args.NewValue;
+            }
+        }
+
+        public event ELVAVELRadioChoosedHandler ELVAVELRadioChoosedEvent 
+        {
+            add { AttachedViewModel.g_ELVAVELRadioChoosedEvent += value; }
+            remove { AttachedViewModel.g_ELVAVELRadioChoosedEvent -= value; }
+        } 
+
+        public ELVAVELCheckBox()
+        {
+            InitializeComponent();
+
+            AttachedViewModel = this.DataContext as ELVAVELCheckBox_ViewModel;
+        }
+
+        private ELVAVELCheckBox_ViewModel AttachedViewModel;
+
+        public int ID
+        {
+            get { return AttachedViewModel.ID; }
+            set { AttachedViewModel.ID = value; }
+        }
+
+        public string GroupName
+        {
+            get { return string.Empty; }
+            set { }
+        }
+
+        public bool IsChecked
+        {
+            get
+            {
+                return AttachedViewModel != null ? AttachedViewModel.IsChecked : false;
+            }
+            set
+            {
+                if (AttachedViewModel != null)
+                {
+                    AttachedViewModel.IsChecked = value;
+                }
+            }
+        }
+
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace ValraRen.Model
+{
+    interface IROGWindow
+    {
+        void ROGWindow_SourceInitialized(object sender, EventArgs e);
+    }
+}

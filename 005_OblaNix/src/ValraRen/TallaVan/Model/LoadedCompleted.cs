@@ -1,0 +1,4 @@
+namespace ValraRen.TallaVan.Model
+{
+    public delegate void LoadedCompleted(int value);
+}

@@ -1,0 +1,74 @@
+using WelnoDex.Common;
+using WelnoDex.Common.Windows;
+using ValraRen.Functions;
+using ValraRen.TallaVan.ViewModel;
+using ValraRenLibrary.ELVAVELCommon;
+using ValraRenLibrary.ELVAVELConnection;
+using ValraRenLibrary.ROGFTPServerAPI;
+using ValraRenLibrary.ELVAVELFreeUpMemory.SelectWindows;
+using ValraRenLibrary.ROGIISExpressAPI;
+using ValraRenLibrary.ELVAVELLogData;
+using ValraRenLibrary.ELVAVELRegedit;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Forms;
+
+namespace ValraRen.TallaVan.View
+{
+    /// <summary>
+    /// DownloadAppContent.xaml 邏輯
+    /// </summary>
+    public partial class DownloadAppContent : System.Windows.Controls.UserControl, IROGPopupWindowContent
+    {
+        public event OblaNixEventHandler OblaNixNotifyEvent
+        {
+            add { OblaNixNotifyCallback += value; }
+            remove { OblaNixNotifyCallback -= value; }
+        }
+        public OblaNixEventHandler OblaNixNotifyCallback;
+
+        DownloadAppContent_ViewModel ViewModel = null;
+
+        public ELVAVELPopupWindow ParentWindow { get; set; }
+
+        public DownloadAppContent()
+        {
+            this.Resources.MergedDictionaries.Add(WelnoDex.Common.ELVAVELBase.LoadResource());
+            InitializeComponent();
+            ViewModel = this.DataContext as DownloadAppContent_ViewModel;
+        }
+
+        public void CloseWindowEvent()
+        {
+
+        }
+
+        public void ContentWindowScale(double ScaleWidth, double ScaleHeight)
+        {
+
+        }
+
+        public double getContentWidth()
+        {
+            return (ViewModel != null) ? ViewModel.UserControlWidth : 0;
+        }
+
+        public double getContentHeight()
+        {
+            return (ViewModel != null) ? ViewModel.UserControlHeight : 0;
+        }
+
+        private void CheckedBoxTitle_OblaNixNotifyEvent(object sender, object value)
+        {
+        }
+
+        /// <summary>
+        /// 是否可以進行關閉Window視窗
+        /// </summary>
+        /// <returns></returns>
+        public bool CanCloseWindow()
+        {
+            return true;
+        }
+    }
+}

@@ -1,0 +1,87 @@
+using WelnoDex.Common;
+using ValraRen.TallaVan.ViewModel;
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace ValraRen.TallaVan.View
+{
+    /// <summary>
+    /// Interaction logic for FreeUPMemoryDialogContent.xaml
+    /// </summary>
+    public partial class FreeUPMemoryDialogContent : UserControl, IROGPopupWindowContent
+    {
+        public OblaNixEventHandler OblaNixNotifyCallback;
+        FreeUpMemoryDialogContent_ViewModel ViewModel = null;
+
+        public event OblaNixEventHandler OblaNixNotifyEvent
+        {
+            add
+            {
+                this.OblaNixNotifyCallback = (OblaNixEventHandler)Delegate.Combine(this.OblaNixNotifyCallback, value);
+            }
+            remove
+            {
+                this.OblaNixNotifyCallback = (OblaNixEventHandler)Delegate.Remove(this.OblaNixNotifyCallback, value);
+            }
+        }
+
+        public FreeUPMemoryDialogContent()
+        {
+            ResourceDictionary ComponentDic = new ResourceDictionary();
+            if (ELVAVELBase.IsHDResource == true)
+                ComponentDic.Source = new System.Uri("pack://application:,,,/WelnoDex;Component/UIResource/ELVAVEL_UIResource_HD.xaml");
+            else
+                ComponentDic.Source = new System.Uri("pack://application:,,,/WelnoDex;Component/UIResource/ELVAVEL_UIResource_4K.xaml");
+
+            this.Resources.MergedDictionaries.Add(ComponentDic);
+
+            this.InitializeComponent();
+            this.ViewModel = this.DataContext as FreeUpMemoryDialogContent_ViewModel;
+        }
+
+        public void CloseWindowEvent()
+        {
+
+        }
+
+        public void ContentWindowScale(double ScaleWidth, double ScaleHeight)
+        {
+
+        }
+
+        public double getContentWidth()
+        {
+            if (this.ViewModel != null)
+                return this.ViewModel.UserControlWidth;
+
+            return 0;
+        }
+
+        public double getContentHeight()
+        {
+            if (this.ViewModel != null)
+                return this.ViewModel.UserControlHeight;
+
+            return 0;
+        }
+
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+
+        }
+
+        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (this.Resources != null)
+                this.Resources.Clear();
+            this.Resources = null;
+        }
+
+        public bool CanCloseWindow()
+        {
+            return true;
+        }
+
+    }
+}

@@ -1,0 +1,72 @@
+using WelnoDex.Common;
+using WelnoDex.Common.Windows;
+using ValraRen.Functions;
+using ValraRen.TallaVan.ViewModel;
+using ValraRenLibrary.ELVAVELCommon;
+using ValraRenLibrary.ELVAVELConnection;
+using ValraRenLibrary.ROGFTPServerAPI;
+using ValraRenLibrary.ELVAVELFreeUpMemory.SelectWindows;
+using ValraRenLibrary.ROGIISExpressAPI;
+using ValraRenLibrary.ELVAVELLogData;
+using ValraRenLibrary.ELVAVELRegedit;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Forms;
+using ValraRenLibrary;
+using Microsoft.Win32;
+using ValraRenLibrary.ELVAVELConnection.AndroidConnection;
+
+
+
+namespace ValraRen.TallaVan.View
+{
+    /// <summary>
+    /// iOSConnectContent.xaml 的互動邏輯
+    /// </summary>
+    public partial class iOSConnectContent : System.Windows.Controls.UserControl, IROGPopupWindowContent
+    {
+        public event OblaNixEventHandler OblaNixNotifyEvent
+        {
+            add { OblaNixNotifyCallback += value; }
+            remove { OblaNixNotifyCallback -= value; }
+        }
+        public OblaNixEventHandler OblaNixNotifyCallback;
+        AndroidConnectContent_ViewModel ViewModel = null;
+        public ELVAVELPopupWindow ParentWindow { get; set; }
+
+        public iOSConnectContent()
+        {
+            this.Resources.MergedDictionaries.Add(WelnoDex.Common.ELVAVELBase.LoadResource());
+            InitializeComponent();
+            ViewModel = this.DataContext as AndroidConnectContent_ViewModel;
+        }
+
+        public void CloseWindowEvent()
+        {
+        }
+
+        public void ContentWindowScale(double ScaleWidth, double ScaleHeight)
+        {
+
+        }
+
+        public double getContentWidth()
+        {
+            return (ViewModel != null) ? ViewModel.UserControlWidth : 0;
+        }
+
+        public double getContentHeight()
+        {
+            return (ViewModel != null) ? ViewModel.UserControlHeight : 0;
+        }
+
+        /// <summary>
+        /// 是否可以進行關閉Window視窗
+        /// </summary>
+        /// <returns></returns>
+        public bool CanCloseWindow()
+        {
+            return true;
+        }
+    }
+}

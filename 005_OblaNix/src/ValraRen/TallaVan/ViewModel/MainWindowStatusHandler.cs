@@ -1,0 +1,4 @@
+namespace ValraRen.TallaVan.ViewModel
+{
+    public delegate void MainWindowStatusHandler();
+}

@@ -1,0 +1,98 @@
+using System.ServiceProcess;
+using System.Windows;
+using Windows.Foundation;
+using Windows.Networking;
+using Windows.Networking.Connectivity;
+using Windows.Security.Cryptography;
+using Windows.Storage.Streams;
+
+namespace SelriNia
+{
+    public struct TaskUIntResult
+    {
+        public AsyncStatus asyncStatus;
+        public uint numberofbytes;
+    }
+
+    public struct TaskBoolResult
+    {
+        public AsyncStatus asyncStatus;
+        public bool bResult;
+    }
+
+    public delegate void ConnecteionStatusDelegate(ConnectStatus connectstatus, object connectresult);
+
+    public enum NETWORKTYPE
+    {
+        WIFIDIRECT,
+        BLUETOOTH,
+        LAN,
+        HOTSPOT
+    }
+
+    public enum ConnectStatus
+    {
+        AdvertisementPublisherStatusChange,
+        ConnectionRequestedResult,
+        ConnectedStatusChange,
+        ListenerClientConnecting,
+        ConnectedClient,
+        DisconnectClient,
+        ComfirmConnectionRequested,
+        StopAdvertisementPublisher
+    }
+
+    public enum DATATYPE : byte
+    {
+        WITHOUTDATA,
+        INTEGER,
+        STRING,
+        XMLDATA,
+        INTEGERARRAY,
+        XMLWITHRAWDATA
+    }
+
+    public enum ACKTYPE : byte
+    {
+        SUCCESS = 1,
+        FAILURE,
+        UNKNOW
+    }
+
+    public enum ROG_GAMING_CENTER_COMMAND : sbyte
+    {
+        ERROR = -127,
+        UNKNOW = -128,
+        ACK = -126,
+        INITIALIZATION_FINISH = -125,
+        UTILITY_NOTIFY_EVENT = -124,
+        GPUOVERCLOCKCHANGEEVENT = -9,
+        APPLYGAMINGCENTER = -8,
+        GAMINGPROFILE = -7,
+        DISCONNECTED = -6,
+        FREEMEMORY = -5,
+        GPUOVERCLOCK = -4,
+        TURBOGEAR = -3,
+        MONITOR = -2,
+        DEVICEINFO = -1,
+        SYSTEMFANCONTROL = 0,
+        DOCKINGFANCONTROL = 1,
+        SPLENDID = 2,
+        AUDIOWIZARD = 3,
+        ROGMACROKEY = 4,
+        ROGGAMEFIRST = 5,
+        GPUPERFLIMIT = 6,
+        ESSAMPLIFIER = 7,
+        LIGHTBAR = 8,
+        HOTZONE = 9,
+        DISABLEWINKEY = 10,
+        DISABLEROGKEY = 11,
+        DISABLETOUCHPAD = 12,
+        CHANGEGAMINGPROFILESELECTED = 13,
+        ROGAURA = 14,
+        ROGGAMEFIRSTIV = 15,
+        COOLINGOVERBOOST = 16,
+        ECOMODE = 17,
+        FANOVERBOOST = 18
+    };
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Windows.Media.Effects;
+using System.Windows.Media.Imaging;
+
+namespace TurboGearMessage.Model
+{
+    public static class BaseButton
+    {
+        public static BitmapImage[] OnNormalBitmapImage;
+        public static BitmapImage[] OnOverBitmapImage;
+        public static BitmapImage[] OnPressBitmapImage;
+        public static BitmapImage[] OnDisableBitmapImage;
+
+        static BaseButton()
+        {
+            if (!string.IsNullOrEmpty(BaseMainWindow.UsedUIResource))
+            {
+                LoadUILibrary(BaseMainWindow.UsedUIResource);
+            }
+        }
+
+        private static void LoadUILibrary(string UsedUIResource)
+        {
+            OnNormalBitmapImage = new BitmapImage[1] { new BitmapImage(new Uri("pack://application:,,,/" + UsedUIResource + ";Component/Images/system_info/btn_normal.png")) };
+            OnOverBitmapImage = new BitmapImage[1] { new BitmapImage(new Uri("pack://application:,,,/" + UsedUIResource + ";Component/Images/system_info/btn_hover.png")) };
+            OnPressBitmapImage = new BitmapImage[1] { new BitmapImage(new Uri("pack://application:,,,/" + UsedUIResource + ";Component/Images/system_info/btn_click.png")) };
+            OnDisableBitmapImage = new BitmapImage[1] { new BitmapImage(new Uri("pack://application:,,,/" + UsedUIResource + ";Component/Images/system_info/btn_disable.png")) };
+        }
+    }
+    
+}
