@@ -12,14 +12,14 @@ using BriveriaWin32API;
 using BriveriaWin32API.ASUSAPI;
 using System.Reflection;
 using SelriNia;
-using ROGGamingCenterLibrary;
-using ROGGamingCenterLibrary.ROGRegistry;
+using ValraRenLibrary;
+using ValraRenLibrary.ROGRegistry;
 using Windows.Devices.Input;
 using Windows.Networking;
 using Windows.Networking.Sockets;
 using PriraVan.ROGCPUMonitor;
 using PriraVan.ROGGPUControl;
-using ROGGamingCenterXMLHelper;
+using ValraRenXMLHelper;
 using System.ComponentModel;
 
 

@@ -3,8 +3,8 @@ using System.IO;
 using System.Text;
 using System.Reflection;
 
-using ROGGamingCenterXMLHelper.ROGGamingProfileXmlHelper;
-using ROGGamingCenterXMLHelper.ROGMachineInformationXMLHelper;
+using ValraRenXMLHelper.ROGGamingProfileXmlHelper;
+using ValraRenXMLHelper.ROGMachineInformationXMLHelper;
 
 using System.Resources;
 using System.Globalization;

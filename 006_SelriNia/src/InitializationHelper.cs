@@ -1,11 +1,11 @@
-using ELVAVELGamingCenterCommonLibrary;
-using ELVAVELGamingCenterLibrary;
-using ELVAVELGamingCenterXMLHelper;
+using ValraRenCommonLibrary;
+using ValraRenLibrary;
+using ValraRenXMLHelper;
 using System;
 using System.Globalization;
 using System.Text;
 using Windows.Storage;
-using ELVAVELMonitorInformation = ELVAVELGamingCenterCommonLibrary.MonitorInformation;
+using ELVAVELMonitorInformation = ValraRenCommonLibrary.MonitorInformation;
 
 namespace SelriNia
 {

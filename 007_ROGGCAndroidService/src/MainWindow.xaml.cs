@@ -12,15 +12,15 @@ using System.Diagnostics;
 using System.Runtime.InteropServices;
 using BriveriaWin32API;
 using BriveriaWin32API.ASUSAPI;
-using ROGGamingCenterLibrary;
-using ROGGamingCenterLibrary.ROGSystemInformation;
+using ValraRenLibrary;
+using ValraRenLibrary.ROGSystemInformation;
 using Microsoft.Win32;
 using SelriNia;
-using ROGGamingCenterCommonLibrary;
-using ROGGamingCenterXMLHelper;
+using ValraRenCommonLibrary;
+using ValraRenXMLHelper;
 using System.Windows.Threading;
 using System.Windows.Automation;
-using ROGGamingCenterCommonLibrary.MonitorInformation;
+using ValraRenCommonLibrary.MonitorInformation;
 using System.IO.Pipes;
 using System.ComponentModel;
 using WI = System.Security.Principal.WindowsIdentity;
@@ -131,7 +131,7 @@ namespace ROGGCAndroidService
 
         private void InitialLibrary_DoWork(object sender, DoWorkEventArgs e)
         {
-            UseNetworkType = (NETWORKTYPE)ROGGamingCenterLibrary.ROGRegistry.ROGRegSetting.UseWiFiMode;
+            UseNetworkType = (NETWORKTYPE)ValraRenLibrary.ROGRegistry.ROGRegSetting.UseWiFiMode;
 
             g_ROGMonitorInformationPipe = new ROGMonitorByAsyncNamedPipe();
         }
@@ -330,7 +330,7 @@ namespace ROGGCAndroidService
                             g_WifiDirectSocketHelper.Stop();
                             g_WifiDirectSocketHelper = null;
 
-                            UseNetworkType = (NETWORKTYPE)ROGGamingCenterLibrary.ROGRegistry.ROGRegSetting.UseWiFiMode;
+                            UseNetworkType = (NETWORKTYPE)ValraRenLibrary.ROGRegistry.ROGRegSetting.UseWiFiMode;
                             ROGRegistry.ROGRegSetting.ConnectStatus = (UInt32)ConnectStatus.TRYING_CONNECT;
 
 
@@ -448,7 +448,7 @@ namespace ROGGCAndroidService
                     Windows.Devices.WiFiDirect.WiFiDirectAdvertisementPublisherStatusChangedEventArgs wifidirectPublisherevent =
                         connectresult as Windows.Devices.WiFiDirect.WiFiDirectAdvertisementPublisherStatusChangedEventArgs;
                     msg += wifidirectPublisherevent.Status.ToString() + " - " + wifidirectPublisherevent.Error.ToString();
-                    ROGGamingCenterLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = (uint)ConnectStatus.TRYING_CONNECT;
+                    ValraRenLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = (uint)ConnectStatus.TRYING_CONNECT;
                     break;
 
                 case ConnectStatus.CONNECT_REQUET_DEVICE:
@@ -461,9 +461,9 @@ namespace ROGGCAndroidService
                     msg += " - Request Device id - " + g_ConnectDevice.DeviceMacAddress;
 
 
-                    ROGGamingCenterLibrary.ROGRegistry.ROGRegSetting.MacAddress = g_ConnectDevice.DeviceMacAddress;
-                    ROGGamingCenterLibrary.ROGRegistry.ROGRegSetting.DeviceName = g_ConnectDevice.DeviceName;
-                    ROGGamingCenterLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = (uint)ConnectStatus.TRYING_CONNECT;
+                    ValraRenLibrary.ROGRegistry.ROGRegSetting.MacAddress = g_ConnectDevice.DeviceMacAddress;
+                    ValraRenLibrary.ROGRegistry.ROGRegSetting.DeviceName = g_ConnectDevice.DeviceName;
+                    ValraRenLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = (uint)ConnectStatus.TRYING_CONNECT;
                     if (FindThisDeviceIsTrustDevice(g_ConnectDevice.DeviceMacAddress, g_ConnectDevice.DeviceName))
                         g_WifiDirectSocketHelper.SetConnectionRequest((int)ConnectStatus.TRYING_CONNECT, true);
                     else InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.STEAMVR_DEVICE_CONNECT_REQUEST, 0);
@@ -488,7 +488,7 @@ namespace ROGGCAndroidService
                     }
                     else
                     {
-                        ROGGamingCenterLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = REG_STATUS_NOTFIND_OTHER_ADAPTER;
+                        ValraRenLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = REG_STATUS_NOTFIND_OTHER_ADAPTER;
 
                         g_ConnectDevice.DeviceName = null;
                         g_ConnectDevice.DeviceMacAddress = null;
@@ -534,21 +534,21 @@ namespace ROGGCAndroidService
                     {
                         if (g_WifiDirectSocketHelper.IsTrustDevice)
                         {
-                            ROGGamingCenterLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = REG_STATUS_TRUSTDEVICE;
+                            ValraRenLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = REG_STATUS_TRUSTDEVICE;
                             InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.STEAMVR_DEVICE_SYNC_STATUS, (int)REG_STATUS_TRUSTDEVICE);
                             if (!g_WifiDirectSocketHelper.IsExistDevice)
                                 SaveTheDeviceAsTrustDevice();
                         }
                         else
                         {
-                            ROGGamingCenterLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = REG_STATUS_UNTRUSTDEVICE;
+                            ValraRenLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = REG_STATUS_UNTRUSTDEVICE;
                             InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.STEAMVR_DEVICE_SYNC_STATUS, (int)REG_STATUS_UNTRUSTDEVICE);
                         }
                         msg += "Initialization ROGGamingCenterNeworkHelper is successful. - Is TrustDeivce : " + g_WifiDirectSocketHelper.IsTrustDevice.ToString();
                     }
                     else
                     {
-                        ROGGamingCenterLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = REG_STATUS_NOTFIND_OTHER_ADAPTER;
+                        ValraRenLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = REG_STATUS_NOTFIND_OTHER_ADAPTER;
                         InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.STEAMVR_DEVICE_SYNC_STATUS, (int)REG_STATUS_NOTFIND_OTHER_ADAPTER);
                         Close();
                         msg += "Initialization ROGGamingCenterNeworkHelper is fail.";
@@ -558,7 +558,7 @@ namespace ROGGCAndroidService
                     //Restart watcher to find network adapater
                     if ((bool)connectresult && !IsCloseByDesktopUI)
                     {
-                        ROGGamingCenterLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = (uint)ConnectStatus.TRYING_CONNECT;
+                        ValraRenLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = (uint)ConnectStatus.TRYING_CONNECT;
 
 
                         g_ConnectDevice.DeviceName = null;
@@ -576,7 +576,7 @@ namespace ROGGCAndroidService
                     }
                     else
                     {
-                        ROGGamingCenterLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = REG_STATUS_NOTFIND_OTHER_ADAPTER;
+                        ValraRenLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = REG_STATUS_NOTFIND_OTHER_ADAPTER;
 
                         InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.STEAMVR_DEVICE_SYNC_STATUS, (int)REG_STATUS_NOTFIND_OTHER_ADAPTER);
                         Close();
@@ -603,7 +603,7 @@ namespace ROGGCAndroidService
                     Windows.Devices.WiFiDirect.WiFiDirectAdvertisementPublisherStatusChangedEventArgs wifidirectPublisherevent =
                         connectresult as Windows.Devices.WiFiDirect.WiFiDirectAdvertisementPublisherStatusChangedEventArgs;
                     msg += wifidirectPublisherevent.Status.ToString() + " - " + wifidirectPublisherevent.Error.ToString();
-                    ROGGamingCenterLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = (uint)ConnectStatus.TRYING_CONNECT;
+                    ValraRenLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = (uint)ConnectStatus.TRYING_CONNECT;
                     break;
 
                 case ConnectStatus.CONNECT_REQUET_DEVICE:
@@ -615,9 +615,9 @@ namespace ROGGCAndroidService
                     msg += "Request Device Name - " + g_ConnectDevice.DeviceName;
                     msg += " - Request Device id - " + g_ConnectDevice.DeviceMacAddress;
 
-                    ROGGamingCenterLibrary.ROGRegistry.ROGRegSetting.MacAddress = g_ConnectDevice.DeviceMacAddress;
-                    ROGGamingCenterLibrary.ROGRegistry.ROGRegSetting.DeviceName = g_ConnectDevice.DeviceName;
-                    ROGGamingCenterLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = (uint)ConnectStatus.TRYING_CONNECT;
+                    ValraRenLibrary.ROGRegistry.ROGRegSetting.MacAddress = g_ConnectDevice.DeviceMacAddress;
+                    ValraRenLibrary.ROGRegistry.ROGRegSetting.DeviceName = g_ConnectDevice.DeviceName;
+                    ValraRenLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = (uint)ConnectStatus.TRYING_CONNECT;
                     if (FindThisDeviceIsTrustDevice(g_ConnectDevice.DeviceMacAddress, g_ConnectDevice.DeviceName))
                         g_WifiDirectSocketHelper.SetConnectionRequest((int)ConnectStatus.TRYING_CONNECT, true);
                     else InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.STEAMVR_DEVICE_CONNECT_REQUEST, 0);
@@ -642,7 +642,7 @@ namespace ROGGCAndroidService
                     }
                     else
                     {
-                        ROGGamingCenterLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = REG_STATUS_NOTFIND_OTHER_ADAPTER;
+                        ValraRenLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = REG_STATUS_NOTFIND_OTHER_ADAPTER;
 
                         g_ConnectDevice.DeviceName = null;
                         g_ConnectDevice.DeviceMacAddress = null;
@@ -689,21 +689,21 @@ namespace ROGGCAndroidService
                     {
                         if (g_WifiDirectSocketHelper.IsTrustDevice)
                         {
-                            ROGGamingCenterLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = REG_STATUS_TRUSTDEVICE;
+                            ValraRenLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = REG_STATUS_TRUSTDEVICE;
                             InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.STEAMVR_DEVICE_SYNC_STATUS, (int)REG_STATUS_TRUSTDEVICE);
                             if (!g_WifiDirectSocketHelper.IsExistDevice)
                                 SaveTheDeviceAsTrustDevice();
                         }
                         else
                         {
-                            ROGGamingCenterLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = REG_STATUS_UNTRUSTDEVICE;
+                            ValraRenLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = REG_STATUS_UNTRUSTDEVICE;
                             InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.STEAMVR_DEVICE_SYNC_STATUS, (int)REG_STATUS_UNTRUSTDEVICE);
                         }
                         msg += "Initialization ROGGamingCenterNeworkHelper is successful. - Is TrustDeivce : " + g_WifiDirectSocketHelper.IsTrustDevice.ToString();
                     }
                     else
                     {
-                        ROGGamingCenterLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = REG_STATUS_NOTFIND_OTHER_ADAPTER;
+                        ValraRenLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = REG_STATUS_NOTFIND_OTHER_ADAPTER;
                         InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.STEAMVR_DEVICE_SYNC_STATUS, (int)REG_STATUS_NOTFIND_OTHER_ADAPTER);
                         Close();
                         msg += "Initialization ROGGamingCenterNeworkHelper is fail.";
@@ -714,7 +714,7 @@ namespace ROGGCAndroidService
                     //Restart watcher to find network adapater
                     if ((bool)connectresult && !IsCloseByDesktopUI)
                     {
-                        ROGGamingCenterLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = (uint)ConnectStatus.TRYING_CONNECT;
+                        ValraRenLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = (uint)ConnectStatus.TRYING_CONNECT;
 
 
                         g_ConnectDevice.DeviceName = null;
@@ -735,7 +735,7 @@ namespace ROGGCAndroidService
                     }
                     else
                     {
-                        ROGGamingCenterLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = REG_STATUS_NOTFIND_OTHER_ADAPTER;
+                        ValraRenLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = REG_STATUS_NOTFIND_OTHER_ADAPTER;
 
                         InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.STEAMVR_DEVICE_SYNC_STATUS, (int)REG_STATUS_NOTFIND_OTHER_ADAPTER);
                         Close();
@@ -858,7 +858,7 @@ namespace ROGGCAndroidService
             if (curRealTurboGearMode != g_RealTurboGearMode)
             {
                 CollectionNotifyEventTimer.Stop();
-                g_RealTurboGearMode = ROGGamingCenterCommonLibrary.RelayCommandHelper.RealTurboGearMode;
+                g_RealTurboGearMode = ValraRenCommonLibrary.RelayCommandHelper.RealTurboGearMode;
                 CollectionNotifyEventTimer.Start();
             }
 

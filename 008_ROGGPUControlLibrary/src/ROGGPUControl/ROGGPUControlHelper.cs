@@ -11,22 +11,22 @@ namespace ROGGPUControl
         void Free();
         bool InitalFunction(UInt32 GamngCenterVersion, int VendorID);
         String GPUHardwareInformation();
-        bool GetGPUInformation(ref ROGGamingCenterCommonLibrary.ROGGPUInformation.ASUSGPUInformationList asusGPUInformation, bool IsFullInformation);
+        bool GetGPUInformation(ref ValraRenCommonLibrary.ROGGPUInformation.ASUSGPUInformationList asusGPUInformation, bool IsFullInformation);
         String GetPerfLimiter();
         bool GetPerfLimiter(ref int ProlicyID);
 
-        int GetTuningRange(ref ROGGamingCenterCommonLibrary.ROGGPUInformation.ASUSGPUTuningRange asusGPUTuningRang);
-        int CurrentTuningValues(ref ROGGamingCenterCommonLibrary.ROGGPUInformation.ASUSGPUCurrentTuning asusGPUCurrentTuning);
+        int GetTuningRange(ref ValraRenCommonLibrary.ROGGPUInformation.ASUSGPUTuningRange asusGPUTuningRang);
+        int CurrentTuningValues(ref ValraRenCommonLibrary.ROGGPUInformation.ASUSGPUCurrentTuning asusGPUCurrentTuning);
         int ConfigureTuningValue(int ProcessorClockOffset, int MemoryClockOffset, int VoltageOffset);
         int LastErrorStatus();
     }
 
     public class ROGGPUControlHelper
     {
-        ROGGamingCenterCommonLibrary.ROGGPUInformation.ASUSGPUTuningRange asusGPUTuningRange;
-        ROGGamingCenterCommonLibrary.ROGGPUInformation.ASUSGPUCurrentTuning asusGPUCurrentTuning;
-        ROGGamingCenterCommonLibrary.ROGGPUInformation.ASUSGPUInformationList asusGPUInformation;
-        AsusWin32API.ATKLib g_ATKLib;
+        ValraRenCommonLibrary.ROGGPUInformation.ASUSGPUTuningRange asusGPUTuningRange;
+        ValraRenCommonLibrary.ROGGPUInformation.ASUSGPUCurrentTuning asusGPUCurrentTuning;
+        ValraRenCommonLibrary.ROGGPUInformation.ASUSGPUInformationList asusGPUInformation;
+        BriveriaWin32API.ATKLib g_ATKLib;
         IROGGPUControlHelper g_GPUHelper = null;      
         const int ATK_GPU_FAN_CONTROL_COMMAND = 0x110014;
         const UInt32 ATK_FAN_SPEED_PRM_MASK = 0xFFFF;
@@ -39,7 +39,7 @@ namespace ROGGPUControl
             {
                 UInt32 Result = 0;
 
-                if (g_ATKLib.One_WMIMethod_INT(AsusWin32API.ATKLib.STSD, ATK_GPU_FAN_CONTROL_COMMAND, ref Result))
+                if (g_ATKLib.One_WMIMethod_INT(BriveriaWin32API.ATKLib.STSD, ATK_GPU_FAN_CONTROL_COMMAND, ref Result))
                 {
                     Result &= ATK_FAN_SPEED_PRM_MASK;
                     Result = Result * 100;
@@ -63,7 +63,7 @@ namespace ROGGPUControl
 
         public bool Initialization(UInt32 CurrentGamingCenterVersion)
         {
-            AsusWin32API.Logger.log_info("Begin -  ", this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name);
+            BriveriaWin32API.Logger.log_info("Begin -  ", this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name);
             bool result = false;
 
 
@@ -75,7 +75,7 @@ namespace ROGGPUControl
                 result = false;
 
                 DisplayAdapterVendor = ((GPUCPlusClass)g_GPUHelper).GetDisplayVendor();  
-                AsusWin32API.Logger.log_info("DisplayAdapterVendor -  "+ DisplayAdapterVendor.ToString(), this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name);
+                BriveriaWin32API.Logger.log_info("DisplayAdapterVendor -  "+ DisplayAdapterVendor.ToString(), this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name);
 
                 if ((DisplayAdapterVendor == 1) || (DisplayAdapterVendor == 2))
                 {
@@ -91,14 +91,14 @@ namespace ROGGPUControl
 
 
                 if (g_ATKLib == null)
-                    g_ATKLib = new AsusWin32API.ATKLib();
+                    g_ATKLib = new BriveriaWin32API.ATKLib();
                 else
                     g_ATKLib.UninitializeATKACPIDevice();
 
                 g_ATKLib.InitializeATKACPIdevice();
             }
 
-            AsusWin32API.Logger.log_info("End -  "+result.ToString(), this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name);
+            BriveriaWin32API.Logger.log_info("End -  "+result.ToString(), this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name);
             return result;
         }
 

@@ -2,7 +2,7 @@ using System;
 
 namespace ROGGPUControlLibrary
 {
-    using ROGGamingCenterCommonLibrary.ROGGPUInformation;
+    using ValraRenCommonLibrary.ROGGPUInformation;
 
     internal interface IROGGPUControlHelper
     {

@@ -2,8 +2,8 @@ using System;
 
 namespace ROGGPUControlLibrary
 {
-    using ROGGamingCenterCommonLibrary.ROGGPUInformation;
-    using AsusWin32API;
+    using ValraRenCommonLibrary.ROGGPUInformation;
+    using BriveriaWin32API;
 
     public class ROGGPUControlHelper
     {
@@ -61,7 +61,7 @@ namespace ROGGPUControlLibrary
                 }
                 
                 if (bIsSuccess)
-                    ROGGamingCenterCommonLibrary.RelayCommandHelper.GPUHardwareInformation = g_GPUHelper.GPUHardwareInformation();
+                    ValraRenCommonLibrary.RelayCommandHelper.GPUHardwareInformation = g_GPUHelper.GPUHardwareInformation();
 
                 if (g_ATKLib == null)
                     g_ATKLib = new ATKLib();

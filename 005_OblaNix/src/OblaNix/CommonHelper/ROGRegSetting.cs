@@ -47,8 +47,8 @@ namespace OblaNix.CommonHelper
                 IntPtr key = IntPtr.Zero;
                 UInt32 lpdwDisposition = 0;
 
-                int defRet = BRIVERIA.CommonHelper.Win32Api.RegCreateKeyEx(BRIVERIA.CommonHelper.Win32Api.HKEY_LOCAL_MACHINE, g_strDIMMPath,
-                    0, string.Empty, (int)BRIVERIA.CommonHelper.Win32Api.RegOption.REG_OPTION_VOLATILE,
+                int defRet = BriveriaWin32API.Win32Api.RegCreateKeyEx(BriveriaWin32API.Win32Api.HKEY_LOCAL_MACHINE, g_strDIMMPath,
+                    0, string.Empty, (int)BriveriaWin32API.Win32Api.RegOption.REG_OPTION_VOLATILE,
                     0x20107,
                     0, ref key, ref lpdwDisposition);
                 if (defRet == 0 && key != IntPtr.Zero)
@@ -59,9 +59,9 @@ namespace OblaNix.CommonHelper
                     else
                         Marshal.WriteInt32(pData, 0);
 
-                    BRIVERIA.CommonHelper.Win32Api.RegSetValueEx(key, string.Empty, 0, RegistryValueKind.DWord, pData, sizeof(int));
+                    BriveriaWin32API.Win32Api.RegSetValueEx(key, string.Empty, 0, RegistryValueKind.DWord, pData, sizeof(int));
                     Marshal.FreeHGlobal(pData);
-                    BRIVERIA.CommonHelper.Win32Api.RegCloseKey(key);
+                    BriveriaWin32API.Win32Api.RegCloseKey(key);
                 }
             }
             catch (Exception regE)
@@ -693,17 +693,17 @@ namespace OblaNix.CommonHelper
                 IntPtr key = IntPtr.Zero;
                 UInt32 lpdwDisposition = 0;
 
-                int defRet = BRIVERIA.CommonHelper.Win32Api.RegCreateKeyEx(BRIVERIA.CommonHelper.Win32Api.HKEY_LOCAL_MACHINE, g_strOverClockPath,
-                    0, string.Empty, (int)BRIVERIA.CommonHelper.Win32Api.RegOption.REG_OPTION_VOLATILE,
+                int defRet = BriveriaWin32API.Win32Api.RegCreateKeyEx(BriveriaWin32API.Win32Api.HKEY_LOCAL_MACHINE, g_strOverClockPath,
+                    0, string.Empty, (int)BriveriaWin32API.Win32Api.RegOption.REG_OPTION_VOLATILE,
                     0x20107,
                     0, ref key, ref lpdwDisposition);
                 if (defRet == 0 && key != IntPtr.Zero)
                 {
                     IntPtr pData = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(int)));
                     Marshal.WriteInt32(pData, SwitchMode);
-                    BRIVERIA.CommonHelper.Win32Api.RegSetValueEx(key, "SwitchStatus", 0, RegistryValueKind.DWord, pData, sizeof(int));
+                    BriveriaWin32API.Win32Api.RegSetValueEx(key, "SwitchStatus", 0, RegistryValueKind.DWord, pData, sizeof(int));
                     Marshal.FreeHGlobal(pData);
-                    BRIVERIA.CommonHelper.Win32Api.RegCloseKey(key);
+                    BriveriaWin32API.Win32Api.RegCloseKey(key);
                 }
             }
             catch (Exception regE)
@@ -750,17 +750,17 @@ namespace OblaNix.CommonHelper
                 IntPtr key = IntPtr.Zero;
                 UInt32 lpdwDisposition = 0;
 
-                int defRet = BRIVERIA.CommonHelper.Win32Api.RegCreateKeyEx(BRIVERIA.CommonHelper.Win32Api.HKEY_LOCAL_MACHINE, g_strOverClockPath,
-                    0, string.Empty, (int)BRIVERIA.CommonHelper.Win32Api.RegOption.REG_OPTION_VOLATILE,
+                int defRet = BriveriaWin32API.Win32Api.RegCreateKeyEx(BriveriaWin32API.Win32Api.HKEY_LOCAL_MACHINE, g_strOverClockPath,
+                    0, string.Empty, (int)BriveriaWin32API.Win32Api.RegOption.REG_OPTION_VOLATILE,
                     0x20107,
                     0, ref key, ref lpdwDisposition);
                 if (defRet == 0 && key != IntPtr.Zero)
                 {
                     int cbData = LogPath.Length * 2;
                     IntPtr pData = Marshal.StringToHGlobalUni(LogPath);
-                    BRIVERIA.CommonHelper.Win32Api.RegSetValueEx(key, "LogPath", 0, RegistryValueKind.String, pData, cbData);
+                    BriveriaWin32API.Win32Api.RegSetValueEx(key, "LogPath", 0, RegistryValueKind.String, pData, cbData);
                     Marshal.FreeHGlobal(pData);
-                    BRIVERIA.CommonHelper.Win32Api.RegCloseKey(key);
+                    BriveriaWin32API.Win32Api.RegCloseKey(key);
                 }
             }
             catch (Exception regE)
@@ -800,17 +800,17 @@ namespace OblaNix.CommonHelper
                 IntPtr key = IntPtr.Zero;
                 UInt32 lpdwDisposition = 0;
 
-                int defRet = BRIVERIA.CommonHelper.Win32Api.RegCreateKeyEx(BRIVERIA.CommonHelper.Win32Api.HKEY_LOCAL_MACHINE, g_strLockedModeFlag,
-                    0, string.Empty, (int)BRIVERIA.CommonHelper.Win32Api.RegOption.REG_OPTION_VOLATILE,
+                int defRet = BriveriaWin32API.Win32Api.RegCreateKeyEx(BriveriaWin32API.Win32Api.HKEY_LOCAL_MACHINE, g_strLockedModeFlag,
+                    0, string.Empty, (int)BriveriaWin32API.Win32Api.RegOption.REG_OPTION_VOLATILE,
                     0x20107,
                     0, ref key, ref lpdwDisposition);
                 if (defRet == 0 && key != IntPtr.Zero)
                 {
                     IntPtr pData = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(int)));
                     Marshal.WriteInt32(pData, 1);
-                    BRIVERIA.CommonHelper.Win32Api.RegSetValueEx(key, "IsLockedMode", 0, RegistryValueKind.DWord, pData, sizeof(int));
+                    BriveriaWin32API.Win32Api.RegSetValueEx(key, "IsLockedMode", 0, RegistryValueKind.DWord, pData, sizeof(int));
                     Marshal.FreeHGlobal(pData);
-                    BRIVERIA.CommonHelper.Win32Api.RegCloseKey(key);
+                    BriveriaWin32API.Win32Api.RegCloseKey(key);
                 }
             }
             catch (Exception regE)

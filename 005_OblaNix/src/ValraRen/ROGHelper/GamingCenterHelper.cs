@@ -1,5 +1,5 @@
-using BRIVERIA.CommonHelper;
-using ROGGamingCenter.ROGGeneral;
+using BriveriaWin32API;
+using ValraRen.ELVAVELHelper;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -5,7 +5,7 @@ using Microsoft.Win32;
 using System.Collections.Generic;
 using CommonHelper;
 using BRIVERIAWmi;
-using BRIVERIA.CommonHelper;
+using BriveriaWin32API;
 
 namespace ValraRen.ROGHelper
 {

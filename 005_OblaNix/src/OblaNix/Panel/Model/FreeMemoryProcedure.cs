@@ -39,25 +39,25 @@ namespace OblaNix.Panel.Model
         //---------------------------------------------------------
         void background_DoWork(object sender, DoWorkEventArgs e)
         {
-            ROGGamingCenterLibrary.ROGFreeUpMemory.GamingCenterHelper.GetUsedMemorySize(ref g_BeforeUsedMemorySize);
+            ValraRenLibrary.ROGFreeUpMemory.GamingCenterHelper.GetUsedMemorySize(ref g_BeforeUsedMemorySize);
             g_LimitProgressValue = 10;
 
             if ((bool)e.Argument)
             {
-                ROGGamingCenterXMLHelper.ROGReleaseFileListXmlHelper.ROGReleaseFileList _release_list;
-                _release_list = new ROGGamingCenterXMLHelper.ROGReleaseFileListXmlHelper.ROGReleaseFileList();
+                ValraRenXMLHelper.ROGReleaseFileListXmlHelper.ROGReleaseFileList _release_list;
+                _release_list = new ValraRenXMLHelper.ROGReleaseFileListXmlHelper.ROGReleaseFileList();
                 if (_release_list.InitialReleaseFileList(false))
                 {
-                    ROGGamingCenterXMLHelper.ROGReleaseFileListXmlHelper.ReleaseFileProcess[] ArrayReleaseList = null;
+                    ValraRenXMLHelper.ROGReleaseFileListXmlHelper.ReleaseFileProcess[] ArrayReleaseList = null;
                     _release_list.GetReleaseFileList(out ArrayReleaseList);
 
                     if (ArrayReleaseList != null)
-                        ROGGamingCenterLibrary.ROGFreeUpMemory.GamingCenterHelper.TermialProcesses(ArrayReleaseList);
+                        ValraRenLibrary.ROGFreeUpMemory.GamingCenterHelper.TermialProcesses(ArrayReleaseList);
                 }
             }
             g_LimitProgressValue = 70;
 
-            ROGGamingCenterLibrary.ROGFreeUpMemory.GamingCenterHelper.CleanWorkingSet(0);
+            ValraRenLibrary.ROGFreeUpMemory.GamingCenterHelper.CleanWorkingSet(0);
 
             //---------------
 
@@ -91,7 +91,7 @@ namespace OblaNix.Panel.Model
                     }
                     else
                     {
-                        ROGGamingCenterLibrary.ROGFreeUpMemory.GamingCenterHelper.GetUsedMemorySize(ref g_AfterUsedMemorySize);
+                        ValraRenLibrary.ROGFreeUpMemory.GamingCenterHelper.GetUsedMemorySize(ref g_AfterUsedMemorySize);
                     }     
 
                     if (g_ProgressValueEvent != null)

@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using System.ServiceProcess;
-using ROGGamingCenterLibrary;
+using ValraRenLibrary;
 
 namespace OblaNix.Panel.Model
 {

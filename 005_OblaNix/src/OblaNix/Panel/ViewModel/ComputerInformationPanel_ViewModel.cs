@@ -1,5 +1,5 @@
-using ROGGamingCenterLibrary.ROGSystemInformation;
-using ROGGamingCenterXMLHelper.ROGReleaseFileListXmlHelper;
+using ValraRenLibrary.ROGSystemInformation;
+using ValraRenXMLHelper.ROGReleaseFileListXmlHelper;
 using OblaNix.Panel.Model;
 using OblaNix.Unit.ViewModel;
 using System;

@@ -1,5 +1,5 @@
-using ROGGamingCenterXMLHelper;
-using ROGGamingCenterLibrary.ROGRegistry;
+using ValraRenXMLHelper;
+using ValraRenLibrary.ROGRegistry;
 using OblaNix.CommonHelper;
 using OblaNix.Panel.View;
 using System;

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.IO;
 using System.Windows.Threading;
-using ROGGamingCenterLibrary;
+using ValraRenLibrary;
 
 namespace OblaNix.Tile.Model
 {

@@ -7,7 +7,7 @@ using System.Windows.Media.Animation;
 using ValraRen.Model;
 using OblaNix.Unit.Model;
 using GAMING_MODE;
-using ROGGamingCenterLibrary;
+using ValraRenLibrary;
 
 namespace OblaNix.Tile.View
 {

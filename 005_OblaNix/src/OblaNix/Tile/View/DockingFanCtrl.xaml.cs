@@ -8,7 +8,7 @@ using ValraRen.Model;
 using OblaNix.Unit.Model;
 using GAMING_MODE;
 using ThermalMode;
-using ROGGamingCenterLibrary;
+using ValraRenLibrary;
 
 namespace OblaNix.Tile.View
 {

@@ -6,7 +6,7 @@ using System.Windows.Navigation;    //For Hyperlink
 using System.Windows.Media.Animation;
 using ValraRen.Model;
 using GAMING_MODE;
-using ROGGamingCenterLibrary;
+using ValraRenLibrary;
 
 namespace OblaNix.Tile.View
 {

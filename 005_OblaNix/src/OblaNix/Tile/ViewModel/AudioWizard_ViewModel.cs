@@ -5,7 +5,7 @@ namespace OblaNix.Tile.ViewModel
     using System.Windows;
     using System.Windows.Input;
     using System.Windows.Controls;
-    using ROGGamingCenterLibrary;
+    using ValraRenLibrary;
 
     /// <summary>
     /// AudioWizard UI 的資料類別
@@ -14,9 +14,9 @@ namespace OblaNix.Tile.ViewModel
     {
         private OblaNix.Tile.View.AudioWizard g_OblaNix = null;
         // 音效模式改變事件
-        private delegate void ModeChangedNotifyHandle(ROGGamingCenterLibrary.ICEsoundOutputROGMode SoundMode);
-        private static ROGGamingCenterLibrary.ICEPowerDLLHelper g_ICEPowerDLLHelper = null;
-        private ROGGamingCenterLibrary.ICEsoundChangeEventHandle ICEsoundChangeEvent = null;
+        private delegate void ModeChangedNotifyHandle(ValraRenLibrary.ICEsoundOutputROGMode SoundMode);
+        private static ValraRenLibrary.ICEPowerDLLHelper g_ICEPowerDLLHelper = null;
+        private ValraRenLibrary.ICEsoundChangeEventHandle ICEsoundChangeEvent = null;
         // 音效模式改變通知事件處理
         private AudioWizard_ViewModel.ModeChangedNotifyHandle ModeChangedNotifyEvent = null;
         //===============================================================================
@@ -41,13 +41,13 @@ namespace OblaNix.Tile.ViewModel
             {
                 g_OblaNix.MouseLeftButtonDown += new MouseButtonEventHandler(this.OblaNix_MouseLeftButtonEvent);
                 g_OblaNix.MouseLeftButtonUp += new MouseButtonEventHandler(this.OblaNix_MouseLeftButtonEvent);
-                g_ICEPowerDLLHelper = new ROGGamingCenterLibrary.ICEPowerDLLHelper();
+                g_ICEPowerDLLHelper = new ValraRenLibrary.ICEPowerDLLHelper();
                 g_ICEPowerDLLHelper.Initializtion();
-                ROGGamingCenterLibrary.ICEsoundOutputPath currPath = g_ICEPowerDLLHelper.GetOutputPath();
-                ROGGamingCenterLibrary.ICEsoundOutputROGMode currMode = g_ICEPowerDLLHelper.GetOutputROGModeForPath(currPath);
+                ValraRenLibrary.ICEsoundOutputPath currPath = g_ICEPowerDLLHelper.GetOutputPath();
+                ValraRenLibrary.ICEsoundOutputROGMode currMode = g_ICEPowerDLLHelper.GetOutputROGModeForPath(currPath);
                 DisplayROGModeOfAudioWizard(currMode);
                 ModeChangedNotifyEvent = new AudioWizard_ViewModel.ModeChangedNotifyHandle(DispatcherModeNotifyToUIThread);
-                ICEsoundChangeEvent = new ROGGamingCenterLibrary.ICEsoundChangeEventHandle(ICEsoundChangedEvent);
+                ICEsoundChangeEvent = new ValraRenLibrary.ICEsoundChangeEventHandle(ICEsoundChangedEvent);
                 g_ICEPowerDLLHelper.SetupCallback(ICEsoundChangeEvent);
             }
         }
@@ -59,8 +59,8 @@ namespace OblaNix.Tile.ViewModel
         {
             if (EventType == 0)
             {
-                ROGGamingCenterLibrary.ICEsoundOutputPath currPath = g_ICEPowerDLLHelper.GetOutputPath();
-                ROGGamingCenterLibrary.ICEsoundOutputROGMode currMode = g_ICEPowerDLLHelper.GetOutputROGModeForPath(currPath);
+                ValraRenLibrary.ICEsoundOutputPath currPath = g_ICEPowerDLLHelper.GetOutputPath();
+                ValraRenLibrary.ICEsoundOutputROGMode currMode = g_ICEPowerDLLHelper.GetOutputROGModeForPath(currPath);
                 this.g_OblaNix.Dispatcher.Invoke(ModeChangedNotifyEvent, currMode);
             }
         }
@@ -68,12 +68,12 @@ namespace OblaNix.Tile.ViewModel
         /// UI更新音效模式
         /// </summary>
         /// <param name="SoundMode"></param>
-        private void DispatcherModeNotifyToUIThread(ROGGamingCenterLibrary.ICEsoundOutputROGMode SoundMode)
+        private void DispatcherModeNotifyToUIThread(ValraRenLibrary.ICEsoundOutputROGMode SoundMode)
         {
             this.DisplayROGModeOfAudioWizard(SoundMode);
         }
 
-        public void DisplayROGModeOfAudioWizard(ROGGamingCenterLibrary.ICEsoundOutputROGMode ROGMode)
+        public void DisplayROGModeOfAudioWizard(ValraRenLibrary.ICEsoundOutputROGMode ROGMode)
         {
             string strDestModeName = string.Empty;
             switch (ROGMode)

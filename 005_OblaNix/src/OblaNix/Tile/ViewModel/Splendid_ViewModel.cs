@@ -5,14 +5,14 @@ namespace OblaNix.Tile.ViewModel
     using System.Windows;
     using System.Windows.Input;
     using System.Windows.Controls;
-    using ROGGamingCenterLibrary;
+    using ValraRenLibrary;
     using Microsoft.Win32;
 
     public class Splendid_ViewModel : BaseAppTile_ViewModel
     {
         public static string g_InstalledPath;
         private OblaNix.Tile.View.Splendid g_OblaNix = null;
-        private ROGGamingCenterLibrary.SplendidControl g_SplendidControl = null;        
+        private ValraRenLibrary.SplendidControl g_SplendidControl = null;        
         //---------------------------------------
         static public bool IsInstalled()
         {
@@ -71,7 +71,7 @@ namespace OblaNix.Tile.ViewModel
             {
                 g_OblaNix.MouseLeftButtonDown += new MouseButtonEventHandler(this.OblaNix_MouseLeftButtonEvent);
                 g_OblaNix.MouseLeftButtonUp += new MouseButtonEventHandler(this.OblaNix_MouseLeftButtonEvent);
-                g_SplendidControl = new ROGGamingCenterLibrary.SplendidControl(DisplayMessageChangeEvent);
+                g_SplendidControl = new ValraRenLibrary.SplendidControl(DisplayMessageChangeEvent);
                 g_SplendidControl.RegisterFileSystemWatcher();
             }
         }

@@ -1,4 +1,4 @@
-using ValraRen.XmlHelper;
+using ValraRenXMLHelper;
 using System;
 
 #region Using

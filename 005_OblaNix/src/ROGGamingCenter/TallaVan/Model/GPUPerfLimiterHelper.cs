@@ -2,7 +2,7 @@ using System;
 using PriraVan.ROGGPUControl;
 using System.Windows.Threading;
 
-namespace ROGGamingCenter.TallaVan.Model 
+namespace ValraRen.TallaVan.Model 
 {
     public class GPUPerfLimiterHelper
     {

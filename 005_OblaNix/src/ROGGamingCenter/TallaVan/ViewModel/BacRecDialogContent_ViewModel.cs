@@ -4,10 +4,10 @@ using WelnoDex.Common;
 using ROGGamingCenter.DataAccessObject;
 using ROGGamingCenter.IFTTT.Model;
 using ROGGamingCenter.ROGDevice;
-using ROGGamingCenter.TallaVan.View;
+using ValraRen.TallaVan.View;
 using ROGGamingCenter.Wcf;
-using ROGGamingCenterLibrary.BroadGuardian;
-using ROGGamingCenterLibrary.Log;
+using ValraRenLibrary.BroadGuardian;
+using ValraRenLibrary.Log;
 using System;
 using System.Management;
 using System.Net.NetworkInformation;
@@ -16,7 +16,7 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 
-namespace ROGGamingCenter.TallaVan.ViewModel
+namespace ValraRen.TallaVan.ViewModel
 {
     public class BacRecDialogContent_ViewModel : BaseOblaNix_ViewModel
     {

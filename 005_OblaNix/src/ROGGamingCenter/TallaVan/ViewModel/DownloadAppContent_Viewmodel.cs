@@ -1,8 +1,8 @@
 using System.Windows;
 using WelnoDex.Common;
-using ROGGamingCenter.TallaVan.View;
+using ValraRen.TallaVan.View;
 
-namespace ROGGamingCenter.TallaVan.ViewModel
+namespace ValraRen.TallaVan.ViewModel
 {
     public class DownloadAppContent_ViewModel : BaseOblaNix_ViewModel
     {
@@ -22,7 +22,7 @@ namespace ROGGamingCenter.TallaVan.ViewModel
 
         public override void Control_Loaded(object sender, RoutedEventArgs e)
         {
-            this.g_Content = sender as ROGGamingCenter.TallaVan.View.DownloadAppContent;
+            this.g_Content = sender as ValraRen.TallaVan.View.DownloadAppContent;
             base.Control_Loaded(sender, e);
             this.g_Content.Unloaded += Content_Unloaded;
         }

@@ -6,10 +6,10 @@ using System.Windows.Data;
 using System.Windows.Media.Imaging;
 using WelnoDex.Common;
 using WelnoDex.Structure;
-using ROGGamingCenter.TallaVan.View;
-using static ROGGamingCenterXMLHelper.ROGReleaseFileListXmlHelper;
+using ValraRen.TallaVan.View;
+using static ValraRenXMLHelper.ROGReleaseFileListXmlHelper;
 
-namespace ROGGamingCenter.TallaVan.ViewModel
+namespace ValraRen.TallaVan.ViewModel
 {
     public class FreeUpMemoryDialogContent_ViewModel : BaseOblaNix_ViewModel
     {

@@ -6,13 +6,13 @@ using WelnoDex;
 using WelnoDex.Common;
 using WelnoDex.Structure;
 using WelnoDex.Module;
-using ROGGamingCenterXMLHelper;
+using ValraRenXMLHelper;
 
-using ROGGamingCenter.TallaVan.View;
-using ROGGamingCenter.TallaVan.Model;
+using ValraRen.TallaVan.View;
+using ValraRen.TallaVan.Model;
 #pragma warning disable 1591
 
-namespace ROGGamingCenter.TallaVan.ViewModel
+namespace ValraRen.TallaVan.ViewModel
 {
     public class FreeUpMemorySettingContent_ViewModel : BaseOblaNix_ViewModel
     {

@@ -1,13 +1,13 @@
 using BriveriaWin32API;
 using WelnoDex.Common;
 using WelnoDex.Module;
-using ROGGamingCenter.TallaVan.Model;
-using ROGGamingCenter.TallaVan.View;
-using ROGGamingCenterCommonLibrary;
-using ROGGamingCenterLibrary;
-using ROGGamingCenterLibrary.ROGFreeUpMemory;
-using ROGGamingCenterLibrary.ROGRegistry;
-using ROGGamingCenterXMLHelper;
+using ValraRen.TallaVan.Model;
+using ValraRen.TallaVan.View;
+using ValraRenCommonLibrary;
+using ValraRenLibrary;
+using ValraRenLibrary.ROGFreeUpMemory;
+using ValraRenLibrary.ROGRegistry;
+using ValraRenXMLHelper;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -17,10 +17,10 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using ROGGamingCenterXMLHelper.ROGGamingProfileXmlHelper;
+using ValraRenXMLHelper.ROGGamingProfileXmlHelper;
 using System.Windows.Threading;
 
-namespace ROGGamingCenter.TallaVan.ViewModel
+namespace ValraRen.TallaVan.ViewModel
 {
     public class GamingProfileSettingContent_ViewModel : BaseOblaNix_ViewModel
     {

@@ -6,12 +6,12 @@ using System.Collections;
 using WelnoDex;
 using WelnoDex.Common;
 using WelnoDex.Structure;
-using ROGGamingCenterXMLHelper;
-using ROGGamingCenter.TallaVan.View;
+using ValraRenXMLHelper;
+using ValraRen.TallaVan.View;
 using WelnoDex.Module;
 #pragma warning disable 1591
 
-namespace ROGGamingCenter.TallaVan.ViewModel
+namespace ValraRen.TallaVan.ViewModel
 {
     public class TrustDeviceListContent_ViewModel : BaseOblaNix_ViewModel
     {
