@@ -8,7 +8,7 @@ namespace WelnoDex.Common
     /// <summary>
     /// 關閉Popup的按鈕
     /// </summary>
-    public class ROGPopupCloseButton : ROGIconBotton
+    public class ROGPopupCloseButton : ELVAVELIconBotton
     {
         public ROGPopupCloseButton()
         {
@@ -19,10 +19,10 @@ namespace WelnoDex.Common
         private void ROGWindowCloseButton_Loaded(object sender, RoutedEventArgs e)
         {
             this.BackgroundImage = ROGPopupCloseImage.BackgroundImage;
-            this.IsEnabledChanged += new DependencyPropertyChangedEventHandler(ROGComponent_IsEnabledChanged);
+            this.IsEnabledChanged += new DependencyPropertyChangedEventHandler(ELVAVELComponent_IsEnabledChanged);
             this.Source = (System.Windows.Media.ImageSource)this.BackgroundImage[0];
-            ROGComponent_ChangeSize();
-            ROGBase.OblaNixSizeChangeEvent += new OblaNixSizeChangeDelegate(ROGComponent_ChangeSize);
+            ELVAVELComponent_ChangeSize();
+            ELVAVELBase.OblaNixSizeChangeEvent += new OblaNixSizeChangeDelegate(ELVAVELComponent_ChangeSize);
         }
 
         /// <summary>
@@ -30,7 +30,7 @@ namespace WelnoDex.Common
         /// </summary>
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
-            ROGBase.OblaNixSizeChangeEvent -= new OblaNixSizeChangeDelegate(ROGComponent_ChangeSize);
+            ELVAVELBase.OblaNixSizeChangeEvent -= new OblaNixSizeChangeDelegate(ELVAVELComponent_ChangeSize);
         }
 
         /// <summary>
@@ -48,10 +48,10 @@ namespace WelnoDex.Common
 
             private static void LoadUILibrary()
             {
-                BackgroundImage[0] = new BitmapImage(new Uri(ROGBase.UsedUIResourcePath + "briveria_rog_btn_popup_close_normal.png"));
-                BackgroundImage[1] = new BitmapImage(new Uri(ROGBase.UsedUIResourcePath + "briveria_rog_btn_popup_close_hover.png"));
-                BackgroundImage[2] = new BitmapImage(new Uri(ROGBase.UsedUIResourcePath + "briveria_rog_btn_popup_close_press.png"));
-                BackgroundImage[3] = new BitmapImage(new Uri(ROGBase.UsedUIResourcePath + "briveria_rog_btn_popup_close_disable.png"));
+                BackgroundImage[0] = new BitmapImage(new Uri(ELVAVELBase.UsedUIResourcePath + "briveria_rog_btn_popup_close_normal.png"));
+                BackgroundImage[1] = new BitmapImage(new Uri(ELVAVELBase.UsedUIResourcePath + "briveria_rog_btn_popup_close_hover.png"));
+                BackgroundImage[2] = new BitmapImage(new Uri(ELVAVELBase.UsedUIResourcePath + "briveria_rog_btn_popup_close_press.png"));
+                BackgroundImage[3] = new BitmapImage(new Uri(ELVAVELBase.UsedUIResourcePath + "briveria_rog_btn_popup_close_disable.png"));
             }
         }
     }

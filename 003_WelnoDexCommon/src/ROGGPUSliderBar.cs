@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace WelnoDex.Common
+{
+    public class ROGGPUSliderBar : Slider
+    {
+    }
+}
