@@ -115,6 +115,7 @@ namespace BravaRex.HardwareServices
                             // Failed deserializing, call get raw buffer instead
                             //
                             GetRawAvailableControls(outputSize, out errorCode, out outBuffer);
+                            return;
                         }
                         throw new DriverAccessException(
                             String.Format("GetAvailableControls failed with driver status code {0}", status), status);
@@ -176,6 +177,7 @@ namespace BravaRex.HardwareServices
                             //
                             GetRawSupportedDiscreteValues(implementationType, outputSize, out errorCode,
                                                           out outBuffer);
+                            return;
                         }
                         throw new DriverAccessException(
                             String.Format("GetSupportedDiscreteValues failed with driver status code {0}", status),
@@ -239,6 +241,7 @@ namespace BravaRex.HardwareServices
                             // Failed deserializing, call get raw buffer instead
                             //
                             GetRawXmpData(profileId, outputSize, out errorCode, out outBuffer);
+                            return;
                         }
                         throw new DriverAccessException(
                             String.Format("GetXmpData failed with driver status code {0}", status), status);
@@ -362,8 +365,8 @@ namespace BravaRex.HardwareServices
                                              {
                                                  "SeSystemEnvironmentPrivilege"
                                              };
-                    Privilege.ElevatePrivileges(requiredPrivilegesApplyBiosSetting);
-                    Privilege.ElevatePrivileges(requiredPrivilegesReadTpmPpc);
+                    using var applyBiosSettingPrivileges = Privilege.ElevatePrivileges(requiredPrivilegesApplyBiosSetting);
+                    using var readTpmPpcPrivileges = Privilege.ElevatePrivileges(requiredPrivilegesReadTpmPpc);
 
                     Log.LogInformation("About to elevate privileges prior to ACPI CDWR Write");
 

@@ -120,8 +120,8 @@ namespace BravaRex.HardwareServices
                     // driver requires an output of at least uint wide allocation
                     byte[] serializedOutput = new byte[Marshal.SizeOf(typeof(uint))];
 
-                    uint iterations;
-                    long driverIoctlCode = driverWrapper.DeviceIoControl(WriteIoctlCode, serializedInput, (uint)serializedInput.Length, ref serializedOutput, (uint)serializedOutput.Length, out iterations, IntPtr.Zero);
+                    uint iterations = 0;
+                    long driverIoctlCode = driverWrapper.DeviceIoControl(WriteIoctlCode, serializedInput, (uint)serializedInput.Length, ref serializedOutput, (uint)serializedOutput.Length, ref iterations, IntPtr.Zero);
 
                     if (driverIoctlCode != 0)
                     {
@@ -163,8 +163,8 @@ namespace BravaRex.HardwareServices
 
                     byte[] serializedOutput = new byte[Marshal.SizeOf(typeof(OutputData))];
 
-                    uint iterations;
-                    long driverIoctlCode = driverWrapper.DeviceIoControl(ReadIoctlCode, serializedInput, (uint)serializedInput.Length, ref serializedOutput, (uint)serializedOutput.Length, out iterations, IntPtr.Zero);
+                    uint iterations = 0;
+                    long driverIoctlCode = driverWrapper.DeviceIoControl(ReadIoctlCode, serializedInput, (uint)serializedInput.Length, ref serializedOutput, (uint)serializedOutput.Length, ref iterations, IntPtr.Zero);
 
                     if (driverIoctlCode != 0)
                     {

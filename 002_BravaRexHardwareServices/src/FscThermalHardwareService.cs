@@ -2,7 +2,7 @@ namespace BravaRex.HardwareServices
 {
     using BravaRex.Common;
     using BravaRex.HardwareServices.ThermalInterfacing;
-    using Microsoft.Practices.Unity;
+    using Unity;
     using System;
     using System.Collections.Generic;
     using System.Linq;

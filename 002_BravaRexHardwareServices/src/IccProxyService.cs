@@ -46,7 +46,7 @@ namespace BravaRex.HardwareServices
         {
             try
             {
-                clockManipulations = IoC.Resolve<IccProxyClockManipulationsClass>();
+                clockManipulations = IoC.Resolve<IIccProxyClockManipulations>();
                 Contract.Assert(clockManipulations != null, "clockManipulations must not be null");
             }
             catch (Exception)
@@ -304,11 +304,12 @@ namespace BravaRex.HardwareServices
         private ulong UpdateClosestFrequency(ulong frequency)
         {
             int index = platformfrequencyList.FindLastIndex(delegate(ulong item) { return item <= frequency; });
-            return platformfrequencyList[index];
+            return index < 0 ? frequency : platformfrequencyList[index];
         }
 
         private void UpdatePlatformFrequencyList(_ICC_CLOCK_RANGES range)
         {
+            platformfrequencyList.Clear();
             if (range.FrequencyMax == range.FrequencyMin)
             {
                 platformfrequencyList.Add(range.FrequencyMin);

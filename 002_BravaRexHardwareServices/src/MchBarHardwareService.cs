@@ -72,7 +72,7 @@ namespace BravaRex.HardwareServices
                     // driver always expects an output byte array of at least length sizeof(uint)
                     byte[] outputData = new byte[write.ReadLength];
 
-                    long driverIoctlCode = biosDriver.DeviceIoControl(ioctlCode, serializedWrite, (uint)serializedWrite.Length, ref outputData, (uint)outputData.Length, out bytesReturned, IntPtr.Zero);
+                    long driverIoctlCode = biosDriver.DeviceIoControl(ioctlCode, serializedWrite, (uint)serializedWrite.Length, ref outputData, (uint)outputData.Length, ref bytesReturned, IntPtr.Zero);
 
                     // If operation fails, then throw exception
                     if (driverIoctlCode != 0)
@@ -136,7 +136,7 @@ namespace BravaRex.HardwareServices
                         // driver always expects an output byte array of at least length sizeof(uint)
                         byte[] outputData = BitConverter.GetBytes(writeData);
 
-                        long driverIoctlCode = biosDriver.DeviceIoControl(ioctlCode, serializedWrite, (uint)serializedWrite.Length, ref outputData, (uint)outputData.Length, out bytesReturned, IntPtr.Zero);
+                        long driverIoctlCode = biosDriver.DeviceIoControl(ioctlCode, serializedWrite, (uint)serializedWrite.Length, ref outputData, (uint)outputData.Length, ref bytesReturned, IntPtr.Zero);
 
                         // If operation fails, then throw exception
                         if (driverIoctlCode != 0)

@@ -408,6 +408,7 @@ namespace BravaRex.HardwareServices
                 // if the bit is still busy on first bit check.
                 for (int count = 0; this.readyBusyBit == ReadBusyBit.Busy && count < ReadyBusyMaxPollCount; count++)
                 {
+                    System.Threading.Thread.Sleep(ReadyBusyPollThreadSleepDuration);
                     result = this.msrService.ReadRawMsr(OcMailBoxAddress);
                     result = (result >> 63) & 0x00000001;
                     this.readyBusyBit = result == 1 ? ReadBusyBit.Busy : ReadBusyBit.Ready;

@@ -125,6 +125,18 @@ namespace BravaRex.HardwareServices
                 acpiDriver = ConnectAcpiDriver();
             }
 
+            // The services' parameterless constructors resolve the drivers
+            if (msrDriver != null)
+            {
+                IoC.RegisterInstance(msrDriver);
+                IoC.RegisterInstance((MsrDriverWrapper)msrDriver);
+            }
+
+            if (acpiDriver != null)
+            {
+                IoC.RegisterInstance("AcpiDriverWrapper", acpiDriver);
+            }
+
             IEvritraSmiService smiService = new NullEvritraSmiService();
 
             if (msrDriver != null)

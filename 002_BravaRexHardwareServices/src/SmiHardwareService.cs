@@ -531,6 +531,7 @@ namespace BravaRex.HardwareServices
                     if (majorRevision >= 3)
                     {
                         Log.LogError("Invalid SMI Major version obtained");
+                        validHeader = false;
                         return false;
                     }
                 }
