@@ -394,9 +394,8 @@ namespace BravaRex.HardwareServices.SystemSimulator
 
         public void GetXmpData(uint profileId, out uint errorCode, out byte[] outBuffer)
         {
-            List<RawXmpInput> values;
             errorCode = this.xmpProfiles.Count == 0 ? XmpNotSupportedError :
-                profileId > 2 || !this.xmpProfiles.TryGetValue(profileId, out values) ? BadXmpProfileError : 0;
+                profileId > 2 || !this.xmpProfiles.ContainsKey(profileId) ? BadXmpProfileError : 0;
             outBuffer = WithError(errorCode, errorCode != 0 ? BitConverter.GetBytes(0) : AcpiHardwareSerialization.ToGetXmpData(
                 this.xmpProfiles[profileId].Select(v => new XmpDisplayValue { Id = (ushort)v.Id, Precision = (byte)v.Precision, DisplayValue = v.DisplayValue })));
         }
