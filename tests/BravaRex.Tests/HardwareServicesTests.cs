@@ -27,7 +27,7 @@ namespace BravaRex.Tests
         /// </summary>
         internal static void StartServices(string simulatorFile, bool enableHardwareRecording = false)
         {
-            FileSystemCommon.XtuDataDirectory = Path.Combine(Path.GetTempPath(), "xtu-tests-" + Guid.NewGuid().ToString("N"));
+            FileSystemCommon.XtuDataDirectory = Path.Combine(Path.GetTempPath(), "xtu-tests");
             Bootstrapper.Initialize(
                 new Dictionary<string, object> { { "enableHardwareRecording", enableHardwareRecording }, { "simulatorFile", simulatorFile } },
                 typeof(ServicesUnityInitializer).Assembly);
