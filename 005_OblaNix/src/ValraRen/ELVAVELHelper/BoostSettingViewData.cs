@@ -8,7 +8,7 @@ using System.Windows.Media;
 
 namespace ValraRen.ELVAVELHelper
 {
-    public class BoostSettingViewData : TallaVan.ViewModel.BaseOblaNix_ViewModel
+    public class BoostSettingViewData : OblaNix.CommonHelper.BaseOblaNix_ViewModel
     {
         public static BitmapImage g_CheckBox = null;
         public static int g_CheckedItems = 0;

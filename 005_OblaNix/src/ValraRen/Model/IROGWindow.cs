@@ -4,6 +4,6 @@ namespace ValraRen.Model
 {
     interface IROGWindow
     {
-        void ROGWindow_SourceInitialized(object sender, EventArgs e);
+        void ELVAVELWindow_SourceInitialized(object sender, EventArgs e);
     }
 }

@@ -15,6 +15,7 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
+using OblaNix.CommonHelper;
 
 namespace ValraRen.TallaVan.ViewModel
 {
@@ -368,7 +369,7 @@ namespace ValraRen.TallaVan.ViewModel
             {
                 if (g_Content.OblaNixNotifyCallback != null)
                 {
-                    WelnoDex.Common.ROGButton _ROGButton = e[0] as WelnoDex.Common.ROGButton;
+                    WelnoDex.Common.ELVAVELButton _ROGButton = e[0] as WelnoDex.Common.ELVAVELButton;
                     if (_ROGButton != null)
                     {
                         int ConfirmReturn = 0;
@@ -389,29 +390,29 @@ namespace ValraRen.TallaVan.ViewModel
         {
             #region "Window Size"
 
-            UserControlWidth = DEFAULT_SCREEN_WIDTH * WelnoDex.Common.ROGBase.WidthScale;
-            UserControlHeight = DEFAULT_SCREEN_HEIGHT * WelnoDex.Common.ROGBase.HeightScale;
-            MiniHeight = 50 * WelnoDex.Common.ROGBase.HeightScale;
+            UserControlWidth = DEFAULT_SCREEN_WIDTH * WelnoDex.Common.ELVAVELBase.WidthScale;
+            UserControlHeight = DEFAULT_SCREEN_HEIGHT * WelnoDex.Common.ELVAVELBase.HeightScale;
+            MiniHeight = 50 * WelnoDex.Common.ELVAVELBase.HeightScale;
 
             #endregion "Window Size"
 
             #region "Text Info Size"
 
-            g_DescribeMessageMargin.Left = 50 * WelnoDex.Common.ROGBase.WidthScale;
-            g_DescribeMessageMargin.Top = 50 * WelnoDex.Common.ROGBase.HeightScale;
+            g_DescribeMessageMargin.Left = 50 * WelnoDex.Common.ELVAVELBase.WidthScale;
+            g_DescribeMessageMargin.Top = 50 * WelnoDex.Common.ELVAVELBase.HeightScale;
             g_RebootTimeMessageMargin.Left = g_RecoveryPanelMargin.Left = g_DescribeMessageMargin.Left;
 
             DescribeMessageMargin = g_DescribeMessageMargin;
-            DescribeFontSize = 24 * WelnoDex.Common.ROGBase.WidthScale;
-            DescribeMessageWidth = (this.DEFAULT_SCREEN_WIDTH - 100) * WelnoDex.Common.ROGBase.WidthScale;
+            DescribeFontSize = 24 * WelnoDex.Common.ELVAVELBase.WidthScale;
+            DescribeMessageWidth = (this.DEFAULT_SCREEN_WIDTH - 100) * WelnoDex.Common.ELVAVELBase.WidthScale;
 
             #endregion "Text Info Size"
 
             #region "Button Size"
 
-            ButtonWidth = 410 * WelnoDex.Common.ROGBase.WidthScale;
-            g_ButtonMargin.Right = 50 * WelnoDex.Common.ROGBase.WidthScale;
-            g_ButtonMargin.Bottom = 25 * WelnoDex.Common.ROGBase.HeightScale;
+            ButtonWidth = 410 * WelnoDex.Common.ELVAVELBase.WidthScale;
+            g_ButtonMargin.Right = 50 * WelnoDex.Common.ELVAVELBase.WidthScale;
+            g_ButtonMargin.Bottom = 25 * WelnoDex.Common.ELVAVELBase.HeightScale;
             ButtonMargin = g_ButtonMargin;
 
             #endregion "Button Size"

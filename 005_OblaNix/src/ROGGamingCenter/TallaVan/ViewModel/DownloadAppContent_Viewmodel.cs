@@ -1,6 +1,7 @@
 using System.Windows;
 using WelnoDex.Common;
 using ValraRen.TallaVan.View;
+using OblaNix.CommonHelper;
 
 namespace ValraRen.TallaVan.ViewModel
 {
@@ -35,23 +36,23 @@ namespace ValraRen.TallaVan.ViewModel
 
         public override void ROGComponent_ChangeSize()
         {
-            UserControlWidth = DEFAULT_SCREEN_WIDTH * ROGBase.WidthScale;
-            UserControlHeight = DEFAULT_SCREEN_HEIGHT * ROGBase.HeightScale;
+            UserControlWidth = DEFAULT_SCREEN_WIDTH * ELVAVELBase.WidthScale;
+            UserControlHeight = DEFAULT_SCREEN_HEIGHT * ELVAVELBase.HeightScale;
 
-            QRCodeWidth = 128 * ROGBase.WidthScale;
-            ButtonWidth = 410 * ROGBase.WidthScale;
+            QRCodeWidth = 128 * ELVAVELBase.WidthScale;
+            ButtonWidth = 410 * ELVAVELBase.WidthScale;
 
-            DescribeFontSize = 24 * ROGBase.WidthScale;
-            g_DescribeMessageMargin.Top = 50 * ROGBase.HeightScale;
-            g_DescribeMessageMargin.Left = 55 * ROGBase.WidthScale;
+            DescribeFontSize = 24 * ELVAVELBase.WidthScale;
+            g_DescribeMessageMargin.Top = 50 * ELVAVELBase.HeightScale;
+            g_DescribeMessageMargin.Left = 55 * ELVAVELBase.WidthScale;
             this.DescribeMessageMargin = g_DescribeMessageMargin;
 
-            QRCodePanelHeight = 255 * ROGBase.HeightScale;
-            g_AndroidQRCodeMargin.Top = g_iOSQRCodeMargin.Top = g_ChinaAreaQRCodeMargin.Top = 120 * ROGBase.HeightScale;
-            g_iOSQRCodeMargin.Left = 345 * ROGBase.WidthScale;
-            g_AndroidQRCodeMargin.Left = 110 * ROGBase.WidthScale;
-            g_ChinaAreaQRCodeMargin.Right = 40 * ROGBase.WidthScale;
-            ChinaQRCodePanelWidth = 150 * ROGBase.HeightScale;
+            QRCodePanelHeight = 255 * ELVAVELBase.HeightScale;
+            g_AndroidQRCodeMargin.Top = g_iOSQRCodeMargin.Top = g_ChinaAreaQRCodeMargin.Top = 120 * ELVAVELBase.HeightScale;
+            g_iOSQRCodeMargin.Left = 345 * ELVAVELBase.WidthScale;
+            g_AndroidQRCodeMargin.Left = 110 * ELVAVELBase.WidthScale;
+            g_ChinaAreaQRCodeMargin.Right = 40 * ELVAVELBase.WidthScale;
+            ChinaQRCodePanelWidth = 150 * ELVAVELBase.HeightScale;
             this.AndroidQRCodeMargin = g_AndroidQRCodeMargin;
             this.iOSQRCodeMargin = g_iOSQRCodeMargin;
             this.ChinaAreaQRCodeMargin = g_ChinaAreaQRCodeMargin;

@@ -8,6 +8,7 @@ using WelnoDex.Common;
 using WelnoDex.Structure;
 using ValraRen.TallaVan.View;
 using static ValraRenXMLHelper.ROGReleaseFileListXmlHelper;
+using OblaNix.CommonHelper;
 
 namespace ValraRen.TallaVan.ViewModel
 {
@@ -140,7 +141,7 @@ namespace ValraRen.TallaVan.ViewModel
         {
             if (g_Content != null && g_Content.OblaNixNotifyCallback != null)
             {
-                ROGButton g_Button = e[0] as ROGButton;
+                ELVAVELButton g_Button = e[0] as ELVAVELButton;
                 if (g_Button != null)
                 {
                     int i_IsOK = 0;
@@ -154,38 +155,38 @@ namespace ValraRen.TallaVan.ViewModel
 
         public override void ROGComponent_ChangeSize()
         {
-            UserControlWidth = DEFAULT_SCREEN_WIDTH * ROGBase.WidthScale;
-            UserControlHeight = DEFAULT_SCREEN_HEIGHT * ROGBase.HeightScale;
-            MiniHeight = 40 * ROGBase.HeightScale;
+            UserControlWidth = DEFAULT_SCREEN_WIDTH * ELVAVELBase.WidthScale;
+            UserControlHeight = DEFAULT_SCREEN_HEIGHT * ELVAVELBase.HeightScale;
+            MiniHeight = 40 * ELVAVELBase.HeightScale;
 
-            g_RecoveryPanelMargin.Left = g_DescribeMessageMargin.Left = g_RebootTimeMessageMargin.Left = 50 * ROGBase.WidthScale;
-            g_DescribeMessageMargin.Top = 50 * ROGBase.HeightScale;
+            g_RecoveryPanelMargin.Left = g_DescribeMessageMargin.Left = g_RebootTimeMessageMargin.Left = 50 * ELVAVELBase.WidthScale;
+            g_DescribeMessageMargin.Top = 50 * ELVAVELBase.HeightScale;
             this.DescribeMessageMargin = g_DescribeMessageMargin;
 
-            this.DescribeFontSize = 20 * ROGBase.WidthScale;
+            this.DescribeFontSize = 20 * ELVAVELBase.WidthScale;
 
-            this.ListViewFontSize = 18 * ROGBase.WidthScale;
+            this.ListViewFontSize = 18 * ELVAVELBase.WidthScale;
 
-            this.DescribeMessageWidth = (DEFAULT_SCREEN_WIDTH - 100) * ROGBase.WidthScale;
+            this.DescribeMessageWidth = (DEFAULT_SCREEN_WIDTH - 100) * ELVAVELBase.WidthScale;
 
-            g_TrustDeviceCheckMessageMargin.Left = 35 * ROGBase.WidthScale;
+            g_TrustDeviceCheckMessageMargin.Left = 35 * ELVAVELBase.WidthScale;
             this.TrustDeviceCheckMessageMargin = g_TrustDeviceCheckMessageMargin;
 
-            g_CheckBoxPanelMargin.Left = 50 * ROGBase.WidthScale;
-            g_CheckBoxPanelMargin.Bottom = 120 * ROGBase.HeightScale;
+            g_CheckBoxPanelMargin.Left = 50 * ELVAVELBase.WidthScale;
+            g_CheckBoxPanelMargin.Bottom = 120 * ELVAVELBase.HeightScale;
             this.CheckBoxPanelMargin = g_CheckBoxPanelMargin;
 
-            this.CheckBoxPanelWidth = 700 * ROGBase.WidthScale;
+            this.CheckBoxPanelWidth = 700 * ELVAVELBase.WidthScale;
 
-            this.ButtonWidth = 410 * ROGBase.WidthScale;
-            g_ButtonMargin.Right = 50 * ROGBase.WidthScale;
-            g_ButtonMargin.Bottom = 25 * ROGBase.HeightScale;
+            this.ButtonWidth = 410 * ELVAVELBase.WidthScale;
+            g_ButtonMargin.Right = 50 * ELVAVELBase.WidthScale;
+            g_ButtonMargin.Bottom = 25 * ELVAVELBase.HeightScale;
             this.ButtonMargin = g_ButtonMargin;
 
-            this.ListViewWidth = 650 * ROGBase.WidthScale;
-            this.ListViewHeight = 330 * ROGBase.HeightScale;
-            g_ListViewMargin.Left = 50 * ROGBase.WidthScale;
-            g_ListViewMargin.Top = 140 * ROGBase.HeightScale;
+            this.ListViewWidth = 650 * ELVAVELBase.WidthScale;
+            this.ListViewHeight = 330 * ELVAVELBase.HeightScale;
+            g_ListViewMargin.Left = 50 * ELVAVELBase.WidthScale;
+            g_ListViewMargin.Top = 140 * ELVAVELBase.HeightScale;
             this.ListViewMargin = g_ListViewMargin;
         }
 

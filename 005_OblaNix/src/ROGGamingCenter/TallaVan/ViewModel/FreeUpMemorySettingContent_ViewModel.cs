@@ -10,6 +10,7 @@ using ValraRenXMLHelper;
 
 using ValraRen.TallaVan.View;
 using ValraRen.TallaVan.Model;
+using OblaNix.CommonHelper;
 #pragma warning disable 1591
 
 namespace ValraRen.TallaVan.ViewModel
@@ -225,19 +226,19 @@ namespace ValraRen.TallaVan.ViewModel
         public override void ROGComponent_ChangeSize()
         {
 
-            UserControlWidth = DEFAULT_SCREEN_WIDTH * ROGBase.WidthScale;
-            UserControlHeight = DEFAULT_SCREEN_HEIGHT * ROGBase.HeightScale;
+            UserControlWidth = DEFAULT_SCREEN_WIDTH * ELVAVELBase.WidthScale;
+            UserControlHeight = DEFAULT_SCREEN_HEIGHT * ELVAVELBase.HeightScale;
 
-            DescribeFontSize = 20 * ROGBase.WidthScale;
+            DescribeFontSize = 20 * ELVAVELBase.WidthScale;
 
-            g_CancelButtonMargin.Right = 230 * ROGBase.WidthScale;
-            g_CancelButtonMargin.Top = 795 * ROGBase.HeightScale;
+            g_CancelButtonMargin.Right = 230 * ELVAVELBase.WidthScale;
+            g_CancelButtonMargin.Top = 795 * ELVAVELBase.HeightScale;
             CancelButtonMargin = g_CancelButtonMargin;
-            g_ProcessesListMargin.Left = g_SelectedProcessMargin.Left = g_DescribeMargin.Left = g_TablListMargin.Left = 45 * ROGBase.WidthScale;
-            g_DescribeMargin.Top = 50 * ROGBase.HeightScale;
-            g_TablListMargin.Top = 125 * ROGBase.HeightScale;
-            g_SelectedProcessMargin.Top = 790 * ROGBase.HeightScale;
-            g_ProcessesListMargin.Top = 200 * ROGBase.HeightScale;
+            g_ProcessesListMargin.Left = g_SelectedProcessMargin.Left = g_DescribeMargin.Left = g_TablListMargin.Left = 45 * ELVAVELBase.WidthScale;
+            g_DescribeMargin.Top = 50 * ELVAVELBase.HeightScale;
+            g_TablListMargin.Top = 125 * ELVAVELBase.HeightScale;
+            g_SelectedProcessMargin.Top = 790 * ELVAVELBase.HeightScale;
+            g_ProcessesListMargin.Top = 200 * ELVAVELBase.HeightScale;
 
             SelectedProcessMargin = g_SelectedProcessMargin;
 
@@ -251,7 +252,7 @@ namespace ValraRen.TallaVan.ViewModel
         public override void ExecuteMouseEvent(object[] e)
         {
             IsEnableButton = false;
-            ROGButton roGButton = e[0] as ROGButton;
+            ELVAVELButton roGButton = e[0] as ELVAVELButton;
             if (roGButton != null)
             {
                 switch (roGButton.Name)

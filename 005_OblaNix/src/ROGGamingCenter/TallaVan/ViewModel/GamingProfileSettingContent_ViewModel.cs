@@ -19,6 +19,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using ValraRenXMLHelper.ROGGamingProfileXmlHelper;
 using System.Windows.Threading;
+using OblaNix.CommonHelper;
 
 namespace ValraRen.TallaVan.ViewModel
 {
@@ -116,7 +117,7 @@ namespace ValraRen.TallaVan.ViewModel
 
             g_GamingProfileXmlHelper.SelectProfileIndex = g_ProfileSelectIndex;
 
-            IconFrame = new ImageBrush(new BitmapImage(new Uri(ROGBase.UsedUIResourcePath + @"briveria_rog_profile_thumbnail_big.png")));
+            IconFrame = new ImageBrush(new BitmapImage(new Uri(ELVAVELBase.UsedUIResourcePath + @"briveria_rog_profile_thumbnail_big.png")));
             LoadIconImage(g_ProfileSelectIndex, false);
 
             ProfileName = g_GamingProfileXmlHelper.ProfileName;
@@ -450,63 +451,63 @@ namespace ValraRen.TallaVan.ViewModel
 
         public override void ROGComponent_ChangeSize()
         {
-            UserControlWidth = DEFAULT_SCREEN_WIDTH * ROGBase.WidthScale;
-            UserControlHeight = DEFAULT_SCREEN_HEIGHT * ROGBase.HeightScale;
+            UserControlWidth = DEFAULT_SCREEN_WIDTH * ELVAVELBase.WidthScale;
+            UserControlHeight = DEFAULT_SCREEN_HEIGHT * ELVAVELBase.HeightScale;
 
-            g_SwitchModuleMargin.Top = ((50d) * ROGBase.WidthScale);
-            g_ResetMargin.Left = ((25d) * ROGBase.WidthScale);
-            g_SwitchModuleMargin.Left = ((20d) * ROGBase.WidthScale);
+            g_SwitchModuleMargin.Top = ((50d) * ELVAVELBase.WidthScale);
+            g_ResetMargin.Left = ((25d) * ELVAVELBase.WidthScale);
+            g_SwitchModuleMargin.Left = ((20d) * ELVAVELBase.WidthScale);
             SwitchModuleMargin = g_SwitchModuleMargin;
             ResetMargin = g_ResetMargin;
 
-            g_CancelButtonMargin.Right = ((210d) * ROGBase.WidthScale);
-            g_CancelButtonMargin.Top = ((570d) * ROGBase.HeightScale);
+            g_CancelButtonMargin.Right = ((210d) * ELVAVELBase.WidthScale);
+            g_CancelButtonMargin.Top = ((570d) * ELVAVELBase.HeightScale);
             CancelButtonMargin = g_CancelButtonMargin;
 
-            ItemTitleFontSize = 20d * ROGBase.WidthScale;
+            ItemTitleFontSize = 20d * ELVAVELBase.WidthScale;
 
-            g_LaunchAppTextMargin.Right = ((10d) * ROGBase.WidthScale);
+            g_LaunchAppTextMargin.Right = ((10d) * ELVAVELBase.WidthScale);
             LaunchAppTextMargin = g_LaunchAppTextMargin;
 
-            g_IconImageMargin.Top = (200d) * ROGBase.HeightScale;
+            g_IconImageMargin.Top = (200d) * ELVAVELBase.HeightScale;
             IconImageMargin = g_IconImageMargin;
-            IconImageSize = (95d) * ROGBase.WidthScale;
+            IconImageSize = (95d) * ELVAVELBase.WidthScale;
 
-            ScrollViewHeight = (400d) * ROGBase.HeightScale;
-            ScrollViewWidth = (450d) * ROGBase.WidthScale;
-            g_ScrollViewMargin.Left = ((410d) * ROGBase.WidthScale);
-            g_ScrollViewMargin.Top = ((125d) * ROGBase.HeightScale);
+            ScrollViewHeight = (400d) * ELVAVELBase.HeightScale;
+            ScrollViewWidth = (450d) * ELVAVELBase.WidthScale;
+            g_ScrollViewMargin.Left = ((410d) * ELVAVELBase.WidthScale);
+            g_ScrollViewMargin.Top = ((125d) * ELVAVELBase.HeightScale);
             ScrollViewMargin = g_ScrollViewMargin;
 
-            RectWidth = (318d) * ROGBase.WidthScale;
-            RectHeight = (400d) * ROGBase.HeightScale;
-            g_RectMargin.Left = ((25d) * ROGBase.WidthScale);
-            g_RectMargin.Top = ((125d) * ROGBase.HeightScale);
+            RectWidth = (318d) * ELVAVELBase.WidthScale;
+            RectHeight = (400d) * ELVAVELBase.HeightScale;
+            g_RectMargin.Left = ((25d) * ELVAVELBase.WidthScale);
+            g_RectMargin.Top = ((125d) * ELVAVELBase.HeightScale);
             RectMargin = g_RectMargin;
 
-            g_IconFrameMargin.Left = ((110d) * ROGBase.WidthScale);
-            g_IconFrameMargin.Top = ((165d) * ROGBase.HeightScale);
+            g_IconFrameMargin.Left = ((110d) * ELVAVELBase.WidthScale);
+            g_IconFrameMargin.Top = ((165d) * ELVAVELBase.HeightScale);
             IconFrameMargin = g_IconFrameMargin;
 
-            IconFrameWidth = (143d) * ROGBase.WidthScale;
-            IconFrameHeight = (143d) * ROGBase.HeightScale;
+            IconFrameWidth = (143d) * ELVAVELBase.WidthScale;
+            IconFrameHeight = (143d) * ELVAVELBase.HeightScale;
 
-            g_LaunchAppMargin.Left = g_ProfileNameMargin.Left = ((50d) * ROGBase.WidthScale);
-            g_LaunchAppMargin.Top = (325d) * ROGBase.HeightScale;
+            g_LaunchAppMargin.Left = g_ProfileNameMargin.Left = ((50d) * ELVAVELBase.WidthScale);
+            g_LaunchAppMargin.Top = (325d) * ELVAVELBase.HeightScale;
             LaunchAppMargin = g_LaunchAppMargin;
-            g_ProfileNameMargin.Top = (420d) * ROGBase.HeightScale;
+            g_ProfileNameMargin.Top = (420d) * ELVAVELBase.HeightScale;
             ProfileNameMargin = g_ProfileNameMargin;
 
-            LeftGridHeight = (85d) * ROGBase.HeightScale;
+            LeftGridHeight = (85d) * ELVAVELBase.HeightScale;
 
-            ItemNameWidth = 200d * ROGBase.WidthScale;
-            g_ItemPadding.Top = (20d) * ROGBase.HeightScale;
+            ItemNameWidth = 200d * ELVAVELBase.WidthScale;
+            g_ItemPadding.Top = (20d) * ELVAVELBase.HeightScale;
             ItemPadding = g_ItemPadding;
         }
 
         public override void ExecuteMouseEvent(object[] e)
         {
-            ROGButton btn = e[0] as ROGButton;
+            ELVAVELButton btn = e[0] as ELVAVELButton;
             if (btn != null)
             {
                 switch (btn.Name)
@@ -1492,9 +1493,9 @@ namespace ValraRen.TallaVan.ViewModel
 
         #region Static-Field
         static string[] DefaultGamingModeImage = {null,
-                ROGBase.UsedUIResourcePath + @"briveria_rog_ic_gamingprofile1.png",
-                ROGBase.UsedUIResourcePath + @"briveria_rog_ic_gamingprofile2.png",
-                ROGBase.UsedUIResourcePath + @"briveria_rog_ic_gamingprofile3.png"
+                ELVAVELBase.UsedUIResourcePath + @"briveria_rog_ic_gamingprofile1.png",
+                ELVAVELBase.UsedUIResourcePath + @"briveria_rog_ic_gamingprofile2.png",
+                ELVAVELBase.UsedUIResourcePath + @"briveria_rog_ic_gamingprofile3.png"
         };
         #endregion
 

@@ -9,6 +9,7 @@ using WelnoDex.Structure;
 using ValraRenXMLHelper;
 using ValraRen.TallaVan.View;
 using WelnoDex.Module;
+using OblaNix.CommonHelper;
 #pragma warning disable 1591
 
 namespace ValraRen.TallaVan.ViewModel
@@ -72,37 +73,37 @@ namespace ValraRen.TallaVan.ViewModel
         public override void ROGComponent_ChangeSize()
         {
             //parent
-            UserControlWidth = DEFAULT_SCREEN_WIDTH * ROGBase.WidthScale;
-            UserControlHeight = DEFAULT_SCREEN_HEIGHT * ROGBase.HeightScale;
+            UserControlWidth = DEFAULT_SCREEN_WIDTH * ELVAVELBase.WidthScale;
+            UserControlHeight = DEFAULT_SCREEN_HEIGHT * ELVAVELBase.HeightScale;
 
             //checkBox
-            CheckBoxPanelHeight = 45 * ROGBase.HeightScale;
-            CheckBoxPanelWidth = 80 * ROGBase.WidthScale;
+            CheckBoxPanelHeight = 45 * ELVAVELBase.HeightScale;
+            CheckBoxPanelWidth = 80 * ELVAVELBase.WidthScale;
 
             //button
-            HeadFontSize = 20 * ROGBase.WidthScale;
-            ButtonWidth = 410 * ROGBase.WidthScale;
-            g_ListViewMargin.Top = 20 * ROGBase.HeightScale;
-            g_ListViewMargin.Left = 25 * ROGBase.WidthScale;
+            HeadFontSize = 20 * ELVAVELBase.WidthScale;
+            ButtonWidth = 410 * ELVAVELBase.WidthScale;
+            g_ListViewMargin.Top = 20 * ELVAVELBase.HeightScale;
+            g_ListViewMargin.Left = 25 * ELVAVELBase.WidthScale;
             ListViewMargin = g_ListViewMargin;
-            ListViewWidth = 575 * ROGBase.WidthScale;
-            ListViewHeight = 315 * ROGBase.HeightScale;
-            HeadTitleWidth = 250 * ROGBase.WidthScale;
+            ListViewWidth = 575 * ELVAVELBase.WidthScale;
+            ListViewHeight = 315 * ELVAVELBase.HeightScale;
+            HeadTitleWidth = 250 * ELVAVELBase.WidthScale;
 
             //label
-            DescribeFontSize = 20 * ROGBase.WidthScale;
-            g_DescribeMessageMargin.Top = 20 * ROGBase.HeightScale;
-            g_DescribeMessageMargin.Left = 25 * ROGBase.WidthScale;
+            DescribeFontSize = 20 * ELVAVELBase.WidthScale;
+            g_DescribeMessageMargin.Top = 20 * ELVAVELBase.HeightScale;
+            g_DescribeMessageMargin.Left = 25 * ELVAVELBase.WidthScale;
             DescribeMessageMargin = g_DescribeMessageMargin;
 
             //item
-            ListItemFontSize = 18 * ROGBase.WidthScale;
+            ListItemFontSize = 18 * ELVAVELBase.WidthScale;
 
-            TrustDeviceListHeight = 270 * ROGBase.HeightScale;
-            TrustDeviceListWidth = 570 * ROGBase.HeightScale;
+            TrustDeviceListHeight = 270 * ELVAVELBase.HeightScale;
+            TrustDeviceListWidth = 570 * ELVAVELBase.HeightScale;
 
 
-            g_TitlePadding.Left = 5 * ROGBase.WidthScale;
+            g_TitlePadding.Left = 5 * ELVAVELBase.WidthScale;
             TitlePadding = g_TitlePadding;
         }
 

@@ -24,12 +24,12 @@ namespace ValraRen.TallaVan.View
         #endregion
 
         #region Public method
-        public ROGPopupWindow ParentWindow { get; set; }
+        public ELVAVELPopupWindow ParentWindow { get; set; }
         #endregion
 
         public AndroidConnectContent()
         {
-            this.Resources.MergedDictionaries.Add(ROGBase.LoadResource());
+            this.Resources.MergedDictionaries.Add(ELVAVELBase.LoadResource());
             InitializeComponent();
             ViewModel = this.DataContext as AndroidConnectContent_ViewModel;
         }

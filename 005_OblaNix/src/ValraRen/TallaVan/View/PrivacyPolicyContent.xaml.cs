@@ -27,12 +27,12 @@ namespace ValraRen.TallaVan.View
         #endregion
 
         #region Public method
-        public ROGPopupWindow ParentWindow { get; set; }
+        public ELVAVELPopupWindow ParentWindow { get; set; }
         #endregion
 
         public PrivacyPolicyContent()
         {
-            this.Resources.MergedDictionaries.Add(ROGBase.LoadResource());
+            this.Resources.MergedDictionaries.Add(ELVAVELBase.LoadResource());
             InitializeComponent();
             ViewModel = this.DataContext as PrivacyPublicyContent_ViewModel;
             BackgroundWorker background = new BackgroundWorker()
@@ -147,7 +147,7 @@ namespace ValraRen.TallaVan.View
        
        #region IROGPopupContentWindow 成員
 
-        public ROGPopupWindow PopupWindow
+        public ELVAVELPopupWindow PopupWindow
         {
             get 
             {

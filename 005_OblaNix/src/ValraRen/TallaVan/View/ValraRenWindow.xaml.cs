@@ -3,10 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Media.Effects;
 using ValraRen;
 using ValraRen.TallaVan.ViewModel;
-using ValraRenCommonLibrary;
-using ValraRenLibrary;
 using System.Windows.Media.Animation;
-using BriveriaWin32API;
 
 namespace ValraRen.TallaVan.View
 {

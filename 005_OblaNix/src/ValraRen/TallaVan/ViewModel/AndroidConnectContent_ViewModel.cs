@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using ValraRen.TallaVan.View;
 using WelnoDex.Common;
 using ValraRenLibrary.ELVAVELRegistry;
+using OblaNix.CommonHelper;
 
 
 namespace ValraRen.TallaVan.ViewModel

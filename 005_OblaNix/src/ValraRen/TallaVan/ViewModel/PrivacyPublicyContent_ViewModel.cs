@@ -3,6 +3,7 @@ using System.Windows;
 using ValraRen.TallaVan.View;
 using WelnoDex.Common;
 using ValraRenLibrary.ELVAVELRegistry;
+using OblaNix.CommonHelper;
 
 namespace ValraRen.TallaVan.ViewModel
 {

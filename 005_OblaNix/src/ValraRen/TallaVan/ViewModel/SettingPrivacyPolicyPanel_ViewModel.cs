@@ -4,6 +4,7 @@ using System.Windows.Input;
 using WelnoDex.Common;
 using ValraRen.TallaVan.View;
 using ValraRenLibrary.ELVAVELRegistry;
+using OblaNix.CommonHelper;
 
 
 namespace ValraRen.TallaVan.ViewModel

@@ -11,6 +11,7 @@ using ValraRenLibrary.ROGSystemInformation;
 using ValraRen.TallaVan.View;
 
 using WelnoDex.Common;
+using OblaNix.CommonHelper;
 
 namespace ValraRen.TallaVan.ViewModel
 {
@@ -123,28 +124,28 @@ namespace ValraRen.TallaVan.ViewModel
 
         public override void ROGComponent_ChangeSize()
         {
-            this.UserControlWidth = 450 * ROGBase.WidthScale;
-            this.UserControlHeight = 730 * ROGBase.HeightScale;
+            this.UserControlWidth = 450 * ELVAVELBase.WidthScale;
+            this.UserControlHeight = 730 * ELVAVELBase.HeightScale;
 
-            g_UserControlMargin.Top = 100 * ROGBase.HeightScale;
+            g_UserControlMargin.Top = 100 * ELVAVELBase.HeightScale;
             this.UserControlMargin = g_UserControlMargin;
 
-            this.DataValueFontSize = 18 * ROGBase.WidthScale;
-            this.DataNameFontSize = 20 * ROGBase.WidthScale;
-            this.SubtTitleFontSize = 20 * ROGBase.WidthScale;
+            this.DataValueFontSize = 18 * ELVAVELBase.WidthScale;
+            this.DataNameFontSize = 20 * ELVAVELBase.WidthScale;
+            this.SubtTitleFontSize = 20 * ELVAVELBase.WidthScale;
 
-            this.FreeUpPanelWidth = 252 * ROGBase.WidthScale;
-            this.FreeUpPanelHeight = 50 * ROGBase.HeightScale;
+            this.FreeUpPanelWidth = 252 * ELVAVELBase.WidthScale;
+            this.FreeUpPanelHeight = 50 * ELVAVELBase.HeightScale;
 
-            g_PieChartMargin.Top = 45 * ROGBase.HeightScale;
+            g_PieChartMargin.Top = 45 * ELVAVELBase.HeightScale;
             this.PieChartMargin = g_PieChartMargin;
 
-            g_FreeUpPanelMargin.Top = 8 * ROGBase.HeightScale;
+            g_FreeUpPanelMargin.Top = 8 * ELVAVELBase.HeightScale;
             this.FreeUpPanelMargin = g_FreeUpPanelMargin;
 
-            this.PieChartDataHeight = 50 * ROGBase.HeightScale;
+            this.PieChartDataHeight = 50 * ELVAVELBase.HeightScale;
 
-            g_PieCharDataMargin.Left = 10 * ROGBase.WidthScale;
+            g_PieCharDataMargin.Left = 10 * ELVAVELBase.WidthScale;
             this.PieCharDataMargin = g_PieCharDataMargin;
         }
 
@@ -182,7 +183,7 @@ namespace ValraRen.TallaVan.ViewModel
             {
                 FreeUpMemorySettingContent contentPanel = new FreeUpMemorySettingContent();
 
-                ROGPopupWindow rogWindow = new ROGPopupWindow();
+                ELVAVELPopupWindow rogWindow = new ELVAVELPopupWindow();
                 rogWindow.Owner = ParentWindow;
                 rogWindow.SetWindowContent(contentPanel);
                 rogWindow.Width = this.ParentWindow.Width;

@@ -10,6 +10,7 @@ using ValraRenLibrary.ROGXMLHelper;
 using ValraRenLibrary.ELVAVELRegistry;
 using SelriNia;
 using SelriNia.iOSStyle;
+using OblaNix.CommonHelper;
 
 namespace ValraRen.TallaVan.ViewModel
 {

@@ -1,8 +1,8 @@
 using System.Windows;
 
-namespace ValraRen.TallaVan.Model
+namespace OblaNix.CommonHelper
 {
-    interface IOblaNix
+    public interface IOblaNix
     {
         void Control_Loaded(object sender, RoutedEventArgs e);
         void Control_Unloaded(object sender, RoutedEventArgs e);
