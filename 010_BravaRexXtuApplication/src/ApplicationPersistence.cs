@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Linq;
-using Microsoft.Practices.Unity;
+using Unity;
 using BravaRex.Common;
 using BravaRex.HardwareAccess;
 
@@ -43,6 +43,7 @@ namespace BravaRex.XtuApplication
             Contract.Assert(tuningSystem != null, "tuningSystem must not be null");
             Contract.Assert(watchdogAccess != null, "watchdogAccess must not be null");
             Contract.Assert(serviceInfo != null, "serviceInfo must not be null");
+            Contract.Assert(acpiHwInit != null, "acpiHwInit must not be null");
 
             this.persistenceDevice = persistenceDevice;
             this.stateNotifier = stateNotifier;

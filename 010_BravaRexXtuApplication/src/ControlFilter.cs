@@ -69,7 +69,7 @@ namespace BravaRex.XtuApplication
             foreach (var ratioControl in completeControlList.Where(v => (ControlIdHelper.IsTurboRatioControl(v.ControlId) || (v.ControlId == 63))))
             {
                 var subset = ratioControl.SupportedValues.ToList();
-                subset.RemoveAll(v => v > lockTurboMaxRatio);
+                subset.RemoveAll(v => lockTurboMaxRatio > 0 && v > lockTurboMaxRatio);
                 ratioControl.SupportedValues = subset;
             }
 
@@ -169,13 +169,13 @@ namespace BravaRex.XtuApplication
                 // *------------------------------------
                 // *  Max Turbo = 59x
                 // *  Core-to-Bclk Offset  = 0x16 (22x)
-                case ProcessorFamily.Sandybridge:
+                case ProcessorFamily.SandyBridge:
                     return SandyBridgeMaxRatio;
 
                 // *------------------------------------
                 // *  2nd Generation Intel Core Processor E-series
                 // *------------------------------------
-                case ProcessorFamily.SandybridgeE:
+                case ProcessorFamily.SandyBridgeE:
                     return SandyBridgeEMaxRatio;
 
                 // *--------------------------------------
@@ -183,7 +183,7 @@ namespace BravaRex.XtuApplication
                 // +-------------------------------------
                 // *  Max Turbo = 63x
                 // *  Core-to-Bclk Offset = 0x1A (26x)
-                case ProcessorFamily.Ivybridge:
+                case ProcessorFamily.IvyBridge:
                     return IvyBridgeMaxRatio;
 
                 case ProcessorFamily.Haswell:

@@ -218,15 +218,15 @@ namespace BravaRex.XtuApplication
             for (int i = 0; i < ratioArray.Length; i++)
             {
                 temp = tuningState.FirstOrDefault(v => v.ControlId == turboCoreRatios[i]);
-                tempSupportedValues = temp.SupportedValues.ToList();
 
                 if (temp != null)
                 {
+                    tempSupportedValues = temp.SupportedValues.ToList();
                     if (tempSupportedValues.Contains(ratioArray[i]))
                     {
                         temp.Proposed = ratioArray[i];
                     }
-                    else
+                    else if (tempSupportedValues.Count > 0)
                     {
                         temp.Proposed = tempSupportedValues.Max();
                     }
@@ -1054,7 +1054,7 @@ namespace BravaRex.XtuApplication
                 }
                 else
                 {
-                    return;
+                    continue;
                 }
             }
         }

@@ -22,12 +22,20 @@ namespace BravaRex.XtuApplication
         /// </summary>
         public ServiceInformation()
         {
-            Dictionary<string, string> cpuInfo = ObtainCPUInfo();
+            Dictionary<string, string> cpuInfo = new Dictionary<string, string>();
+            try
+            {
+                cpuInfo = ObtainCPUInfo();
 
-            AppendWatchdogInfo(ref cpuInfo);
-            AppendPlatformInfo(ref cpuInfo);
-            AppendServiceInfo(ref cpuInfo);
-            AppendBiosInfo(ref cpuInfo);
+                AppendWatchdogInfo(ref cpuInfo);
+                AppendPlatformInfo(ref cpuInfo);
+                AppendServiceInfo(ref cpuInfo);
+                AppendBiosInfo(ref cpuInfo);
+            }
+            catch (Exception e)
+            {
+                Log.LogError(e + "Exception gathering the service information");
+            }
 
             serviceInformation = cpuInfo;
         }
@@ -167,13 +175,13 @@ namespace BravaRex.XtuApplication
 
                 /* Overclocking capability report */
 
-                bool isOCLocked = ocMailboxAccess.RatioSupported(MailboxDomain.System);
+                bool isOCLocked = ocMailboxAccess.RatioSupported(MailboxDomain.Cpu);
                 processorInfo["ProcessorIACoreOCEnabled"] = isOCLocked.ToString();
 
                 bool isClrOCLocked = ocMailboxAccess.RatioSupported(MailboxDomain.Uncore);
                 processorInfo["ProcessorClrOCEnabled"] = isClrOCLocked.ToString();
 
-                bool isGfxOCLocked = ocMailboxAccess.RatioSupported(MailboxDomain.Graphics);
+                bool isGfxOCLocked = ocMailboxAccess.RatioSupported(MailboxDomain.Gpu);
                 processorInfo["ProcessorGfxOCEnabled"] = isGfxOCLocked.ToString();
             }
             catch (Exception e)

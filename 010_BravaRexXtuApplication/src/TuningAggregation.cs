@@ -5,7 +5,7 @@ namespace BravaRex.XtuApplication
     using System.Linq;
     using BravaRex.Common;
     using BravaRex.HardwareAccessInterfaces;
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     /// <summary>
     /// This class is used to combine the tuning controls of the leaf nodes of a hardware device subtree.  Results are combined of the

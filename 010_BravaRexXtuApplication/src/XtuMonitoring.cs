@@ -8,7 +8,7 @@ using System.Threading;
 using BravaRex.Common;
 using BravaRex.Common.Privileges;
 using BravaRex.HardwareAccessInterfaces;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace BravaRex.XtuApplication
 {
@@ -55,7 +55,10 @@ namespace BravaRex.XtuApplication
         {
             get
             {
-                return curValues;
+                lock (curValues)
+                {
+                    return new Dictionary<uint, decimal>(curValues);
+                }
             }
         }
 
@@ -296,7 +299,10 @@ namespace BravaRex.XtuApplication
                                     }
                                 }
 
-                                curValues[curMonitor.MonitorId] = curMonitorValue;
+                                lock (curValues)
+                                {
+                                    curValues[curMonitor.MonitorId] = curMonitorValue;
+                                }
                             }
                         }
                     }

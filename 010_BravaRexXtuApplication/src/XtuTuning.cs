@@ -8,7 +8,7 @@ namespace BravaRex.XtuApplication
     using System.Threading;
     using Common;
     using HardwareAccess;
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     /// <summary>
     /// XtuTuning Class
@@ -388,6 +388,7 @@ namespace BravaRex.XtuApplication
                 forceRebootFlag ? "requires" : "does not require");
 
             bool success = true;
+            var written = new List<KeyValuePair<ProposableTuningControl, decimal>>();
             foreach (ProposableTuningControl diffEntry in orderedActivationList)
             {
                 Log.LogImportant(
@@ -404,12 +405,19 @@ namespace BravaRex.XtuApplication
 
                     // ICH-2047 Discard changes if a tuning control write failure occurs
                     this.tuningAggregator.Write(diffEntry.ControlId, diffEntry.Active, forceRebootFlag);
+                    foreach (KeyValuePair<ProposableTuningControl, decimal> restore in Enumerable.Reverse(written))
+                    {
+                        this.tuningAggregator.Write(restore.Key.ControlId, restore.Value, forceRebootFlag);
+                        restore.Key.Active = restore.Value;
+                    }
+
                     IList<TuningProposalResult> modificationsList = new List<TuningProposalResult>();
                     this.DiscardChanges(out modificationsList);
                     success = false;
                     break;
                 }
 
+                written.Add(new KeyValuePair<ProposableTuningControl, decimal>(diffEntry, diffEntry.Active));
                 diffEntry.Active = diffEntry.Proposed;
                 success &= writeResult;
             }

@@ -19,7 +19,7 @@ namespace BravaRex.HardwareAccess
         };
 
         private readonly IMsrAccess msrAccess;
-        private readonly decimal powerUnit;
+        private readonly decimal unitsPerWatt;
         private readonly List<TuningControlData> controls = new List<TuningControlData>();
 
         public RuntimeMsrDevice(IMsrAccess msrAccess)
@@ -27,9 +27,9 @@ namespace BravaRex.HardwareAccess
             Contract.Assert(msrAccess != null, "msrAccess must not be null");
 
             this.msrAccess = msrAccess;
-            this.powerUnit = 1m / (1UL << (int)msrAccess.ReadMsr(MsrFieldId.PkgPowerSkuUnit));
-            decimal minimum = Math.Max(1, Math.Ceiling(msrAccess.ReadMsr(MsrFieldId.PkgPowerSkuMinimum) * this.powerUnit));
-            decimal maximum = Math.Floor(msrAccess.ReadMsr(MsrFieldId.PkgPowerSkuMaximum) * this.powerUnit);
+            this.unitsPerWatt = 1UL << (int)msrAccess.ReadMsr(MsrFieldId.PkgPowerSkuUnit);
+            decimal minimum = Math.Max(1, Math.Ceiling(msrAccess.ReadMsr(MsrFieldId.PkgPowerSkuMinimum) / this.unitsPerWatt));
+            decimal maximum = Math.Floor(msrAccess.ReadMsr(MsrFieldId.PkgPowerSkuMaximum) / this.unitsPerWatt);
             if (maximum < minimum)
             {
                 Log.LogWarning("The package reports no power range: no runtime power limit controls");
@@ -39,7 +39,7 @@ namespace BravaRex.HardwareAccess
             List<decimal> watts = Enumerable.Range(0, (int)(maximum - minimum) + 1).Select(w => minimum + w).ToList();
             foreach (KeyValuePair<uint, MsrFieldId> control in ControlFields)
             {
-                decimal active = msrAccess.ReadMsr(control.Value) * this.powerUnit;
+                decimal active = msrAccess.ReadMsr(control.Value) / this.unitsPerWatt;
                 this.controls.Add(new TuningControlData
                 {
                     ControlId = control.Key,
@@ -79,7 +79,7 @@ namespace BravaRex.HardwareAccess
             }
 
             TuningControlData control = this.controls.FirstOrDefault(c => c.ControlId == controlId);
-            if (control == null || !this.msrAccess.WriteMsr(ControlFields[controlId], (ulong)(value / this.powerUnit)))
+            if (control == null || !this.msrAccess.WriteMsr(ControlFields[controlId], (ulong)(value * this.unitsPerWatt)))
             {
                 Log.LogError("MSR write of {1} to control {0} failed", ControlIdHelper.ControlIdToString(controlId), value);
                 return WriteResult.Failed;

@@ -1,6 +1,6 @@
 using BravaRex.Common;
 using BravaRex.HardwareAccess;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Linq;
 using System.Collections.Generic;

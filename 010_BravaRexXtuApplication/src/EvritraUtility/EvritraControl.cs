@@ -1,6 +1,6 @@
 using BravaRex.Common;
 using BravaRex.HardwareAccess;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.IO;
 using System.Xml.Linq;
