@@ -4,7 +4,6 @@ using System.Text;
 using System.Reflection;
 
 using ValraRenXMLHelper.ROGGamingProfileXmlHelper;
-using ValraRenXMLHelper.ROGMachineInformationXMLHelper;
 
 using System.Resources;
 using System.Globalization;
@@ -104,7 +103,7 @@ namespace SelriNia
                 res = new System.Resources.ResourceSet(asm.GetManifestResourceStream(asm.GetManifestResourceNames()[0]));
                 ha = HashAlgorithm.Create("MD5");
 
-                ROGGamingProfile xml = new ROGGamingProfile(@"GamingProfile.xml");
+                GamingProfileXmlHelper xml = new GamingProfileXmlHelper(@"GamingProfile.xml");
                 for (int i = 1; i <= 3; i++)
                 {
                     xml.SelectProfileIndex = i;
@@ -176,7 +175,7 @@ namespace SelriNia
                 res = new System.Resources.ResourceSet(asm.GetManifestResourceStream(asm.GetManifestResourceNames()[0]));
                 ha = HashAlgorithm.Create("MD5");
 
-                ROGGamingProfile xml = new ROGGamingProfile(@"GamingProfile.xml");
+                GamingProfileXmlHelper xml = new GamingProfileXmlHelper(@"GamingProfile.xml");
                 for (int i = 1; i <= 3; i++)
                 {
                     xml.SelectProfileIndex = i;

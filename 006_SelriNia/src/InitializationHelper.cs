@@ -5,7 +5,13 @@ using System;
 using System.Globalization;
 using System.Text;
 using Windows.Storage;
-using ELVAVELMonitorInformation = ValraRenCommonLibrary.MonitorInformation;
+using ELVAVELMonitorInformation = ValraRen.ROGHelper.MonitorInformation;
+using ROGRegistry = ValraRenLibrary.ROGRegistry;
+using ROGSystemInformation = ValraRenLibrary.ROGSystemInformation;
+using MacroKeyWrapper = ValraRenLibrary.MacroKeyWrapper;
+using ELVAVELFreeUpMemory = ValraRenLibrary.ELVAVELFreeUpMemory;
+using ELVAVELAuraHelperWrapper = ValraRenLibrary.ELVAVELAuraHelperWrapper;
+using ELVAVELMachineInformationXMLHelper = ValraRenXMLHelper.ELVAVELMachineInformationXMLHelper;
 
 namespace SelriNia
 {
@@ -24,16 +30,16 @@ namespace SelriNia
         #region PRIVATE METHOD 
         static private void DeviceInformation(ref ELVAVELMachineInformationXMLHelper.ELVAVELMachineInformation machineInfo, bool fullinformation)
         {
-            ELVAVELSystemInformation.SystemInformationHelper.DisplaySystemInformation(out string disk, out string memory);
+            ROGSystemInformation.SystemInformationHelper.DisplaySystemInformation(out string disk, out string memory);
             if (machineInfo.SelectElementWithCreate("DevInfo", true))
             {
                 if(true == fullinformation)
                 {
                     machineInfo.GPUHardwareInformation = RelayCommandHelper.GPUHardwareInformation;
-                    machineInfo.ProcessorName = ELVAVELSystemInformation.SystemInformationHelper.ProcessorName();
-                    machineInfo.ProduceModel = ELVAVELSystemInformation.SystemInformationHelper.ProduceModel();
-                    machineInfo.ELVAVELGaminCenterVersion = ELVAVELSystemInformation.SystemInformationHelper.ELVAVELGaminCenterVersion();
-                    machineInfo.UserName = ELVAVELSystemInformation.SystemInformationHelper.GetDisplayName();
+                    machineInfo.ProcessorName = ROGSystemInformation.SystemInformationHelper.ProcessorName();
+                    machineInfo.ProduceModel = ROGSystemInformation.SystemInformationHelper.ProduceModel();
+                    machineInfo.ELVAVELGaminCenterVersion = ROGSystemInformation.SystemInformationHelper.ELVAVELGaminCenterVersion();
+                    machineInfo.UserName = ROGSystemInformation.SystemInformationHelper.GetDisplayName();
                 }
                 machineInfo.DiskInformation = disk;
                 machineInfo.MemoryInformation = memory;
@@ -53,7 +59,7 @@ namespace SelriNia
                 machineInfo.TurboGearVersion = turbogearConfig.GetConfigureVersion;
                 machineInfo.SupportTurboGearMode = TurboGearMode;
                 //get realturbogearmode
-                machineInfo.RealTurboGearMode = ELVAVELRegistry.ELVAVELRegSetting.GetRealTurboGearMode();
+                machineInfo.RealTurboGearMode = ROGRegistry.ROGRegSetting.GetRealTurboGearMode();
                 if (TurboGearMode == (int)ELVAVELValueDefinition.TURBOGEAR_RELATIVE_VALUE.TURBOGEAR_MODE_RELATIVE_AUTOMANUAL || 
                     TurboGearMode == (int)ELVAVELValueDefinition.TURBOGEAR_RELATIVE_VALUE.TURBOGEAR_MODE_RELATIVE_MANUAL)
                 {
@@ -238,14 +244,14 @@ namespace SelriNia
             if (atkSupportFunctions.FanOverboost && machineInfo.SelectElementWithCreate("Utility/FanOverboost", true))
             {
                 appMask |= (UInt64)AppList.FanOverBoost;
-                machineInfo.Status = ELVAVELRegistry.ELVAVELRegSetting.FanOverBoostFullStatus.ToString();
+                machineInfo.Status = ROGRegistry.ROGRegSetting.FanOverBoostFullStatus.ToString();
             }
 
             if (atkSupportFunctions.SystemFan && machineInfo.SelectElementWithCreate("Utility/SystemFan", true))
             {
                 appMask |= (UInt64)AppList.SystemFanControl;
                 int systemOffsetValue = 0;
-                ELVAVELRegistry.ELVAVELRegSetting.GetSystemFanOffset(ref systemOffsetValue);
+                ROGRegistry.ROGRegSetting.GetSystemFanOffset(ref systemOffsetValue);
                 machineInfo.Status = systemOffsetValue.ToString();
             }
 
@@ -254,7 +260,7 @@ namespace SelriNia
             {
                 appMask |= (UInt64)AppList.DockingFanContrl;
                 int DockingOffsetValue = 0;
-                ELVAVELRegistry.ELVAVELRegSetting.GetDockingFanOffset(ref DockingOffsetValue);
+                ROGRegistry.ROGRegSetting.GetDockingFanOffset(ref DockingOffsetValue);
                 machineInfo.Status = DockingOffsetValue.ToString();
             }
 
@@ -262,20 +268,20 @@ namespace SelriNia
             {
                 appMask |= (UInt64)AppList.ECOMode;
                 int active = 0;
-                if (ELVAVELRegistry.ELVAVELRegSetting.GetECOModeStatus())
+                if (ROGRegistry.ROGRegSetting.GetECOModeStatus())
                     active = (int)(0x00000001);
                 if(BriveriaWin32API.ATKHelper.IsEnableECOMode())
                     active |= (int)(0x00000100);
                 machineInfo.Status = active.ToString();
             }
-            if(ELVAVELRegistry.ELVAVELRegSetting.ELVAVELKeyIsExist() && machineInfo.SelectElementWithCreate("Utility/ELVAVELKey", true))
+            if(ROGRegistry.ROGRegSetting.ELVAVELKeyIsExist() && machineInfo.SelectElementWithCreate("Utility/ELVAVELKey", true))
             {
                 appMask |= (UInt64)AppList.DisableELVAVELKey;
-                machineInfo.Status = (!ELVAVELRegistry.ELVAVELRegSetting.GetELVAVELKeyStatus()).ToString();
+                machineInfo.Status = (!ROGRegistry.ROGRegSetting.GetELVAVELKeyStatus()).ToString();
             }
 
             if (machineInfo.SelectElementWithCreate("Utility/WinKey", true))
-                machineInfo.Status = (!ELVAVELRegistry.ELVAVELRegSetting.GetWinKey()).ToString();
+                machineInfo.Status = (!ROGRegistry.ROGRegSetting.GetWinKey()).ToString();
 
             if(atkSupportFunctions.LightBar)
             {
@@ -295,21 +301,21 @@ namespace SelriNia
               machineInfo.SelectElementWithCreate("Utility/HotZone", true))
             {
                 appMask |= (UInt64)AppList.HotZone;
-                machineInfo.Status = ELVAVELRegistry.ELVAVELRegSetting.GetHotZoneStatus().ToString();
+                machineInfo.Status = ROGRegistry.ROGRegSetting.GetHotZoneStatus().ToString();
             }
 
             if(atkSupportFunctions.ESS && 
               machineInfo.SelectElementWithCreate("Utility/ESS", true))
             {
                 appMask |= (UInt64)AppList.ESSControl;
-                machineInfo.Status = ELVAVELRegistry.ELVAVELRegSetting.GetEssStatus().ToString();
+                machineInfo.Status = ROGRegistry.ROGRegSetting.GetEssStatus().ToString();
             }
 
             if (atkSupportFunctions.ThermalPolicy && 
               machineInfo.SelectElementWithCreate("Utility/Cooling", true))
             {
                 appMask |= (UInt64)AppList.ThermalPolicy;
-                machineInfo.Status = ELVAVELRegistry.ELVAVELRegSetting.GetThermalPolicyStatus().ToString();
+                machineInfo.Status = ROGRegistry.ROGRegSetting.GetThermalPolicyStatus().ToString();
             }
             #endregion
 
@@ -322,7 +328,7 @@ namespace SelriNia
             return (HIDLightBarStatus == 2) ? false : true;
         }
 
-        static private void CPUInformation(ref ELVAVELMachineInformationXMLHelper.ELVAVELMachineInformation machineInfo, ref ELVAVELMonitorInformation.ELVAVELMonitorByAsyncNamedPipe elvavelMonitorPipe)
+        static private void CPUInformation(ref ELVAVELMachineInformationXMLHelper.ELVAVELMachineInformation machineInfo, ref ELVAVELMonitorInformation.ROGMonitorByAsyncNamedPipe elvavelMonitorPipe)
         {
             if (null != elvavelMonitorPipe && elvavelMonitorPipe.GetCPUInformation(true).Result)
             {
@@ -359,7 +365,7 @@ namespace SelriNia
             }
         }
 
-        static private void GPUInformation(ref ELVAVELMachineInformationXMLHelper.ELVAVELMachineInformation machineInfo, ref ELVAVELMonitorInformation.ELVAVELMonitorByAsyncNamedPipe elvavelMonitorPipe)
+        static private void GPUInformation(ref ELVAVELMachineInformationXMLHelper.ELVAVELMachineInformation machineInfo, ref ELVAVELMonitorInformation.ROGMonitorByAsyncNamedPipe elvavelMonitorPipe)
         {
             if (null != elvavelMonitorPipe && elvavelMonitorPipe.GetGPUInformation(true).Result)
             {
@@ -413,7 +419,7 @@ namespace SelriNia
         {
             if (machineInfo.SelectElementWithCreate("GPUOverClock", true))
             {
-                ELVAVELTurboGearConfiguration Manual = new ELVAVELTurboGearManualConfiguration();
+                ELVAVELTurboGearConfiguration Manual = new ROGTurboGearManualConfiguration();
                 int Temp = 0;
                 int.TryParse(Manual.GPUProcessorClockOffset, out Temp);
                 machineInfo.Clock = (Temp / 1000).ToString();
@@ -424,7 +430,7 @@ namespace SelriNia
         #endregion
 
         #region PUBLIC METHOD
-        public static ulong InitialDeviceInformation(ref ELVAVELMonitorInformation.ELVAVELMonitorByAsyncNamedPipe elvavelMonitorHelper, out byte[] xmlArray)
+        public static ulong InitialDeviceInformation(ref ELVAVELMonitorInformation.ROGMonitorByAsyncNamedPipe elvavelMonitorHelper, out byte[] xmlArray)
         {
             ulong appMask = 0;
             ELVAVELMachineInformationXMLHelper.ELVAVELMachineInformation machineInfo = new ELVAVELMachineInformationXMLHelper.ELVAVELMachineInformation();
@@ -454,7 +460,7 @@ namespace SelriNia
 
         private static ELVAVELMachineInformationXMLHelper.ELVAVELMachineInformation machineInfo = null;
 
-        public static void MonitorInformation(ref ELVAVELMonitorInformation.ELVAVELMonitorByAsyncNamedPipe elvavelMonitorHelper, bool UpdatedManual, out byte[] xmlArray)
+        public static void MonitorInformation(ref ELVAVELMonitorInformation.ROGMonitorByAsyncNamedPipe elvavelMonitorHelper, bool UpdatedManual, out byte[] xmlArray)
         {
             if (machineInfo == null)
             {
@@ -496,7 +502,7 @@ namespace SelriNia
             bool bRet = BriveriaWin32API.ATKHelper.SetESSStatus(data);
             if (bRet)
             {
-                ELVAVELRegistry.ELVAVELRegSetting.SetEssStatus(data);
+                ROGRegistry.ROGRegSetting.SetEssStatus(data);
                 if (IsSyncUI)
                     AsyncELVAVELGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.ATK_ESS);
             }
@@ -527,7 +533,7 @@ namespace SelriNia
             bool bRet = BriveriaWin32API.ATKHelper.SetHotZoneStatus(data);
             if (bRet)
             {
-                ELVAVELRegistry.ELVAVELRegSetting.SetHotZoneStatus(data);
+                ROGRegistry.ROGRegSetting.SetHotZoneStatus(data);
                 if (IsSyncUI)
                     AsyncELVAVELGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.ATK_HOTZONE);
             }
@@ -539,7 +545,7 @@ namespace SelriNia
             bool bRet = BriveriaWin32API.ATKHelper.SetThermalPolicyStatus(data);
             if (bRet)
             {
-                ELVAVELRegistry.ELVAVELRegSetting.SetThermalPolicyStatus(data);
+                ROGRegistry.ROGRegSetting.SetThermalPolicyStatus(data);
                 if (IsSyncUI)
                     AsyncELVAVELGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.THERMAL_POLICY_STATUS);
             }
@@ -551,7 +557,7 @@ namespace SelriNia
             bool bRet = BriveriaWin32API.ATKHelper.SetECOMode(data);
             if (bRet)
             {
-                ELVAVELRegistry.ELVAVELRegSetting.SetECOModeStatus(data);
+                ROGRegistry.ROGRegSetting.SetECOModeStatus(data);
                 if (IsSyncUI)
                     AsyncELVAVELGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.ECOMODE_STATUS);
             }
@@ -620,7 +626,7 @@ namespace SelriNia
             int RegValue = 0xff;
             if (data < 100)
             {
-                ELVAVELRegistry.ELVAVELRegSetting.GetSystemFanLimit(ref RegValue);
+                ROGRegistry.ROGRegSetting.GetSystemFanLimit(ref RegValue);
                 double ratio = (double)RegValue / 100;
                 RegValue = (int)Math.Round(data * ratio);
             }
@@ -628,7 +634,7 @@ namespace SelriNia
             bRet = BriveriaWin32API.ATKHelper.SetSystemFanStatus(RegValue);
             if (bRet)
             {
-                ELVAVELRegistry.ELVAVELRegSetting.SetSystemFanOffsetValue(RegValue, data);
+                ROGRegistry.ROGRegSetting.SetSystemFanOffsetValue(RegValue, data);
                 if (IsSyncUI)
                     AsyncELVAVELGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.ATK_SYSTEMFAN);
             }
@@ -643,7 +649,7 @@ namespace SelriNia
             ICEPowerDLLHelper icePowerHelper = new ICEPowerDLLHelper();
             if (icePowerHelper.Initializtion())
             {
-                bRet = icePowerHelper.SetOutputMode((ICEsoundOutputELVAVELMode)data);
+                bRet = icePowerHelper.SetOutputMode((ICEsoundOutputROGMode)data);
                 icePowerHelper.Close();
                 if (bRet && IsSyncUI)
                     AsyncELVAVELGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.ICE_Wizard);
@@ -658,14 +664,14 @@ namespace SelriNia
             int RegValue = 0xff;
             if (data < 100)
             {
-                ELVAVELRegistry.ELVAVELRegSetting.GetDockingFanLimit(ref RegValue);
+                ROGRegistry.ROGRegSetting.GetDockingFanLimit(ref RegValue);
                 double ratio = (double)RegValue / 100;
                 RegValue = (int)Math.Round(data * ratio);
             }
             bRet = BriveriaWin32API.ATKHelper.SetDockingStatus(RegValue);
             if (bRet)
             {
-                ELVAVELRegistry.ELVAVELRegSetting.SetDockingFanOffseValue(RegValue, data);
+                ROGRegistry.ROGRegSetting.SetDockingFanOffseValue(RegValue, data);
                 if (IsSyncUI)
                     AsyncELVAVELGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.ATK_DOCKINGFAN);
             }

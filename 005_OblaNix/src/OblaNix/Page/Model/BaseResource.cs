@@ -4,7 +4,6 @@ using System.Windows.Media;
 using System.Windows.Media.Effects;
 using System.Windows.Media.Imaging;
 
-using OblaNix.CustomControl;
 using ValraRen.Model;
 
 namespace OblaNix.Page.Model

@@ -22,7 +22,7 @@ namespace OblaNix.Page.Model
             g_MemoryUsages = g_CPUUsages = 0;
             g_ID = "0";
         }
-        public ReleaseFileListItem(ValraRenXMLHelper.ELVAVELReleaseFileListXmlHelper.ReleaseFileProcess ReleaseFileInfo)
+        public ReleaseFileListItem(ValraRenXMLHelper.ROGReleaseFileListXmlHelper.ReleaseFileProcess ReleaseFileInfo)
         {
             BitmapImage ELVAVELReleaseItem_ImageSource = null;
 

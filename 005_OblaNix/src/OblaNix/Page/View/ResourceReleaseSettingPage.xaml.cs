@@ -1,8 +1,6 @@
-using QualeTo.Rog_CommonLib;
 using Microsoft.Win32;
 using ROG_Gaming_Center;
 using ROG_Gaming_Center.Core.Logger;
-using ROG_Gaming_Center.Core.UWP;
 using OblaNix.Page.Model;
 using OblaNix.Page.ViewModel;
 using OblaNix.Unit.Model;

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 
 using OblaNix.CommonHelper;
-using OblaNix.Manager;
 using ValraRen.Model;
 using System.Windows.Media;
 using System.Windows.Media.Effects;

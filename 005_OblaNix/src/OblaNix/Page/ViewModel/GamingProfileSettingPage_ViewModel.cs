@@ -32,7 +32,7 @@ namespace OblaNix.Page.ViewModel
         private double g_ScaleRateForWidth = 0;
         private double g_ScaleRateForHeight = 0;
         private Boolean IsClocse = false;
-        private ROGGamingProfile g_GamingProfileXmlHelper = null;
+        private GamingProfileXmlHelper g_GamingProfileXmlHelper = null;
 
         #region PrivateProperty
         private double g_AppImageHeight2;
@@ -200,7 +200,7 @@ namespace OblaNix.Page.ViewModel
             g_GamingProfilePage.RestoreButton.ButtonClickEvent += new DetailButtonClickHandler(ROGButton_ButtonClickEvent);
 
             //Create XML helper for reading profile settings.
-            g_GamingProfileXmlHelper = new ROGGamingProfile("GamingProfile.xml");
+            g_GamingProfileXmlHelper = new GamingProfileXmlHelper("GamingProfile.xml");
 
             //Check if supporting Eyecare mode.
             g_IsSupportEyeCare = SplendidControl.IsSupportEyecareMode();

@@ -4,7 +4,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Media.Animation;
 using System.ComponentModel;
-using ValraRen.HyperLink;
 using ValraRen.ELVAVELHelper;
 using ValraRen.DesignPattern;
 using ValraRen.Model;

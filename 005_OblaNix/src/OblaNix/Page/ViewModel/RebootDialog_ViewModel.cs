@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using ValraRenLibrary;
+using ROGRegistry = ValraRenLibrary.ROGRegistry;
 using OblaNix.Page.Model;
 using OblaNix.Unit.ViewModel;
 using System.Windows.Controls;
@@ -133,7 +134,7 @@ namespace OblaNix.Page.ViewModel
                             TimerString = resource.ToString();
                     }
 
-                    if (!ELVAVELRegistry.ELVAVELRegSetting.GetOverClockFlag())
+                    if (!ROGRegistry.ROGRegSetting.GetOverClockFlag())
                     {
                         IsEnableButton = false;
 
@@ -213,7 +214,7 @@ namespace OblaNix.Page.ViewModel
                 {
                     if (g_RebootPage.CheckedMessage.IsChecked == true)
                     {
-                        ELVAVELRegistry.ELVAVELRegSetting.SetThermalPolicyCloseMessage();
+                        ROGRegistry.ROGRegSetting.SetThermalPolicyCloseMessage();
                     }
                 }
                 else
@@ -223,7 +224,7 @@ namespace OblaNix.Page.ViewModel
                         //触发事件
                         g_SelectedResultHandler(g_SelectType, true);
                     }
-                    ELVAVELRegistry.ELVAVELRegSetting.SetOverClockFlag();
+                    ROGRegistry.ROGRegSetting.SetOverClockFlag();
                 }
                 g_RebootPage.Close();
             }

@@ -39,25 +39,25 @@ namespace OblaNix.Panel.Model
         //---------------------------------------------------------
         void background_DoWork(object sender, DoWorkEventArgs e)
         {
-            ValraRenLibrary.ROGFreeUpMemory.GamingCenterHelper.GetUsedMemorySize(ref g_BeforeUsedMemorySize);
+            ValraRenLibrary.ELVAVELFreeUpMemory.GamingCenterHelper.GetUsedMemorySize(ref g_BeforeUsedMemorySize);
             g_LimitProgressValue = 10;
 
             if ((bool)e.Argument)
             {
-                ValraRenXMLHelper.ROGReleaseFileListXmlHelper.ROGReleaseFileList _release_list;
-                _release_list = new ValraRenXMLHelper.ROGReleaseFileListXmlHelper.ROGReleaseFileList();
+                ValraRenXMLHelper.ROGReleaseFileListXmlHelper.ReleaseFileListXmlHelper _release_list;
+                _release_list = new ValraRenXMLHelper.ROGReleaseFileListXmlHelper.ReleaseFileListXmlHelper();
                 if (_release_list.InitialReleaseFileList(false))
                 {
                     ValraRenXMLHelper.ROGReleaseFileListXmlHelper.ReleaseFileProcess[] ArrayReleaseList = null;
                     _release_list.GetReleaseFileList(out ArrayReleaseList);
 
                     if (ArrayReleaseList != null)
-                        ValraRenLibrary.ROGFreeUpMemory.GamingCenterHelper.TermialProcesses(ArrayReleaseList);
+                        ValraRenLibrary.ELVAVELFreeUpMemory.GamingCenterHelper.TermialProcesses(ArrayReleaseList);
                 }
             }
             g_LimitProgressValue = 70;
 
-            ValraRenLibrary.ROGFreeUpMemory.GamingCenterHelper.CleanWorkingSet(0);
+            ValraRenLibrary.ELVAVELFreeUpMemory.GamingCenterHelper.CleanWorkingSet(0);
 
             //---------------
 
@@ -91,7 +91,7 @@ namespace OblaNix.Panel.Model
                     }
                     else
                     {
-                        ValraRenLibrary.ROGFreeUpMemory.GamingCenterHelper.GetUsedMemorySize(ref g_AfterUsedMemorySize);
+                        ValraRenLibrary.ELVAVELFreeUpMemory.GamingCenterHelper.GetUsedMemorySize(ref g_AfterUsedMemorySize);
                     }     
 
                     if (g_ProgressValueEvent != null)

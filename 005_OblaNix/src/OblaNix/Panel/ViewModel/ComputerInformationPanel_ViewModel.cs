@@ -193,7 +193,7 @@ namespace OblaNix.Panel.ViewModel
 
         void ClearMemoryButton_ButtonClickEvent(object Tag)
         {
-            ROGReleaseFileList ReleaseFileList = new ROGReleaseFileList();
+            ReleaseFileListXmlHelper ReleaseFileList = new ReleaseFileListXmlHelper();
             if (
                 ReleaseFileList.InitialReleaseFileList(false) &&
                 0 < ReleaseFileList.Count &&

@@ -1,4 +1,3 @@
-using OblaNix.Model;
 using OblaNix.Panel.Model;
 using System.Windows;
 using System.Windows.Controls;

@@ -56,7 +56,7 @@ namespace OblaNix.Panel.ViewModel
 
         private bool IsInitialGPUList = false;
         
-        private ROGMonitorInformationHelper g_ROGMonitorInformationHelper;
+        private ROGMonitorByAsyncNamedPipe g_ROGMonitorInformationHelper;
 
         protected double g_ScaleRateForWidth;
 
@@ -172,7 +172,7 @@ namespace OblaNix.Panel.ViewModel
 
         }
 
-        public void Initialization(ROGMonitorInformationHelper _ROGMonitorInformationHelper)
+        public void Initialization(ROGMonitorByAsyncNamedPipe _ROGMonitorInformationHelper)
         {
             this.g_ROGMonitorInformationHelper = _ROGMonitorInformationHelper;
         }

@@ -276,7 +276,7 @@ namespace OblaNix.Panel.ViewModel
                 ArrowImageList = new Image[] { g_WiFiDirectConenctPanel.Arrow1, g_WiFiDirectConenctPanel.Arrow2, g_WiFiDirectConenctPanel.Arrow3, g_WiFiDirectConenctPanel.Arrow4, g_WiFiDirectConenctPanel.Arrow5, g_WiFiDirectConenctPanel.Arrow6 };
                 if (User32.FindWindow(IntPtr.Zero, "ROG GC Android Service") != IntPtr.Zero)
                 {
-                    WiFiDirtPanelStatus(ValraRenLibrary.ROGRegistry.ROGRegSetting.ConnectStatus);
+                    WiFiDirtPanelStatus((int)ValraRenLibrary.ROGRegistry.ROGRegSetting.ConnectStatus);
                 }
                 ComputerControlRate(g_WiFiDirectConenctPanel.Width, g_WiFiDirectConenctPanel.Height);
             }

@@ -5,7 +5,6 @@ using System.Windows.Threading;
 using System.Windows.Navigation;    //For Hyperlink
 using System.Windows.Media.Animation;
 using ValraRen.Model;
-using GAMING_MODE;
 namespace OblaNix.Tile.View
 {
     /// <summary>

@@ -6,8 +6,6 @@ using System.Windows.Navigation;    //For Hyperlink
 using System.Windows.Media.Animation;
 using ValraRen.Model;
 using OblaNix.Unit.Model;
-using GAMING_MODE;
-using ThermalMode;
 using ValraRenLibrary;
 
 namespace OblaNix.Tile.View

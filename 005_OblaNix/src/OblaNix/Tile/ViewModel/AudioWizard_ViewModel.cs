@@ -1,4 +1,5 @@
 using System;
+using ValraRenLibrary;
 
 namespace OblaNix.Tile.ViewModel
 {

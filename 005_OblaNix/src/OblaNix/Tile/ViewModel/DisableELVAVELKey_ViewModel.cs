@@ -24,7 +24,7 @@ namespace OblaNix.Tile.ViewModel
             {
                 g_OblaNix.MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(OblaNix_MouseLeftButtonEvent);
                 g_OblaNix.MouseLeftButtonUp += new System.Windows.Input.MouseButtonEventHandler(OblaNix_MouseLeftButtonEvent);
-                g_OblaNix.AppTileSWitchStatus.SwitchStatus = ValraRenLibrary.ELVAVELRegistry.ELVAVELRegSetting.GetELVAVELKeyStatus();
+                g_OblaNix.AppTileSWitchStatus.SwitchStatus = ValraRenLibrary.ROGRegistry.ROGRegSetting.GetELVAVELKeyStatus();
                 g_OblaNix.AppTileSWitchStatus.SwitchChangedEvent += new OblaNix.Unit.ViewModel.SwitchChangeHandler(AppTileSWitchStatus_SwitchChangedEvent);
                 g_OblaNix.SizeChanged += new System.Windows.SizeChangedEventHandler(DisableTouchPad_SizeChanged);
                 ComputerControlRate(g_OblaNix.Width, g_OblaNix.Height);
@@ -55,7 +55,7 @@ namespace OblaNix.Tile.ViewModel
 
         private void AppTileSWitchStatus_SwitchChangedEvent(string GroupName, int EventID, bool IsToRight)
         {
-            ValraRenLibrary.ELVAVELRegistry.ELVAVELRegSetting.SetELVAVELKeyStatus(IsToRight);
+            ValraRenLibrary.ROGRegistry.ROGRegSetting.SetELVAVELKeyStatus(IsToRight);
 
             if ((IsUpdatedChange == false) && (NotifyStatusChangedEvent != null))
             {
@@ -93,7 +93,7 @@ namespace OblaNix.Tile.ViewModel
             if (g_OblaNix != null)
             {
                 IsUpdatedChange = true;
-                g_OblaNix.AppTileSWitchStatus.SwitchStatus = ValraRenLibrary.ELVAVELRegistry.ELVAVELRegSetting.GetELVAVELKeyStatus();
+                g_OblaNix.AppTileSWitchStatus.SwitchStatus = ValraRenLibrary.ROGRegistry.ROGRegSetting.GetELVAVELKeyStatus();
             }
         }
     }

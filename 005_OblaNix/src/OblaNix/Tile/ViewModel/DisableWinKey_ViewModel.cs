@@ -2,7 +2,7 @@ using OblaNix.CommonHelper;
 using OblaNix.Tile.Model;
 using OblaNix.Tile.View;
 using ValraRenLibrary;
-using ValraRenLibrary.ELVAVELRegistry;
+using ValraRenLibrary.ROGRegistry;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -31,7 +31,7 @@ namespace OblaNix.Tile.ViewModel
 
                 DisableWinKeyControl.DisableWinKeyEvent += DisableWinKeyEvent;
 
-                g_OblaNix.AppTileSWitchStatus.SwitchStatus = ELVAVELRegSetting.GetWinKey();
+                g_OblaNix.AppTileSWitchStatus.SwitchStatus = ROGRegSetting.GetWinKey();
                 g_OblaNix.AppTileSWitchStatus.SwitchChangedEvent += AppTileSWitchStatus_SwitchChangedEvent;
                 g_OblaNix.SizeChanged += DisableWinKey_SizeChanged;
                 ComputerControlRate(g_OblaNix.Width, g_OblaNix.Height);
@@ -83,7 +83,7 @@ namespace OblaNix.Tile.ViewModel
         {
             if (wParam == 162)
             {
-                ELVAVELRegSetting.SetWindKey(lParam == 0);
+                ROGRegSetting.SetWindKey(lParam == 0);
             }
         }
 
@@ -100,7 +100,7 @@ namespace OblaNix.Tile.ViewModel
             if (g_OblaNix != null)
             {
                 IsUpdatedChange = true;
-                g_OblaNix.AppTileSWitchStatus.SwitchStatus = ELVAVELRegSetting.GetWinKey();
+                g_OblaNix.AppTileSWitchStatus.SwitchStatus = ROGRegSetting.GetWinKey();
             }
         }
 

@@ -1,5 +1,5 @@
 using System;
-using ValraRenLibrary.ELVAVELRegistry;
+using ValraRenLibrary.ROGRegistry;
 using System.Windows;
 using OblaNix.Unit.View;
 using System.Management;
@@ -141,7 +141,7 @@ namespace OblaNix.Tile.ViewModel
                     else if (SilderBarValue >= 100)    //max status
                     {
                         BriveriaWin32API.ATKHelper.SetDockingStatus(255);
-                        ELVAVELRegSetting.SetDockingFanOffseValue(255, SilderBarValue);
+                        ROGRegSetting.SetDockingFanOffseValue(255, SilderBarValue);
                                       
                     }
                     else        //less max status
@@ -149,7 +149,7 @@ namespace OblaNix.Tile.ViewModel
                         iOffset = (int)(Math.Round(SilderBarValue * StepValue));
 
                         BriveriaWin32API.ATKHelper.SetDockingStatus(iOffset);
-                        ELVAVELRegSetting.SetDockingFanOffseValue(iOffset, SilderBarValue);
+                        ROGRegSetting.SetDockingFanOffseValue(iOffset, SilderBarValue);
 
                         
                     }
@@ -165,10 +165,10 @@ namespace OblaNix.Tile.ViewModel
         {
             int Curret = 0;
             int Imit = 0;
-            ELVAVELRegSetting.GetDockingFanOffset(ref Curret);
+            ROGRegSetting.GetDockingFanOffset(ref Curret);
 
             g_OblaNix.FanCtrl.CurrentValue = Curret;
-            ELVAVELRegSetting.GetDockingFanLimit(ref Imit);
+            ROGRegSetting.GetDockingFanLimit(ref Imit);
             if (Imit < 10)
             {
                 Imit = 10;
@@ -212,7 +212,7 @@ namespace OblaNix.Tile.ViewModel
 
             int Offset = 0;
 
-            ELVAVELRegSetting.GetDockingFanOffset(ref Offset);
+            ROGRegSetting.GetDockingFanOffset(ref Offset);
             if (Offset >= 100)
             {
                 g_OblaNix.FanCtrl.CurrentValue = 100;
@@ -442,7 +442,7 @@ namespace OblaNix.Tile.ViewModel
                 else if (SilderBarValue >= 100)    //max status
                 {
                     BriveriaWin32API.ATKHelper.SetDockingStatus(255);
-                    ELVAVELRegSetting.SetDockingFanOffseValue(255, SilderBarValue);
+                    ROGRegSetting.SetDockingFanOffseValue(255, SilderBarValue);
 
                 }
                 else        //less max status
@@ -450,7 +450,7 @@ namespace OblaNix.Tile.ViewModel
                     iOffset = (int)(Math.Round(SilderBarValue * StepValue));
 
                     BriveriaWin32API.ATKHelper.SetDockingStatus(iOffset);
-                    ELVAVELRegSetting.SetDockingFanOffseValue(iOffset, SilderBarValue);
+                    ROGRegSetting.SetDockingFanOffseValue(iOffset, SilderBarValue);
 
 
                 }

@@ -3,7 +3,7 @@ using OblaNix.CommonHelper;
 using OblaNix.Tile.Model;
 using OblaNix.Tile.View;
 using ValraRenLibrary;
-using ValraRenLibrary.ELVAVELRegistry;
+using ValraRenLibrary.ROGRegistry;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
@@ -86,7 +86,7 @@ namespace OblaNix.Tile.ViewModel
             {
                 g_OblaNix.MouseLeftButtonDown += OblaNix_MouseLeftButtonEvent;
                 g_OblaNix.MouseLeftButtonUp += OblaNix_MouseLeftButtonEvent;
-                g_OblaNix.AppTileSWitchStatus.SwitchStatus = ELVAVELRegSetting.GetEssStatus();
+                g_OblaNix.AppTileSWitchStatus.SwitchStatus = ROGRegSetting.GetEssStatus();
                 g_OblaNix.AppTileSWitchStatus.SwitchChangedEvent += AppTileSWitchStatus_SwitchChangedEvent;
                 g_OblaNix.IsEnabledChanged += g_OblaNix_IsEnabledChanged;
 
@@ -105,7 +105,7 @@ namespace OblaNix.Tile.ViewModel
         {
             bool IsToRight = (bool)e.Argument;
             ATKHelper.SetESSStatus(IsToRight);
-            ELVAVELRegSetting.SetEssStatus(IsToRight);
+            ROGRegSetting.SetEssStatus(IsToRight);
             System.Threading.Thread.Sleep(2000);
         }
 
@@ -181,7 +181,7 @@ namespace OblaNix.Tile.ViewModel
             if (g_OblaNix != null)
             {
                 IsUpdatedChange = true;
-                g_OblaNix.AppTileSWitchStatus.SwitchStatus = ELVAVELRegSetting.GetEssStatus();
+                g_OblaNix.AppTileSWitchStatus.SwitchStatus = ROGRegSetting.GetEssStatus();
             }
         }
     }

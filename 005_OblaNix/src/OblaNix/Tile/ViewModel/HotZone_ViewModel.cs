@@ -3,7 +3,7 @@ using OblaNix.CommonHelper;
 using OblaNix.Tile.Model;
 using OblaNix.Tile.View;
 using ValraRenLibrary;
-using ValraRenLibrary.ELVAVELRegistry;
+using ValraRenLibrary.ROGRegistry;
 using System.Windows;
 using System.Windows.Input;
 
@@ -27,7 +27,7 @@ namespace OblaNix.Tile.ViewModel
                 g_OblaNix.MouseLeftButtonDown += OblaNix_MouseLeftButtonEvent;
                 g_OblaNix.MouseLeftButtonUp += OblaNix_MouseLeftButtonEvent;
 
-                g_OblaNix.AppTileSWitchStatus.SwitchStatus = ELVAVELRegSetting.GetHotZoneStatus();
+                g_OblaNix.AppTileSWitchStatus.SwitchStatus = ROGRegSetting.GetHotZoneStatus();
                 g_OblaNix.AppTileSWitchStatus.SwitchChangedEvent += AppTileSWitchStatus_SwitchChangedEvent;
             }
         }
@@ -35,7 +35,7 @@ namespace OblaNix.Tile.ViewModel
         private void AppTileSWitchStatus_SwitchChangedEvent(string GroupName, int EventID, bool IsToRight)
         {
             ATKHelper.SetHotZoneStatus(IsToRight);
-            ELVAVELRegSetting.SetHotZoneStatus(IsToRight);
+            ROGRegSetting.SetHotZoneStatus(IsToRight);
             if (IsUpdatedChange == false && NotifyStatusChangedEvent != null)
             {
                 int nNotifyStatus = 0;
@@ -67,7 +67,7 @@ namespace OblaNix.Tile.ViewModel
             if (g_OblaNix != null)
             {
                 IsUpdatedChange = true;
-                g_OblaNix.AppTileSWitchStatus.SwitchStatus = ELVAVELRegSetting.GetHotZoneStatus();
+                g_OblaNix.AppTileSWitchStatus.SwitchStatus = ROGRegSetting.GetHotZoneStatus();
             }
         }
     }

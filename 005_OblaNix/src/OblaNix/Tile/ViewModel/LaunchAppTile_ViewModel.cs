@@ -203,16 +203,16 @@ namespace OblaNix.Tile.ViewModel
                     Image image = new Image();
                     Binding sizeBinding = new Binding("IconWidth") { Source = this };
                     Binding heightBinding = new Binding("IconHeight") { Source = this };
-                    image.Source = ValraRenLibrary.ROGFreeUpMemory.GamingCenterHelper.RetrieveLargeIconFromExecuteFile(fileInfo.FullName);
+                    image.Source = ValraRenLibrary.ELVAVELFreeUpMemory.GamingCenterHelper.RetrieveLargeIconFromExecuteFile(fileInfo.FullName);
                     image.Tag = fileInfo.FullName;
                     image.SetBinding(Image.WidthProperty, sizeBinding);
                     image.SetBinding(Image.HeightProperty, heightBinding);
                     if (SaveImage)
                     {
-                        ValraRenLibrary.ROGFreeUpMemory.GamingCenterHelper.SavePNGImageFromImageSource(string.Format("{0}\\Data\\{1}.png", this.DataDirectory, this.g_ProfileIndex), image.Source);
+                        ValraRenLibrary.ELVAVELFreeUpMemory.GamingCenterHelper.SavePNGImageFromImageSource(string.Format("{0}\\Data\\{1}.png", this.DataDirectory, this.g_ProfileIndex), image.Source);
                     }
                     g_ScrollBarControl.AddItem(image);
-                    RequiredAdmin = ValraRenLibrary.ROGFreeUpMemory.GamingCenterHelper.RequiredAdministrator(FilePath);
+                    RequiredAdmin = ValraRenLibrary.ELVAVELFreeUpMemory.GamingCenterHelper.RequiredAdministrator(FilePath);
                 }
             }
             if (string.IsNullOrEmpty(fileName) == true)

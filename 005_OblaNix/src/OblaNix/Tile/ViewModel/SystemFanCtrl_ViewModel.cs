@@ -7,7 +7,7 @@ using System.Windows.Media.Animation;
 using System.ComponentModel;
 
 using ValraRenLibrary;
-using ValraRenLibrary.ELVAVELRegistry;
+using ValraRenLibrary.ROGRegistry;
 using OblaNix.Tile.View;
 using OblaNix.CommonHelper;
 using OblaNix.Unit.View;
@@ -115,13 +115,13 @@ namespace OblaNix.Tile.ViewModel
                     if (Offset >= 100)
                     {
                         ATKHelper.SetSystemFanStatus(255);
-                        ELVAVELRegSetting.SetSystemFanOffsetValue(255, Offset);
+                        ROGRegSetting.SetSystemFanOffsetValue(255, Offset);
                     }
                     else
                     {
                         int FanSpeed = (int)Math.Round(Offset * StepValue);
                         ATKHelper.SetSystemFanStatus(FanSpeed);
-                        ELVAVELRegSetting.SetSystemFanOffsetValue(FanSpeed, Offset);
+                        ROGRegSetting.SetSystemFanOffsetValue(FanSpeed, Offset);
                     }
                 }   
                 NotifyStatusChangedEvent(ROGSYNCFUNC.SYS_FAN, Offset);
@@ -144,12 +144,12 @@ namespace OblaNix.Tile.ViewModel
                     else {
                         if (Offset >= 100) {
                             ATKHelper.SetSystemFanStatus(255);
-                            ELVAVELRegSetting.SetSystemFanOffsetValue(255, Offset);
+                            ROGRegSetting.SetSystemFanOffsetValue(255, Offset);
                         }
                         else {
                             int FanSpeed = (int)Math.Round(Offset * StepValue);
                             ATKHelper.SetSystemFanStatus(FanSpeed);
-                            ELVAVELRegSetting.SetSystemFanOffsetValue(FanSpeed, Offset);
+                            ROGRegSetting.SetSystemFanOffsetValue(FanSpeed, Offset);
                         }
                     }
                 }
@@ -159,9 +159,9 @@ namespace OblaNix.Tile.ViewModel
         private void InitialSilderBarStatus()
         {
             int FanValue = 0;
-            ELVAVELRegSetting.GetSystemFanOffset(ref FanValue);
+            ROGRegSetting.GetSystemFanOffset(ref FanValue);
             g_OblaNix.FanCtrl.CurrentValue = FanValue;
-            ELVAVELRegSetting.GetSystemFanLimit(ref FanValue);
+            ROGRegSetting.GetSystemFanLimit(ref FanValue);
             if (FanValue < 10)
                 FanValue = 10;
             else if (FanValue > 100)
@@ -197,7 +197,7 @@ namespace OblaNix.Tile.ViewModel
         private void Updated()
         {
             int FanSpeedValue = 0;
-            ELVAVELRegSetting.GetSystemFanOffset(ref FanSpeedValue);
+            ROGRegSetting.GetSystemFanOffset(ref FanSpeedValue);
             if (FanSpeedValue >= 100) {
                 g_OblaNix.FanCtrl.CurrentValue = 100;
                 AppTileDisplayStatusContent = "MAX";

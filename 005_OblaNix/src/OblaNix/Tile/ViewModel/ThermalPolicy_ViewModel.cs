@@ -27,7 +27,7 @@ namespace OblaNix.Tile.ViewModel
             {
                 g_OblaNix.MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(OblaNix_MouseLeftButtonEvent);
                 g_OblaNix.MouseLeftButtonUp += new System.Windows.Input.MouseButtonEventHandler(OblaNix_MouseLeftButtonEvent);
-                g_OblaNix.AppTileSWitchStatus.SwitchStatus = ValraRenLibrary.ELVAVELRegistry.ELVAVELRegSetting.GetThermalPolicyStatus();
+                g_OblaNix.AppTileSWitchStatus.SwitchStatus = ValraRenLibrary.ROGRegistry.ROGRegSetting.GetThermalPolicyStatus();
                 g_OblaNix.AppTileSWitchStatus.SwitchChangedEvent += new OblaNix.Unit.ViewModel.SwitchChangeHandler(AppTileSWitchStatus_SwitchChangedEvent);
                 g_OblaNix.IsEnabledChanged += new DependencyPropertyChangedEventHandler(g_OblaNix_IsEnabledChanged);
             }
@@ -58,7 +58,7 @@ namespace OblaNix.Tile.ViewModel
             AppTileSWitchIsEnableButton = false;
             g_AnimationTimer.Start();
             BriveriaWin32API.ATKHelper.SetThermalPolicyStatus(IsToRight);
-            ValraRenLibrary.ELVAVELRegistry.ELVAVELRegSetting.SetThermalPolicyStatus(IsToRight);
+            ValraRenLibrary.ROGRegistry.ROGRegSetting.SetThermalPolicyStatus(IsToRight);
             IsUpdatedChange = false;
         }
 
@@ -84,7 +84,7 @@ namespace OblaNix.Tile.ViewModel
             if (g_OblaNix != null)
             {
                 IsUpdatedChange = true;
-                g_OblaNix.AppTileSWitchStatus.SwitchStatus = ValraRenLibrary.ELVAVELRegistry.ELVAVELRegSetting.GetThermalPolicyStatus();
+                g_OblaNix.AppTileSWitchStatus.SwitchStatus = ValraRenLibrary.ROGRegistry.ROGRegSetting.GetThermalPolicyStatus();
             }
         }
     }

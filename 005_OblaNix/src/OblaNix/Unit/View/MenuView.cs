@@ -1,4 +1,3 @@
-using OblaNix.Model;
 using System.Windows.Controls;
 
 namespace OblaNix.Unit.View

@@ -2,7 +2,6 @@ using OblaNix.Unit.ViewModel;
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using ROGGamingCenter.Localization;
 
 namespace OblaNix.Unit.View
 {

@@ -1,4 +1,3 @@
-using OblaNix.Model;
 using OblaNix.Unit.Model;
 
 namespace OblaNix.Unit.ViewModel

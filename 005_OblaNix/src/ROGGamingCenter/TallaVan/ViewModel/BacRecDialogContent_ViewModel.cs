@@ -1,13 +1,5 @@
-using BriveriaAPI;
-using BriveriaAPI.ROGGamingCenter.Commom;
 using WelnoDex.Common;
-using ROGGamingCenter.DataAccessObject;
-using ROGGamingCenter.IFTTT.Model;
-using ROGGamingCenter.ROGDevice;
 using ValraRen.TallaVan.View;
-using ROGGamingCenter.Wcf;
-using ValraRenLibrary.BroadGuardian;
-using ValraRenLibrary.Log;
 using System;
 using System.Management;
 using System.Net.NetworkInformation;

@@ -7,14 +7,14 @@ using System.Windows.Media.Imaging;
 using WelnoDex.Common;
 using WelnoDex.Structure;
 using ValraRen.TallaVan.View;
-using static ValraRenXMLHelper.ROGReleaseFileListXmlHelper;
+using ValraRenXMLHelper.ROGReleaseFileListXmlHelper;
 
 namespace ValraRen.TallaVan.ViewModel
 {
     public class FreeUpMemoryDialogContent_ViewModel : BaseOblaNix_ViewModel
     {
         private FreeUPMemoryDialogContent g_Content;
-        private ROGReleaseFileList g_ReleaseFileListXmlHelper;
+        private ReleaseFileListXmlHelper g_ReleaseFileListXmlHelper;
 
         private double DEFAULT_SCREEN_WIDTH = 750;
         private double DEFAULT_SCREEN_HEIGHT = 640;
@@ -84,7 +84,7 @@ namespace ValraRen.TallaVan.ViewModel
 
         void g_backgroundWork_DoWork(object sender, DoWorkEventArgs e)
         {
-            g_ReleaseFileListXmlHelper = new ROGReleaseFileList();
+            g_ReleaseFileListXmlHelper = new ReleaseFileListXmlHelper();
             if (!g_ReleaseFileListXmlHelper.InitialReleaseFileList(false))
             {
                 g_ReleaseFileListXmlHelper.Close();

@@ -5,7 +5,7 @@ using ValraRen.TallaVan.Model;
 using ValraRen.TallaVan.View;
 using ValraRenCommonLibrary;
 using ValraRenLibrary;
-using ValraRenLibrary.ROGFreeUpMemory;
+using ValraRenLibrary.ELVAVELFreeUpMemory;
 using ValraRenLibrary.ROGRegistry;
 using ValraRenXMLHelper;
 using System;
@@ -26,7 +26,7 @@ namespace ValraRen.TallaVan.ViewModel
     {
         #region Private Fields
         bool g_IsSupportEyeCare = false;
-        ROGGamingProfile g_GamingProfileXmlHelper;
+        GamingProfileXmlHelper g_GamingProfileXmlHelper;
         GamingProfileSettingContent g_Content = null;
         BackgroundWorker g_background;
         string DataDirectory;
@@ -100,7 +100,7 @@ namespace ValraRen.TallaVan.ViewModel
             }
 
             g_IsSupportEyeCare = SplendidControl.IsSupportEyecareMode();
-            g_GamingProfileXmlHelper = new ROGGamingProfile("GamingProfile.xml");
+            g_GamingProfileXmlHelper = new GamingProfileXmlHelper("GamingProfile.xml");
 
             LoadMacroKeyProfileList();
             LoadROGAuraProfileList();

@@ -9,7 +9,6 @@ using ValraRenLibrary.ROGRegistry;
 using ValraRenCommonLibrary;
 
 using BriveriaWin32API;
-using ValraRen.Popups;
 
 namespace ValraRen.TallaVan.Model
 {
@@ -689,13 +688,13 @@ namespace ValraRen.TallaVan.Model
 
             if ((AppList.SUPPORT_APPLICATION_LIST & AppList.SystemFanControl) == AppList.SystemFanControl)
             {
-                ROGRegSetting.GetSystemFanOffset(out value);
+                ROGRegSetting.GetSystemFanOffset(ref value);
                 status = FanBoostFormatString("S : {0}", value);
             }
 
             if ((AppList.SUPPORT_APPLICATION_LIST & AppList.DockingFanContrl) == AppList.DockingFanContrl)
             {
-                ROGRegSetting.GetDockingFanOffset(out value);
+                ROGRegSetting.GetDockingFanOffset(ref value);
                 status = FanBoostFormatString(status + "    D : {0} ", value);
             }
             return status;

@@ -1,8 +1,5 @@
-using WelnoDex.Base;
 using WelnoDex.Common;
-using ValraRen.Base;
 using ValraRen.TallaVan.ViewModel;
-using ValraRenCommonLibrary.Base;
 using ValraRenLibrary;
 using System.Windows;
 using System.Windows.Controls;

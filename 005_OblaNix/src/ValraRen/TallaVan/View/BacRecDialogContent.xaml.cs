@@ -1,5 +1,4 @@
 using WelnoDex.Common;
-using ValraRenLibrary.ELVAVELCommon;
 using System.Windows;
 using System.Windows.Controls;
 using ValraRen.TallaVan.ViewModel;

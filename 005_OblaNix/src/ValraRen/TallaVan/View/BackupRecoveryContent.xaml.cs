@@ -1,12 +1,7 @@
 using System.Windows.Controls;
 using WelnoDex.Common;
-using WelnoDex.Common.Windows;
-using ValraRenLibrary.ELVAVELDataBackup;
-using ValraRenLibrary.ELVAVELLogData;
-using ValraRenLibrary.ELVAVELCommon;
 using System.Windows;
 using ValraRen.TallaVan.ViewModel;
-using ValraRen.Functions;
 
 namespace ValraRen.TallaVan.View
 {

@@ -5,10 +5,6 @@ using System.Windows.Controls;
 using ValraRen.TallaVan.ViewModel;
 using WelnoDex.Common;
 using WelnoDex.Module;
-using ValraRenCommonLibrary.Base;
-using ValraRenCommonLibrary.FilterHelper;
-using ValraRenCommonLibrary.XMLHelper;
-using ValraRenCommonLibrary.BriveriaXmlLanguage;
 
 namespace ValraRen.TallaVan.View
 {

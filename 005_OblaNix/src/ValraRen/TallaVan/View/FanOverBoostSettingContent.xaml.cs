@@ -1,10 +1,5 @@
-using WelnoDex.Base;
 using WelnoDex.Common;
-using ValraRen.Base;
 using ValraRen.TallaVan.ViewModel;
-using ValraRen.TallaVan.ViewModel.Core;
-using ValraRen.TallaVan.ViewModel.Interface;
-using ValraRenCommonLibrary.Base;
 using System.Windows;
 using System.Windows.Controls;
 namespace ValraRen.TallaVan.View

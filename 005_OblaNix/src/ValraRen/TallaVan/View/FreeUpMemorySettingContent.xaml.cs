@@ -1,6 +1,5 @@
 using WelnoDex.Common;
 using ValraRen.TallaVan.ViewModel;
-using ValraRenCommonLibrary.Base;
 using System.Windows;
 using System.Windows.Controls;
 namespace ValraRen.TallaVan.View

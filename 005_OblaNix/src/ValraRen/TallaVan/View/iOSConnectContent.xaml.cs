@@ -1,20 +1,10 @@
 using WelnoDex.Common;
-using WelnoDex.Common.Windows;
-using ValraRen.Functions;
 using ValraRen.TallaVan.ViewModel;
-using ValraRenLibrary.ELVAVELCommon;
-using ValraRenLibrary.ELVAVELConnection;
-using ValraRenLibrary.ROGFTPServerAPI;
-using ValraRenLibrary.ELVAVELFreeUpMemory.SelectWindows;
-using ValraRenLibrary.ROGIISExpressAPI;
-using ValraRenLibrary.ELVAVELLogData;
-using ValraRenLibrary.ELVAVELRegedit;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
 using ValraRenLibrary;
 using Microsoft.Win32;
-using ValraRenLibrary.ELVAVELConnection.AndroidConnection;
 
 
 

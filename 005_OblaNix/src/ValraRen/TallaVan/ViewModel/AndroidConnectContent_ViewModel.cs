@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using ValraRen.TallaVan.View;
 using WelnoDex.Common;
-using ValraRenLibrary.ELVAVELRegistry;
+using ValraRenLibrary.ROGRegistry;
 
 
 namespace ValraRen.TallaVan.ViewModel
@@ -45,7 +45,7 @@ namespace ValraRen.TallaVan.ViewModel
         public AndroidConnectContent_ViewModel()
         {
             //Retrieve Connect Mode Status
-            if (ELVAVELRegSetting.UseConnectMode == 1)   //Bluetooth
+            if (ROGRegSetting.UseConnectMode == 1)   //Bluetooth
             {
                 g_BluetoothIsChecked = true;
             }
@@ -120,11 +120,11 @@ namespace ValraRen.TallaVan.ViewModel
                 //Save mode selected
                 if (g_BluetoothIsChecked)
                 {
-                    ELVAVELRegSetting.UseConnectMode = 1;
+                    ROGRegSetting.UseConnectMode = 1;
                 }
                 else
                 {
-                    ELVAVELRegSetting.UseConnectMode = 0;
+                    ROGRegSetting.UseConnectMode = 0;
                 }
 
 

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using ValraRen.TallaVan.View;
 using WelnoDex.Common;
-using ValraRenLibrary.ELVAVELRegistry;
+using ValraRenLibrary.ROGRegistry;
 
 namespace ValraRen.TallaVan.ViewModel
 {

@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Input;
 using WelnoDex.Common;
 using ValraRen.TallaVan.View;
-using ValraRenLibrary.ELVAVELRegistry;
+using ValraRenLibrary.ROGRegistry;
 
 
 namespace ValraRen.TallaVan.ViewModel
@@ -124,10 +124,10 @@ namespace ValraRen.TallaVan.ViewModel
 
         public bool IsCheckedPrivacyPublicy
         {
-            get { return ELVAVELRegSetting.IsEnablePrivacyPublicy; }
+            get { return ROGRegSetting.IsEnablePrivacyPublicy; }
             set
             {
-                ELVAVELRegSetting.IsEnablePrivacyPublicy = value;
+                ROGRegSetting.IsEnablePrivacyPublicy = value;
                 NotifyPropertyChanged("IsCheckedPrivacyPublicy");
             }
         }

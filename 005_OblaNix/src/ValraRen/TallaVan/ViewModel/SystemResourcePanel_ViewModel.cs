@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Windows.Threading;
 
 using ValraRenXMLHelper.ROGReleaseFileListXmlHelper;
-using ValraRenLibrary.ROGFreeUpMemory;
+using ValraRenLibrary.ELVAVELFreeUpMemory;
 using ValraRenLibrary.ROGSystemInformation;
 
 using ValraRen.TallaVan.View;
@@ -35,7 +35,7 @@ namespace ValraRen.TallaVan.ViewModel
         private string g_DiskContent;
 
 
-        private ROGReleaseFileList releaseFileListXmlHelper = null;
+        private ReleaseFileListXmlHelper releaseFileListXmlHelper = null;
 
         private double g_DataValueFontSize = 18;
 
@@ -206,7 +206,7 @@ namespace ValraRen.TallaVan.ViewModel
                 FreeUPMemoryButton = false;
                 if (releaseFileListXmlHelper == null)
                 {
-                    releaseFileListXmlHelper = new ROGReleaseFileList();
+                    releaseFileListXmlHelper = new ReleaseFileListXmlHelper();
                 }
 
                 if (releaseFileListXmlHelper.InitialReleaseFileList(false) == true)

@@ -6,10 +6,8 @@ using System.Windows;
 using System.Windows.Controls;
 using WelnoDex.Common;
 using ValraRen.TallaVan.View;
-using ValraRenLibrary.ROGXMLHelper;
-using ValraRenLibrary.ELVAVELRegistry;
+using ValraRenLibrary.ROGRegistry;
 using SelriNia;
-using SelriNia.iOSStyle;
 
 namespace ValraRen.TallaVan.ViewModel
 {
@@ -46,7 +44,7 @@ namespace ValraRen.TallaVan.ViewModel
 
         public iOSConnectContent_ViewModel()
         {
-            if(ELVAVELRegSetting.UseConnectMode == 1)
+            if(ROGRegSetting.UseConnectMode == 1)
             {
                 g_BluetoothIsChecked = true;
             }
@@ -116,7 +114,7 @@ namespace ValraRen.TallaVan.ViewModel
             else
             if (type.Name == "ELVAVELButton")
             {
-                ELVAVELRegSetting.UseConnectMode = 2;
+                ROGRegSetting.UseConnectMode = 2;
 
                 if (g_Content.OblaNixNotifyCallback != null)
                 {

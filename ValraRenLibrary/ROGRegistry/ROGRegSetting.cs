@@ -3,7 +3,7 @@ using Microsoft.Win32;
 using System.Windows;
 using System.Runtime.InteropServices;
 
-namespace OblaNix.CommonHelper
+namespace ValraRenLibrary.ROGRegistry
 {
     public static class ROGRegSetting
     {
@@ -816,6 +816,241 @@ namespace OblaNix.CommonHelper
             catch (Exception regE)
             {
             }
+        }
+
+        #region Values of the Gaming Center key shared by the desktop app and the Android service
+
+        private static int GetROGValue(string ValueName, int DefaultValue)
+        {
+            int Value = DefaultValue;
+            try
+            {
+                RegistryKey regBase = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
+                RegistryKey regSubKey = regBase.OpenSubKey(g_strROGPath);
+                if (regSubKey != null)
+                {
+                    Value = Convert.ToInt32(regSubKey.GetValue(ValueName, DefaultValue));
+                    regSubKey.Close();
+                }
+                regBase.Close();
+            }
+            catch (Exception regE)
+            {
+            }
+            return Value;
+        }
+
+        private static void SetROGValue(string ValueName, object Value, RegistryValueKind Kind)
+        {
+            try
+            {
+                RegistryKey regBase = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
+                RegistryKey regSubKey = regBase.CreateSubKey(g_strROGPath);
+                if (regSubKey != null)
+                {
+                    regSubKey.SetValue(ValueName, Value, Kind);
+                    regSubKey.Close();
+                }
+                regBase.Close();
+            }
+            catch (Exception regE)
+            {
+            }
+        }
+
+        private static string GetROGString(string ValueName)
+        {
+            string Value = string.Empty;
+            try
+            {
+                RegistryKey regBase = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
+                RegistryKey regSubKey = regBase.OpenSubKey(g_strROGPath);
+                if (regSubKey != null)
+                {
+                    Value = regSubKey.GetValue(ValueName, string.Empty) as string;
+                    regSubKey.Close();
+                }
+                regBase.Close();
+            }
+            catch (Exception regE)
+            {
+            }
+            return Value;
+        }
+
+        private static int GetATKValue(string ValueName, int DefaultValue)
+        {
+            int Value = DefaultValue;
+            try
+            {
+                RegistryKey regBase = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
+                RegistryKey regSubKey = regBase.OpenSubKey(g_strROGATKPath);
+                if (regSubKey != null)
+                {
+                    Value = Convert.ToInt32(regSubKey.GetValue(ValueName, DefaultValue));
+                    regSubKey.Close();
+                }
+                regBase.Close();
+            }
+            catch (Exception regE)
+            {
+            }
+            return Value;
+        }
+
+        /// <summary>
+        /// Phone link state written by the Android service (ConnectStatus codes) and read by the desktop app
+        /// </summary>
+        public static uint ConnectStatus
+        {
+            get { return (uint)GetROGValue("ConnectStatus", 0); }
+            set { SetROGValue("ConnectStatus", unchecked((int)value), RegistryValueKind.DWord); }
+        }
+
+        public static string DeviceName
+        {
+            get { return GetROGString("DeviceName"); }
+            set { SetROGValue("DeviceName", value ?? string.Empty, RegistryValueKind.String); }
+        }
+
+        public static string MacAddress
+        {
+            get { return GetROGString("MacAddress"); }
+            set { SetROGValue("MacAddress", value ?? string.Empty, RegistryValueKind.String); }
+        }
+
+        /// <summary>
+        /// Phone link transport: 0 Wi-Fi Direct, 1 Bluetooth, 2 iOS
+        /// </summary>
+        public static int UseConnectMode
+        {
+            get { return GetROGValue("UseConnectMode", 0); }
+            set { SetROGValue("UseConnectMode", value, RegistryValueKind.DWord); }
+        }
+
+        public static int UseWiFiMode
+        {
+            get { return UseConnectMode; }
+        }
+
+        public static int SelectedGamingProfile
+        {
+            get { return GetROGValue("SelectedGamingProfile", 0); }
+            set { SetROGValue("SelectedGamingProfile", value, RegistryValueKind.DWord); }
+        }
+
+        public static bool DisplayTouchPadMessage
+        {
+            get { return GetROGValue("DisplayTouchPadMessage", 1) == 1; }
+        }
+
+        public static bool IsEnablePrivacyPublicy
+        {
+            get { return GetROGValue("IsEnablePrivacyPublicy", 0) == 1; }
+            set { SetROGValue("IsEnablePrivacyPublicy", value ? 1 : 0, RegistryValueKind.DWord); }
+        }
+
+        /// <summary>
+        /// Fan overboost state of the ATK service: low 4 bits = number of modes, the rest the full-speed flags
+        /// </summary>
+        public static int FanOverBoostFullStatus
+        {
+            get { return GetATKValue("FanOverBoostFullStatus", 0); }
+        }
+
+        public static bool ATKIsUWP()
+        {
+            return GetATKValue("ATKIsUWP", 0) == 1;
+        }
+
+        public static bool GetECOModeStatus()
+        {
+            return GetROGValue("ECOModeStatus", 0) == 1;
+        }
+
+        public static void SetECOModeStatus(bool IsEnable)
+        {
+            SetROGValue("ECOModeStatus", IsEnable ? 1 : 0, RegistryValueKind.DWord);
+        }
+
+        public static bool GetThermalPolicyStatus()
+        {
+            return GetROGValue("ThermalPolicyStatus", 0) == 1;
+        }
+
+        public static void SetThermalPolicyStatus(bool IsEnable)
+        {
+            SetROGValue("ThermalPolicyStatus", IsEnable ? 1 : 0, RegistryValueKind.DWord);
+        }
+
+        /// <summary>
+        /// The user asked not to be told again that the thermal policy needs a restart
+        /// </summary>
+        public static void SetThermalPolicyCloseMessage()
+        {
+            SetROGValue("ThermalPolicyCloseMessage", 1, RegistryValueKind.DWord);
+        }
+
+        /// <summary>
+        /// Set once an overclocking setting has been applied (the reboot dialog asks only the first time)
+        /// </summary>
+        public static bool GetOverClockFlag()
+        {
+            return GetROGValue("OverClockFlag", 0) == 1;
+        }
+
+        public static void SetOverClockFlag()
+        {
+            SetROGValue("OverClockFlag", 1, RegistryValueKind.DWord);
+        }
+
+        public static bool IsEnableNormalLog()
+        {
+            return IsEnableLog();
+        }
+
+        public static bool ELVAVELKeyIsExist()
+        {
+            return ROGKeyIsExist();
+        }
+
+        public static bool GetELVAVELKeyStatus()
+        {
+            return GetROGKeyStatus();
+        }
+
+        public static bool SetELVAVELKeyStatus(bool IsDisable)
+        {
+            return SetROGKeyStatus(IsDisable);
+        }
+
+        #endregion
+    }
+
+    /// <summary>
+    /// Modes the registry settings fall back to
+    /// </summary>
+    public static class Global
+    {
+        /// <summary>
+        /// TurboGear modes: 1 Standard, 2 Optimized, 3 Extreme (performance), 4 Manual; APP = chosen by the running application
+        /// </summary>
+        public enum WellbeingModes
+        {
+            STANDARD = 1,
+            OPTIMIZED = 2,
+            PERFORMANCE = 3,
+            MANUAL = 4,
+            APP = 5,
+        }
+
+        /// <summary>
+        /// Switch of the overclocking aging tool
+        /// </summary>
+        public enum AgingModeSwitchStatus
+        {
+            Reset = 0,
+            Start = 1,
         }
     }
 }

@@ -1,6 +1,6 @@
 using System;
 
-namespace OblaNix.Tile.Model
+namespace ValraRenLibrary
 {
     public class DisableWinKeyControl
     {

@@ -1,11 +1,17 @@
 using System;
 using System.IO;
+using System.Text;
 using System.Xml;
 
-namespace OblaNix.CommonHelper
+namespace ValraRenXMLHelper
 {
-    class XmlHelper
+    public class XmlHelper
     {
+        /// <summary>
+        /// Folder of the program's XML files (gaming profiles, release list, trusted phones)
+        /// </summary>
+        public static readonly string DEFAULT_XML_BASE_PATH = Path.Combine(AppContext.BaseDirectory, "Data");
+
         private string Xmlfilepath;
         private XmlDocument LoadDoc;
         private XmlNode rootNode;
@@ -45,6 +51,30 @@ namespace OblaNix.CommonHelper
         {
         }
 
+        /// <summary>
+        /// The file FileName of DEFAULT_XML_BASE_PATH (or the full path FileName), loaded or created
+        /// </summary>
+        protected XmlHelper(string FileName)
+        {
+            string filePath = Path.Combine(DEFAULT_XML_BASE_PATH, FileName);
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(filePath));
+            }
+            catch (Exception)
+            {
+            }
+            InitialXml(filePath, true);
+        }
+
+        /// <summary>
+        /// The content of the XML file, as stored
+        /// </summary>
+        protected virtual byte[] ReadXmlFile(string filePath)
+        {
+            return File.ReadAllBytes(filePath);
+        }
+
         protected bool InitialXml(string filePath,bool AlwaysCreate)
         {
             bool IsSuccess = false;
@@ -54,7 +84,7 @@ namespace OblaNix.CommonHelper
                 {
                     LoadDoc = new XmlDocument();
                     LoadDoc.XmlResolver = null;
-                    LoadDoc.Load(filePath);
+                    LoadDoc.Load(new MemoryStream(ReadXmlFile(filePath)));
                     rootNode = LoadDoc.SelectSingleNode(@"BRIVERIA_ROG_GAMING_CENTER");
                     IsSuccess = true;
                     Xmlfilepath = filePath;
@@ -167,6 +197,37 @@ namespace OblaNix.CommonHelper
             {
                 nelem.SetAttribute(AttributeName, AttributeValue);
             }
+        }
+
+        /// <summary>
+        /// Select the element at NodePath ("A/B" below the root), creating the missing ones when IsCreate
+        /// </summary>
+        public bool SelectElementWithCreate(string NodePath, bool IsCreate)
+        {
+            XmlNode parent = rootNode;
+            if (parent == null)
+                return false;
+            foreach (string name in NodePath.Split('/'))
+            {
+                XmlNode child = parent.SelectSingleNode(name);
+                if (child == null)
+                {
+                    if (!IsCreate)
+                        return false;
+                    child = parent.AppendChild(LoadDoc.CreateElement(name));
+                }
+                parent = child;
+            }
+            g_SelectedElement = (XmlElement)parent;
+            return true;
+        }
+
+        /// <summary>
+        /// The document as UTF-8 text
+        /// </summary>
+        public byte[] GetBytes()
+        {
+            return (LoadDoc == null) ? new byte[0] : Encoding.UTF8.GetBytes(LoadDoc.OuterXml);
         }
 
         public void FlushXml()

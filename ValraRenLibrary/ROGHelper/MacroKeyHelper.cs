@@ -3,11 +3,9 @@ using System.Runtime.InteropServices;
 using System.IO;
 using Microsoft.Win32;
 using System.Collections.Generic;
-using CommonHelper;
-using BRIVERIAWmi;
 using BriveriaWin32API;
 
-namespace ValraRen.ROGHelper
+namespace ValraRenLibrary.MacroKeyWrapper
 {
     /// <summary>
     /// 宏键上层操作类

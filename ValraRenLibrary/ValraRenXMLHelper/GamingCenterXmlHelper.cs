@@ -3,149 +3,10 @@ using System.Diagnostics;
 using System.IO;
 using System.Xml;
 
-namespace ValraRen.ROGHelper.GamingCenterXmlHelper
+namespace ValraRenXMLHelper.ROGGamingProfileXmlHelper
 {
-    internal class XmlHelper
-    {
-        private string Xmlfilepath;         //xml文件路径
-        private XmlDocument LoadDoc;        //加载xml文件
-        private XmlNode rootNode;           // 根节点
-        private XmlElement g_SelectedElement;   // 当前选中节点
-        private int g_SelectedIndex = -1;       //当前选中节点索引
-
-        //节点数量
-        protected int Count
-        {
-            get
-            {
-                return rootNode != null ? rootNode.ChildNodes.Count : -1;
-            }
-        }
-
-        //索引选中节点
-        protected int SelectedElementIndex
-        {
-            get
-            {
-                return g_SelectedIndex;
-            }
-            set
-            {
-                if ((rootNode != null) && (rootNode.ChildNodes.Count > value))
-                {
-                    g_SelectedElement = (XmlElement)rootNode.ChildNodes[value];
-                    g_SelectedIndex = value;
-                }
-            }
-        }
-
-        //构造方法
-        protected XmlHelper(string FileName)
-        {
-            try
-            {
-                string filePath = Path.GetDirectoryName(Process.GetCurrentProcess().Modules[0].FileName) + @"\Data";
-                if (!Directory.Exists(filePath))
-                {
-                    Directory.CreateDirectory(filePath);
-                }
-                LoadDoc = new XmlDocument();
-                Xmlfilepath = filePath + @"\" + FileName;
-                if (File.Exists(Xmlfilepath))
-                {
-                    LoadDoc.Load(Xmlfilepath);
-                    rootNode = LoadDoc.SelectSingleNode("BRIVERIA_ROG_GAMING_CENTER");
-                }
-            }
-            catch (Exception)
-            {
-                rootNode = null;
-            }
-            finally
-            {
-                if (rootNode == null)
-                {
-                    rootNode = LoadDoc.CreateElement("BRIVERIA_ROG_GAMING_CENTER");
-                    LoadDoc.AppendChild(rootNode);
-                }
-            }
-        }
-
-        //根据名称查找匹配的节点 返回当前选中节点索引
-        protected int SelectElement(string NodeName)
-        {
-            g_SelectedIndex = -1;
-            if (rootNode != null)
-            {
-                //查找相同节点，并设置为当前节点
-                for (int i = 0; i < rootNode.ChildNodes.Count; i++)
-                {
-                    if (rootNode.ChildNodes[i].Name == NodeName)
-                    {
-                        g_SelectedElement = (XmlElement)rootNode.ChildNodes[i];
-                        g_SelectedIndex = i;
-                        break;
-                    }
-                }
-                //没有找到相同节点，增加新节点
-                if (g_SelectedIndex == -1)
-                {
-                    g_SelectedIndex = this.AddElement(NodeName, true);
-                }
-            }
-            return g_SelectedIndex;
-        }
-
-        //增加节点
-        protected int AddElement(string NodeName, bool IsSelectElement)
-        {
-            int newElementCount = -1;
-            if (rootNode != null)
-            {
-                XmlElement newElement = LoadDoc.CreateElement(NodeName);
-                rootNode.AppendChild(newElement);
-                newElementCount = rootNode.ChildNodes.Count - 1;
-                if (IsSelectElement)
-                {
-                    g_SelectedElement = newElement;
-                }
-            }
-            return newElementCount;
-        }
-
-        //获取属性值
-        protected string GetAttributeValue(string AttributeName)
-        {
-            string str = string.Empty;
-            if (g_SelectedElement != null)
-            {
-                str = g_SelectedElement.GetAttribute(AttributeName);
-            }
-            return str;
-        }
-
-        //设置属性值
-        protected void SetAttributeValue(string AttributeName, string AttributeValue)
-        {
-            if (g_SelectedElement != null)
-            {
-                g_SelectedElement.SetAttribute(AttributeName, AttributeValue);
-            }
-        }
-
-        //保存
-        public void FlushXml()
-        {
-            if (LoadDoc != null)
-            {
-                LoadDoc.Save(Xmlfilepath);
-            }
-        }
-
-    }
-
     //整个游戏列表对应的实体类 实现游戏列表的Xml存储与读取
-    internal sealed class GamingProfileXmlHelper : XmlHelper
+    public sealed class GamingProfileXmlHelper : XmlHelper
     {
         private static bool DEFAULT_WIN_KEY_STATUS = false;
         private static bool DEFAULT_TOUCH_PAD_STATUS = false;
@@ -174,6 +35,11 @@ namespace ValraRen.ROGHelper.GamingCenterXmlHelper
         private static string LIGHTBAR_STATUS_ATTRIBUTE = "LightBarStatus";
         private static string SYSTEM_FAN_OFFSET_ATTRIBUTE = "SystemFanOffset";    //CPU风扇速度
         private static string DOCKING_FAN_OFFSET_ATTRIBUTE = "DockingFanOffSet";  //GPU风扇速度
+        private static string AURA_PROFILE_ID_ATTRIBUTE = "AuraProfileID";
+        private static string FAN_OVERBOOST_ATTRIBUTE = "FanOverboost";
+        private static string ECO_MODE_STATUS_ATTRIBUTE = "ECOModeStatus";
+        private static string THERMAL_POLICY_STATUS_ATTRIBUTE = "ThermalPolicyStatus";
+        private static string REQUIRED_ADMINISTRATOR_ATTRIBUTE = "RequiredAdministrator";
 
         private int g_SelectProfileIndex; //当前选中的游戏列表
 
@@ -539,6 +405,84 @@ namespace ValraRen.ROGHelper.GamingCenterXmlHelper
             {
                 SetAttributeValue(KEYBOARD_BACKLIGHT_STATUS_ATTRIBUTE, value.ToString());
             }
+        }
+
+        public string AuraProfileID
+        {
+            get
+            {
+                return GetAttributeValue(AURA_PROFILE_ID_ATTRIBUTE);
+            }
+            set
+            {
+                SetAttributeValue(AURA_PROFILE_ID_ATTRIBUTE, value);
+            }
+        }
+
+        /// <summary>
+        /// Fan overboost mode of the profile (0 Auto/Balanced, 1 Overboost, 2 Silent)
+        /// </summary>
+        public int FanOverboost
+        {
+            get
+            {
+                return GetIntAttribute(FAN_OVERBOOST_ATTRIBUTE, 0);
+            }
+            set
+            {
+                SetAttributeValue(FAN_OVERBOOST_ATTRIBUTE, value.ToString());
+            }
+        }
+
+        public bool ECOModeStatus
+        {
+            get
+            {
+                return GetBoolAttribute(ECO_MODE_STATUS_ATTRIBUTE, false);
+            }
+            set
+            {
+                SetAttributeValue(ECO_MODE_STATUS_ATTRIBUTE, value.ToString());
+            }
+        }
+
+        public bool IsEnableThermalPolicy
+        {
+            get
+            {
+                return GetBoolAttribute(THERMAL_POLICY_STATUS_ATTRIBUTE, false);
+            }
+            set
+            {
+                SetAttributeValue(THERMAL_POLICY_STATUS_ATTRIBUTE, value.ToString());
+            }
+        }
+
+        /// <summary>
+        /// The profile's application must be started as administrator
+        /// </summary>
+        public bool RequiredAdministrator
+        {
+            get
+            {
+                return GetBoolAttribute(REQUIRED_ADMINISTRATOR_ATTRIBUTE, false);
+            }
+            set
+            {
+                SetAttributeValue(REQUIRED_ADMINISTRATOR_ATTRIBUTE, value.ToString());
+            }
+        }
+
+        private int GetIntAttribute(string AttributeName, int DefaultValue)
+        {
+            int value;
+            return int.TryParse(GetAttributeValue(AttributeName), out value) ? value : DefaultValue;
+        }
+
+        private bool GetBoolAttribute(string AttributeName, bool DefaultValue)
+        {
+            bool value;
+            return Boolean.TryParse(GetAttributeValue(AttributeName), out value) ? value : DefaultValue;
         }
     }
 }

@@ -4,14 +4,14 @@ using System.IO;
 using System.Windows.Threading;
 using ValraRenLibrary;
 
-namespace OblaNix.Tile.Model
+namespace ValraRenLibrary
 {
     public class GameFirestControl
     {
         private FileSystemWatcher watcher;
 
-        private string appDataPath;
-        private string spDataFilePath;
+        private static string appDataPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\BRIVERIA\\ROG GameFirst III";
+        private static string spDataFilePath = appDataPath + "\\gameFirst3.inf";
         private GameFirstMessageChangeHandler g_DisplayMessageChangeEvent;
         private static Boolean bUpdate = true;
 
@@ -19,8 +19,6 @@ namespace OblaNix.Tile.Model
         {
             g_DisplayMessageChangeEvent = DisplayMessageChangeEvent;
 
-            appDataPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\BRIVERIA\\ROG GameFirst III";
-            spDataFilePath = appDataPath + "\\gameFirst3.inf";
             RegisterFileSystemWatcher();
             ShowCurrMode();
         }
@@ -110,7 +108,15 @@ namespace OblaNix.Tile.Model
             }
         }
 
-        private EGamingFirstIIIMode GetGameFirstIIIMode()
+        /// <summary>
+        /// GameFirst III keeps its settings file in its data folder
+        /// </summary>
+        public static bool IsInstalled()
+        {
+            return Directory.Exists(appDataPath);
+        }
+
+        public static EGamingFirstIIIMode GetGameFirstIIIMode()
         {
             EGamingFirstIIIMode Result = EGamingFirstIIIMode.Optimization;
             if (File.Exists(spDataFilePath))

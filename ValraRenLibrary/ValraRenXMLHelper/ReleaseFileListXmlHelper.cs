@@ -1,10 +1,9 @@
-using OblaNix.CommonHelper;
 using System.IO;
 using System.Diagnostics;
 
-namespace OblaNix.Page.Model
+namespace ValraRenXMLHelper.ROGReleaseFileListXmlHelper
 {
-    class ReleaseFileListXmlHelper : XmlHelper
+    public class ReleaseFileListXmlHelper : XmlHelper
     {
         public ReleaseFileListXmlHelper()
         {

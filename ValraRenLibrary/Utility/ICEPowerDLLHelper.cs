@@ -2,7 +2,7 @@ using System;
 using System.Threading;
 using Microsoft.Win32;
 
-namespace OblaNix.Tile.Model
+namespace ValraRenLibrary
 {
     public class ICEPowerDLLHelper
     {
@@ -52,7 +52,17 @@ namespace OblaNix.Tile.Model
             return ICEsoundOutputROGMode.AW_ROG_MODE_OFF;
         }
 
-        public static bool SetOutputMode(ICEsoundOutputROGMode SetROGMode)
+        public ICEsoundOutputROGMode GetOutputROGMode()
+        {
+            return GetOutputROGModeForPath(GetOutputPath());
+        }
+
+        public ICEsoundOutputROGMode GetOutputELVAVELMode()
+        {
+            return GetOutputROGMode();
+        }
+
+        public bool SetOutputMode(ICEsoundOutputROGMode SetROGMode)
         {
             if (g_ICEPowerDllHandle != IntPtr.Zero)
             {
@@ -186,7 +196,7 @@ namespace OblaNix.Tile.Model
             g_ICEPowerDllHandle = IntPtr.Zero;
         }
 
-        static string g_InstalledPath = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86) + "\\ICEpower\\AudioWizard\\AudioWizard.exe";
+        public static string g_InstalledPath = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86) + "\\ICEpower\\AudioWizard\\AudioWizard.exe";
         static string g_strSoundModePath = "SOFTWARE\\ICEpower\\ICEsound\\Parameters";
         static IntPtr g_ICEPowerDllHandle = IntPtr.Zero;
 
