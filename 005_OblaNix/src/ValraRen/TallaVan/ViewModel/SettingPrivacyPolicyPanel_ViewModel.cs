@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Input;
 using WelnoDex.Common;
 using ValraRen.TallaVan.View;
-using ValraRenLibrary.ELVAVELRegistry;
+using ValraRenLibrary.ROGRegistry;
 using OblaNix.CommonHelper;
 
 
@@ -125,10 +125,10 @@ namespace ValraRen.TallaVan.ViewModel
 
         public bool IsCheckedPrivacyPublicy
         {
-            get { return ELVAVELRegSetting.IsEnablePrivacyPublicy; }
+            get { return ROGRegSetting.IsEnablePrivacyPublicy; }
             set
             {
-                ELVAVELRegSetting.IsEnablePrivacyPublicy = value;
+                ROGRegSetting.IsEnablePrivacyPublicy = value;
                 NotifyPropertyChanged("IsCheckedPrivacyPublicy");
             }
         }
