@@ -2,15 +2,17 @@ using System;
 using System.Threading;
 using System.Windows;
 
+using BriveriaWin32API;
 using OblaNix.CommonHelper;
 using ValraRen.Model;
+using ValraRen.TallaVan.Model;
 using ValraRen.TallaVan.View;
 using WelnoDex.Common;
 
 namespace ValraRen
 {
     /// <summary>
-    /// The start of the gaming centre: one instance, the shared resources, then the main window
+    /// The start of the gaming centre: one instance, the shared resources, the registered window messages, then the main window
     /// </summary>
     public class App : Application
     {
@@ -29,6 +31,7 @@ namespace ValraRen
                 App app = new App();
                 app.Resources.MergedDictionaries.Add(ELVAVELBase.LoadResource());
                 BaseMainWindow.UsedUIResource = "ROG_UIResource_HD";
+                ApplicationUtilityControl.MSG_BRIVERIA_ROG_WINDOW_CONTROL = User32.RegisterWindowMessage("BRIVERIA ROG Gaming Center Window Control MESSAGE");
 
                 // every view calls its view-model's Control_Loaded when it is loaded
                 EventManager.RegisterClassHandler(typeof(FrameworkElement), FrameworkElement.LoadedEvent, new RoutedEventHandler(BaseOblaNix_ViewModel.View_Loaded));

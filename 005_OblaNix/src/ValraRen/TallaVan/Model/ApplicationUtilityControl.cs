@@ -9,6 +9,7 @@ using ValraRenLibrary.ROGRegistry;
 using ValraRenCommonLibrary;
 
 using BriveriaWin32API;
+using ValraRen.Model;
 
 namespace ValraRen.TallaVan.Model
 {
