@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using ValraRen.TallaVan.View;
 using WelnoDex.Common;
 using ValraRenLibrary.ROGRegistry;
+using OblaNix.CommonHelper;
 
 
 namespace ValraRen.TallaVan.ViewModel

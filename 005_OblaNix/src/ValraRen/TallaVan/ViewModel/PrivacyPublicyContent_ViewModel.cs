@@ -3,6 +3,7 @@ using System.Windows;
 using ValraRen.TallaVan.View;
 using WelnoDex.Common;
 using ValraRenLibrary.ROGRegistry;
+using OblaNix.CommonHelper;
 
 namespace ValraRen.TallaVan.ViewModel
 {

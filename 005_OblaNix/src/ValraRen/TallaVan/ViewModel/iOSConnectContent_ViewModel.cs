@@ -8,6 +8,7 @@ using WelnoDex.Common;
 using ValraRen.TallaVan.View;
 using ValraRenLibrary.ROGRegistry;
 using SelriNia;
+using OblaNix.CommonHelper;
 
 namespace ValraRen.TallaVan.ViewModel
 {
