@@ -73,6 +73,7 @@ namespace ValraRen.ROGHelper
         public static void WriteToStream(ref ASUSCPUCoreInformation writestruct,BinaryWriter writer)
         {
             writer.Write(writestruct.CoreTemp);
+            writer.Write(writestruct.CoreUsage);
         }
 
         public static ASUSCPUCoreInformation ReadFromStream(BinaryReader reader)

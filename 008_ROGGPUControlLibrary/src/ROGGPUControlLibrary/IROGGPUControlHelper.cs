@@ -40,6 +40,11 @@ namespace ROGGPUControlLibrary
         string GPUHardwareInformation();
 
         /// <summary>
+        /// To Get GPU Name, Memory Type, Size and Bus Width.
+        /// </summary>
+        bool GPUHardwareInofrmation(ref ASUSGPUDisplayInformation GPUDisplayInformation);
+
+        /// <summary>
         /// To Get GPU Information.
         /// </summary>
         /// <param name="asusGPUInformation"> Result GPU information list </param>
@@ -87,6 +92,11 @@ namespace ROGGPUControlLibrary
         /// <returns>0 is Ok. 
         /// </returns>
         int ConfigureTuningValue(int ProcessorClockOffset, int MemoryClockOffset, int VoltageOffset);
+
+        /// <summary>
+        /// To Get the Status of the last call, 0 is Ok.
+        /// </summary>
+        int LastErrorStatus();
 
     }
 }

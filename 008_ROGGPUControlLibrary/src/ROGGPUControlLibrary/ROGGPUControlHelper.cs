@@ -41,6 +41,7 @@ namespace ROGGPUControlLibrary
         /// </returns>
         public bool Initialization(uint CurrentGamingCenterVersion)
         {
+            Logger.log_info("Begin -  ", this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name);
             bool bIsSuccess = false;
 
             g_GPUHelper = new GPUCPlusClass();
@@ -50,6 +51,7 @@ namespace ROGGPUControlLibrary
             {
                 bIsSuccess = false;
                 DisplayAdapterVendor = ((GPUCPlusClass)g_GPUHelper).GetDisplayVendor();
+                Logger.log_info("DisplayAdapterVendor -  " + DisplayAdapterVendor.ToString(), this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name);
                 if ( (DisplayAdapterVendor == 1) || (DisplayAdapterVendor == 2))
                     bIsSuccess = g_GPUHelper.InitalFunction(CurrentGamingCenterVersion, DisplayAdapterVendor);
                 else if (DisplayAdapterVendor == 3)
@@ -69,6 +71,7 @@ namespace ROGGPUControlLibrary
                     g_ATKLib.UninitializeATKACPIDevice();
                 g_ATKLib.InitializeATKACPIdevice();
             }
+            Logger.log_info("End -  " + bIsSuccess.ToString(), this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name);
             return bIsSuccess;
         }
 
@@ -98,7 +101,7 @@ namespace ROGGPUControlLibrary
         {
             bool bIsSuccess = false;
 
-            bIsSuccess = g_GPUHelper.GetGPUInformation(ref asusGPUInformation, IsFullInformation);
+            bIsSuccess = (g_GPUHelper != null) && g_GPUHelper.GetGPUInformation(ref asusGPUInformation, IsFullInformation);
             if (IsFullInformation)
             {
                 int WorkFanSpeed = GPUFanSpeedFromATK;
@@ -124,9 +127,17 @@ namespace ROGGPUControlLibrary
                 return string.Empty;
         }
 
-        public bool GetPerfLimiter(ref int ProfileID)
+        /// <returns> 
+        /// 0 is Success, else the error status.
+        /// </returns>
+        public int GetPerfLimiter(ref int ProfileID)
         {
-            return (g_GPUHelper != null) && g_GPUHelper.GetPerfLimiter(ref ProfileID);
+            return ((g_GPUHelper != null) && g_GPUHelper.GetPerfLimiter(ref ProfileID)) ? 0 : LastErrorStatus;
+        }
+
+        public int LastErrorStatus
+        {
+            get { return (g_GPUHelper != null) ? g_GPUHelper.LastErrorStatus() : 123456; }
         }
 
         /// <summary>
@@ -141,6 +152,14 @@ namespace ROGGPUControlLibrary
                 return g_GPUHelper.GPUHardwareInformation();
             else
                 return string.Empty;
+        }
+
+        /// <summary>
+        /// To Get GPU Name, Memory Type, Size and Bus Width.
+        /// </summary>
+        public bool GPUHardwareInofrmation(ref ASUSGPUDisplayInformation GPUDisplayInformation)
+        {
+            return (g_GPUHelper != null) && g_GPUHelper.GPUHardwareInofrmation(ref GPUDisplayInformation);
         }
 
         /// <summary>
@@ -301,7 +320,7 @@ namespace ROGGPUControlLibrary
                 ///Step 1 Get Table Information
                 uint WorkConfigureValue = 0;
 
-                if (g_ATKLib.One_WMIMethod_INT(ATKLib.STSD, ATK_GPU_FAN_CONTROL_COMMAND, ref WorkConfigureValue))
+                if ((g_ATKLib != null) && g_ATKLib.One_WMIMethod_INT(ATKLib.STSD, ATK_GPU_FAN_CONTROL_COMMAND, ref WorkConfigureValue))
                     WorkConfigureValue = ((WorkConfigureValue & ATK_FAN_SPEED_PRM_MASK) * 100);
 
                 return (int)WorkConfigureValue;

@@ -10,7 +10,7 @@ using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using OblaNix.Panel.View;
 using System.Text;
-using PriraVan.ROGGPUControl;
+using ROGGPUControlLibrary;
 namespace OblaNix.Panel.ViewModel
 {
     public class ComputerInformationPanel_ViewModel:OblaNix.CommonHelper.BaseOblaNix_ViewModel,OblaNix.CommonHelper.IOblaNix
@@ -278,7 +278,7 @@ namespace OblaNix.Panel.ViewModel
 
             try
             {
-                ROGGPUMonitorHelper MyROGGPUInformationHelper = new ROGGPUMonitorHelper();
+                ROGGPUControlHelper MyROGGPUInformationHelper = new ROGGPUControlHelper();
                 IsSuccessful = MyROGGPUInformationHelper.Initialization(1);
                 if (IsSuccessful == false)
                 {

@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using PriraVan.ROGGPUControl;
+using ROGGPUControlLibrary;
 using OblaNix.Tile.Model;
 using OblaNix.Tile.View;
 
@@ -10,7 +10,7 @@ namespace OblaNix.Tile.ViewModel
 {
     public class GPUPerfLimiter_ViewModel : BaseAppTile_ViewModel
     {
-        private static ROGGPUMonitorHelper g_ROGGPUControlHelper = null;
+        private static ROGGPUControlHelper g_ROGGPUControlHelper = null;
         private static int ProlicyID = 0;
         private GPUPerfLimiter g_OblaNix = null;
         private DispatcherTimer g_displathcerTimer = null;
@@ -18,7 +18,7 @@ namespace OblaNix.Tile.ViewModel
         public static bool IsInstalled()
         {
             bool IsInstalled = false;
-            g_ROGGPUControlHelper = new ROGGPUMonitorHelper();
+            g_ROGGPUControlHelper = new ROGGPUControlHelper();
             if (g_ROGGPUControlHelper.Initialization(1) == true)
             {
                 IsInstalled = (g_ROGGPUControlHelper.GetPerfLimiter(ref ProlicyID) == 0);

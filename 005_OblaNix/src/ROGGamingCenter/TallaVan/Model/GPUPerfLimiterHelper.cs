@@ -1,12 +1,12 @@
 using System;
-using PriraVan.ROGGPUControl;
+using ROGGPUControlLibrary;
 using System.Windows.Threading;
 
 namespace ValraRen.TallaVan.Model 
 {
     public class GPUPerfLimiterHelper
     {
-        ROGGPUMonitorHelper                 g_ROGGPUControlHelper = null;
+        ROGGPUControlHelper                 g_ROGGPUControlHelper = null;
         int                                 ProlicyID = 0;
 
         public Action<String>           NotifyStatus = null;
@@ -15,7 +15,7 @@ namespace ValraRen.TallaVan.Model
         public bool EanblePerfLimit()
         {
             bool bRetVal = false;
-            g_ROGGPUControlHelper = new ROGGPUMonitorHelper();
+            g_ROGGPUControlHelper = new ROGGPUControlHelper();
             if (g_ROGGPUControlHelper.Initialization(1))
             {
                 bRetVal = g_ROGGPUControlHelper.GetPerfLimiter(ref ProlicyID) == 0;
