@@ -207,10 +207,10 @@ namespace SelriNia
                     {
                         DeviceName = g_WifiDirectSocketHelper.RemoteDeviceName;
                         DeviceMacAddress = g_WifiDirectSocketHelper.RemoteDeviceMacAddress;
-                        IsTrustDevice = !FindThisDeviceIsTrustDevice(DeviceMacAddress, DeviceName);
+                        bool blnIsNewDevice = !FindThisDeviceIsTrustDevice(DeviceMacAddress, DeviceName);
                         if (g_WindowDispatcherDelegate != null)
                         {
-                            g_WindowDispatcherDelegate(connectstatus, IsTrustDevice);
+                            g_WindowDispatcherDelegate(connectstatus, blnIsNewDevice);
                         }
                     }
                     break;

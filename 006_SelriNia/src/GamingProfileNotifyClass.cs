@@ -101,7 +101,7 @@ namespace SelriNia
 
                 asm = Assembly.LoadFile(Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName) + g_UsedUIResource);
                 res = new System.Resources.ResourceSet(asm.GetManifestResourceStream(asm.GetManifestResourceNames()[0]));
-                ha = HashAlgorithm.Create("MD5");
+                ha = MD5.Create();
 
                 GamingProfileXmlHelper xml = new GamingProfileXmlHelper(@"GamingProfile.xml");
                 for (int i = 1; i <= 3; i++)
@@ -173,7 +173,7 @@ namespace SelriNia
 
                 asm = Assembly.LoadFile(Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName) + g_UsedUIResource);
                 res = new System.Resources.ResourceSet(asm.GetManifestResourceStream(asm.GetManifestResourceNames()[0]));
-                ha = HashAlgorithm.Create("MD5");
+                ha = MD5.Create();
 
                 GamingProfileXmlHelper xml = new GamingProfileXmlHelper(@"GamingProfile.xml");
                 for (int i = 1; i <= 3; i++)

@@ -113,8 +113,8 @@ namespace SelriNia
                     machineInfo.SelectElementWithCreate("Utility/ICEPower", true))
                 {
                     appMask |= (UInt64)AppList.AudioWizard;
-                    ELVAVELGamingCenterNetworkHelper.AudioWizardMode = icePowerHelper.GetOutputELVAVELMode();
-                    iceActiveMode = (int)ELVAVELGamingCenterNetworkHelper.AudioWizardMode;
+                    ROGGamingCenterNetworkHelper.AudioWizardMode = icePowerHelper.GetOutputELVAVELMode();
+                    iceActiveMode = (int)ROGGamingCenterNetworkHelper.AudioWizardMode;
                     machineInfo.Status = iceActiveMode.ToString();
                     icePowerHelper.Close();
                 }
@@ -144,8 +144,8 @@ namespace SelriNia
                 if (machineInfo.SelectElementWithCreate("Utility/GameFirstIV", true))
                 {
                     appMask |= (UInt64)AppList.GameFirst4;
-                    ELVAVELGamingCenterNetworkHelper.g_CurrGameFirstIVMode = GameFirestIVControl.GetGameFirstIVMode();
-                    machineInfo.Status = ELVAVELGamingCenterNetworkHelper.g_CurrGameFirstIVMode;
+                    ROGGamingCenterNetworkHelper.g_CurrGameFirstIVMode = GameFirestIVControl.GetGameFirstIVMode();
+                    machineInfo.Status = ROGGamingCenterNetworkHelper.g_CurrGameFirstIVMode;
                 }
             }
             else if (GameFirestControl.IsInstalled() &&
@@ -153,7 +153,7 @@ namespace SelriNia
             {
                 appMask |= (UInt64)AppList.GameFirst3;
                 EGamingFirstIIIMode opmode = GameFirestControl.GetGameFirstIIIMode();
-                ELVAVELGamingCenterNetworkHelper.g_CurGameFirstIIIMode = opmode;
+                ROGGamingCenterNetworkHelper.g_CurGameFirstIIIMode = opmode;
                 machineInfo.Status = ((int)opmode).ToString();
             }
             #endregion
@@ -167,10 +167,10 @@ namespace SelriNia
                     machineInfo.SplendidWithEyeCare = "gv";
                 else
                     machineInfo.SplendidWithEyeCare = SplendidControl.IsSupportEyecareMode().ToString();
-                ELVAVELGamingCenterNetworkHelper.g_CurSplendidMode = (ESplendidMode)RelayCommandNotifyHelper.SplendidMode;
-                ELVAVELGamingCenterNetworkHelper.g_IsSplendidSupportMode = RelayCommandNotifyHelper.IsSplendidSpportMode;
+                ROGGamingCenterNetworkHelper.g_CurSplendidMode = (ESplendidMode)RelayCommandNotifyHelper.SplendidMode;
+                ROGGamingCenterNetworkHelper.g_IsSplendidSupportMode = RelayCommandNotifyHelper.IsSplendidSpportMode;
                 machineInfo.Status = RelayCommandNotifyHelper.SplendidMode.ToString();
-                machineInfo.IsEnabled = ELVAVELGamingCenterNetworkHelper.g_IsSplendidSupportMode.ToString();
+                machineInfo.IsEnabled = ROGGamingCenterNetworkHelper.g_IsSplendidSupportMode.ToString();
             }
             #endregion
 
@@ -198,7 +198,7 @@ namespace SelriNia
             #region AURA
             if (ELVAVELAuraHelperWrapper.ELVAVELAuraHelper.IsInstalled())
             {
-                if (machineInfo.SelectElementWithCreate("Utility/ELVAVELAura", true))
+                if (machineInfo.SelectElementWithCreate("Utility/ROGAura", true))
                 {
                     appMask |= (UInt64)AppList.ELVAVELAura;
                     machineInfo.Status = RelayCommandHelper.GetApplyProfileName(ProfileTypeEnum.AURA);
@@ -206,7 +206,7 @@ namespace SelriNia
             }
             else if (ELVAVELAuraHelperWrapper.ELVAVELAuraHelper.IsInstalledCore())
             {
-                if (machineInfo.SelectElementWithCreate("Utility/ELVAVELAuraCore", true))
+                if (machineInfo.SelectElementWithCreate("Utility/ROGAuraCore", true))
                 {
                     appMask |= (UInt64)AppList.ELVAVELAuraCore;
                     machineInfo.Status = RelayCommandHelper.GetApplyProfileName(ProfileTypeEnum.AURACORE);
@@ -218,17 +218,17 @@ namespace SelriNia
                 ELVAVELFreeUpMemory.GamingCenterHelper.ChckPackageByPackageFamily("B9ECED6F.ELVAVELAura_qmba6cd70vzyy", ref count);
                 if (count > 0)
                 {
-                    if (machineInfo.SelectElementWithCreate("Utility/ELVAVELAura", true))
+                    if (machineInfo.SelectElementWithCreate("Utility/ROGAura", true))
                     {
                         appMask |= (UInt64)AppList.UWPROGAura;
-                        machineInfo.Status = RelayCommandHelper.GetApplyProfileName(ProfileTypeEnum.AURA);
+                        machineInfo.Status = RelayCommandHelper.GetApplyProfileName(ProfileTypeEnum.ROGUWPAura);
                     }
                 }
                 else
                 {
                     count = 0;
                     ELVAVELFreeUpMemory.GamingCenterHelper.ChckPackageByPackageFamily("B9ECED6F.ELVAVELAuraCore_qmba6cd70vzyy", ref count);
-                    if (count > 0 && machineInfo.SelectElementWithCreate("Utility/ELVAVELAuraCore", true))
+                    if (count > 0 && machineInfo.SelectElementWithCreate("Utility/ROGAuraCore", true))
                     {
                         appMask |= (UInt64)AppList.UWPROGAuraCore;
                         machineInfo.Status = RelayCommandHelper.GetApplyProfileName(ProfileTypeEnum.UWPAURACORE);
@@ -274,7 +274,7 @@ namespace SelriNia
                     active |= (int)(0x00000100);
                 machineInfo.Status = active.ToString();
             }
-            if(ROGRegistry.ROGRegSetting.ELVAVELKeyIsExist() && machineInfo.SelectElementWithCreate("Utility/ELVAVELKey", true))
+            if(ROGRegistry.ROGRegSetting.ELVAVELKeyIsExist() && machineInfo.SelectElementWithCreate("Utility/ROGKey", true))
             {
                 appMask |= (UInt64)AppList.DisableELVAVELKey;
                 machineInfo.Status = (!ROGRegistry.ROGRegSetting.GetELVAVELKeyStatus()).ToString();
@@ -484,12 +484,12 @@ namespace SelriNia
             xmlArray = machineInfo.GetBytes();
         }
 
-        public static void AsyncELVAVELGaminCenterStatus(uint MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC SyncFunc, int lParam = 0)
+        public static void AsyncROGGaminCenterStatus(uint MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC SyncFunc, int lParam = 0)
         {
             if (MSG_SYNC_FUNC_MESSAGE != 0)
             {
                 //send message to ELVAVELGamingCenter
-                IntPtr gamingCenterWindowHandle = BriveriaWin32API.User32.FindWindow(IntPtr.Zero, "BRIVERIA ELVAVEL Gaming Center");
+                IntPtr gamingCenterWindowHandle = BriveriaWin32API.User32.FindWindow(IntPtr.Zero, "BRIVERIA ROG Gaming Center");
                 if (gamingCenterWindowHandle != IntPtr.Zero)
                 {
                     BriveriaWin32API.User32.PostMessage(gamingCenterWindowHandle, MSG_SYNC_FUNC_MESSAGE, (int)SyncFunc, lParam);
@@ -504,7 +504,7 @@ namespace SelriNia
             {
                 ROGRegistry.ROGRegSetting.SetEssStatus(data);
                 if (IsSyncUI)
-                    AsyncELVAVELGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.ATK_ESS);
+                    AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.ATK_ESS);
             }
             return bRet;
         }
@@ -523,7 +523,7 @@ namespace SelriNia
             if (bRet)
             {
                 if (IsSyncUI)
-                    AsyncELVAVELGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.ATK_LIGHTBAR);
+                    AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.ATK_LIGHTBAR);
             }
             return bRet;
         }
@@ -535,7 +535,7 @@ namespace SelriNia
             {
                 ROGRegistry.ROGRegSetting.SetHotZoneStatus(data);
                 if (IsSyncUI)
-                    AsyncELVAVELGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.ATK_HOTZONE);
+                    AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.ATK_HOTZONE);
             }
             return bRet;
         }
@@ -547,7 +547,7 @@ namespace SelriNia
             {
                 ROGRegistry.ROGRegSetting.SetThermalPolicyStatus(data);
                 if (IsSyncUI)
-                    AsyncELVAVELGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.THERMAL_POLICY_STATUS);
+                    AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.THERMAL_POLICY_STATUS);
             }
             return bRet;
         }
@@ -559,7 +559,7 @@ namespace SelriNia
             {
                 ROGRegistry.ROGRegSetting.SetECOModeStatus(data);
                 if (IsSyncUI)
-                    AsyncELVAVELGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.ECOMODE_STATUS);
+                    AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.ECOMODE_STATUS);
             }
             return bRet;
         }
@@ -571,7 +571,7 @@ namespace SelriNia
 
         public static bool ELVAVELKeyStatus(uint MSG_SYNC_FUNC_MESSAGE, uint MSG_BRIVERIA_ELVAVEL_WINDOW_CONTROL, bool data, bool IsSyncUI)
         {
-            IntPtr rogkeyWindowHandle = BriveriaWin32API.User32.FindWindow("ELVAVELGamingKey", string.Empty);
+            IntPtr rogkeyWindowHandle = BriveriaWin32API.User32.FindWindow("ROGGamingKey", string.Empty);
             if (rogkeyWindowHandle != IntPtr.Zero)
             {
                 int lParam = (int)RogkeyControlEnum.EnableroGKey;
@@ -579,7 +579,7 @@ namespace SelriNia
                     lParam = (int)RogkeyControlEnum.DisablroGKey;
                 BriveriaWin32API.User32.PostMessage(rogkeyWindowHandle, MSG_BRIVERIA_ELVAVEL_WINDOW_CONTROL, (int)(RogkeyOperatorEnum.SetEnableOrDisablELVAVELKey), lParam);
                 if (IsSyncUI)
-                    AsyncELVAVELGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.ELVAVEL_KEY_STATUS);
+                    AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.ELVAVEL_KEY_STATUS);
                 return true;
             }
            return false;
@@ -592,7 +592,7 @@ namespace SelriNia
             else
                 DisableWinKeyControl.SettingWinKeyStatus(WinKeyCommand.ENABLE_WINKEY);
             if(IsSyncUI)
-                AsyncELVAVELGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.WIN_KEY_STATUS);
+                AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.WIN_KEY_STATUS);
             return true;
         }
 
@@ -612,7 +612,7 @@ namespace SelriNia
                     mTouchPadHelper.Uninitization();
 
                     if (bRet && IsSyncUI)
-                        AsyncELVAVELGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.TPControl_STATUS);
+                        AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.TPControl_STATUS);
                 }
                 mTouchPadHelper = null;
             }
@@ -636,7 +636,7 @@ namespace SelriNia
             {
                 ROGRegistry.ROGRegSetting.SetSystemFanOffsetValue(RegValue, data);
                 if (IsSyncUI)
-                    AsyncELVAVELGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.ATK_SYSTEMFAN);
+                    AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.ATK_SYSTEMFAN);
             }
             return bRet;
         }
@@ -652,7 +652,7 @@ namespace SelriNia
                 bRet = icePowerHelper.SetOutputMode((ICEsoundOutputROGMode)data);
                 icePowerHelper.Close();
                 if (bRet && IsSyncUI)
-                    AsyncELVAVELGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.ICE_Wizard);
+                    AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.ICE_Wizard);
             }
 
             return bRet;
@@ -673,7 +673,7 @@ namespace SelriNia
             {
                 ROGRegistry.ROGRegSetting.SetDockingFanOffseValue(RegValue, data);
                 if (IsSyncUI)
-                    AsyncELVAVELGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.ATK_DOCKINGFAN);
+                    AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.ATK_DOCKINGFAN);
             }
             return bRet;
         }
@@ -684,7 +684,7 @@ namespace SelriNia
             if (bRet)
             {
                 if (IsSyncUI)
-                    AsyncELVAVELGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.FAN_OVERBOOST_STATUS);
+                    AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.FAN_OVERBOOST_STATUS);
             }
             return bRet;
         }

@@ -60,7 +60,7 @@ namespace SelriNia
                     {
                         rng.GetBytes(randomBytes);
                     }
-                    credential.Password = string.Format("{0:X4}", BitConverter.ToInt32(randomBytes, 0) & int.MaxValue);
+                    credential.Password = string.Format("{0:X8}", BitConverter.ToInt32(randomBytes, 0) & int.MaxValue);
                     g_AdvertisementPublisher.Advertisement.LegacySettings.Passphrase = credential;
                     g_AdvertisementPublisher.Advertisement.LegacySettings.Ssid = "[OBVEREX]" + Environment.UserName + credential.Password;
                 }
@@ -73,6 +73,34 @@ namespace SelriNia
                 Logger.log_info(Ex.ToString(), GetType().Name, MethodBase.GetCurrentMethod().Name);
             }
             Logger.log_info("End - ", GetType().Name, MethodBase.GetCurrentMethod().Name);
+        }
+
+        override public void Stop()
+        {
+            if (g_AdvertisementPublisher != null)
+            {
+                g_AdvertisementPublisher.StatusChanged -= AdvertisementPublisherStatusChangeEvent;
+                if (g_AdvertisementPublisher.Status == WiFiDirectAdvertisementPublisherStatus.Started)
+                    g_AdvertisementPublisher.Stop();
+            }
+            g_AdvertisementPublisher = null;
+
+            if (g_ConnectionListener != null)
+                g_ConnectionListener.ConnectionRequested -= ListenerConnectionRequestedEvent;
+            g_ConnectionListener = null;
+
+            StopListener();
+
+            if (g_WifiDirectDevice != null)
+            {
+                g_WifiDirectDevice.ConnectionStatusChanged -= WfdDevice_ConnectionStatusChanged;
+                g_WifiDirectDevice.Dispose();
+            }
+            g_WifiDirectDevice = null;
+
+            if (connectionRequest != null)
+                connectionRequest.Dispose();
+            connectionRequest = null;
         }
 
         private string CaptureMacAddress(string id)

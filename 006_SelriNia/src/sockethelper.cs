@@ -27,7 +27,11 @@ namespace SelriNia
         WIFIDIRECT,
         BLUETOOTH,
         LAN,
-        HOTSPOT
+        HOTSPOT,
+
+        // names of the Android service (007)
+        WIFIADAPTER = WIFIDIRECT,
+        COMMONWIFI = LAN
     }
 
     public enum ConnectStatus
@@ -39,7 +43,17 @@ namespace SelriNia
         ConnectedClient,
         DisconnectClient,
         ComfirmConnectionRequested,
-        StopAdvertisementPublisher
+        StopAdvertisementPublisher,
+
+        // names of the Android service (007)
+        ADVERTISER_STATUS_CHANGE = AdvertisementPublisherStatusChange,
+        FIND_OTHER_ADAPTER = ConnectionRequestedResult,
+        TRYING_CONNECT = ConnectedStatusChange,
+        CONNECT_TASK_DONE = ListenerClientConnecting,
+        CONNECT_SOCKET_DONE = ConnectedClient,
+        RFCOMM_DISCONNECT = DisconnectClient,
+        CONNECT_REQUET_DEVICE = ComfirmConnectionRequested,
+        ADAPTER_CONNECTION_STATUS_CHANGE = StopAdvertisementPublisher
     }
 
     public enum DATATYPE : byte
@@ -49,7 +63,13 @@ namespace SelriNia
         STRING,
         XMLDATA,
         INTEGERARRAY,
-        XMLWITHRAWDATA
+        XMLWITHRAWDATA,
+
+        // names of the Android service (007)
+        NONE_DATA = WITHOUTDATA,
+        I4_DATA = INTEGER,
+        STRING_DATA = STRING,
+        I4_ARRAY_DATA = INTEGERARRAY
     }
 
     public enum ACKTYPE : byte
@@ -93,6 +113,15 @@ namespace SelriNia
         ROGGAMEFIRSTIV = 15,
         COOLINGOVERBOOST = 16,
         ECOMODE = 17,
-        FANOVERBOOST = 18
+        FANOVERBOOST = 18,
+
+        // names of the Android service (007)
+        ANDROID_SERVICE_CLOSE = DISCONNECTED,
+        STEAMVR_DEVICE_SYNC_STATUS = GAMINGPROFILE,
+        UPDATE_ROGSERVICE_CLOCK_OFFSET = GPUOVERCLOCKCHANGEEVENT,
+        PERF_LIMITER = GPUPERFLIMIT,
+        STEAMVR_DEVICE_SYNC_FUNCTION = TURBOGEAR,
+        ECO_MODE = ECOMODE,
+        ADJUST_FAN_FAN_OBB_FULL = FANOVERBOOST
     };
 }
