@@ -25,6 +25,7 @@ namespace OblaNix.Tile.Model
                 return;
             }
             AppTileBackgroundImage2 = new BitmapImage(new Uri(("pack://application:,,,/" + UsedUIResource + ";Component/Images/app/app_tile.png")));
+            AppTileBackgroundImage = new ImageBrush(AppTileBackgroundImage2);
             AppTileStatusImage = new BitmapImage(new Uri(("pack://application:,,,/" + UsedUIResource + ";Component/Images/app/triangle.png")));
         }
     }

@@ -9,7 +9,7 @@ namespace OblaNix.Tile.ViewModel
 {
     public class DisableELVAVELKey_ViewModel : BaseAppTile_ViewModel
     {
-        private static View.DisableELVAVELKey g_OblaNix = null;
+        private static View.DisableROGKey g_OblaNix = null;
         static bool IsUpdatedChange = false;
         public DisableELVAVELKey_ViewModel()
             : base(2, "DisableELVAVELKey_icon.png")
@@ -18,7 +18,7 @@ namespace OblaNix.Tile.ViewModel
 
         protected override void OblaNix_Loaded(object sender)
         {
-            g_OblaNix = sender as OblaNix.Tile.View.DisableELVAVELKey;
+            g_OblaNix = sender as OblaNix.Tile.View.DisableROGKey;
 
             if (g_OblaNix != null)
             {

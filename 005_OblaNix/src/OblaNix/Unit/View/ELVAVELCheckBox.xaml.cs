@@ -10,7 +10,7 @@ namespace OblaNix.Unit.View
     public partial class ELVAVELCheckBox : UserControl
     {
         public static readonly DependencyProperty IsCheckedProperty =
-            DependencyProperty.Register("IsChecked", typeof(bool), typeof(ELVAVELRadio), new PropertyMetadata(false, IsCheckedChangedEvent));
+            DependencyProperty.Register("IsChecked", typeof(bool), typeof(ELVAVELCheckBox), new PropertyMetadata(false, IsCheckedChangedEvent));
 
         private static void IsCheckedChangedEvent(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs args)
         {
@@ -22,10 +22,10 @@ namespace OblaNix.Unit.View
             }
         }
 
-        public event ELVAVELRadioChoosedHandler ELVAVELRadioChoosedEvent 
+        public event ROGRadioChoosedHandler ROGRadioChoosedEvent 
         {
-            add { AttachedViewModel.g_ELVAVELRadioChoosedEvent += value; }
-            remove { AttachedViewModel.g_ELVAVELRadioChoosedEvent -= value; }
+            add { AttachedViewModel.g_ROGRadioChoosedEvent += value; }
+            remove { AttachedViewModel.g_ROGRadioChoosedEvent -= value; }
         } 
 
         public ELVAVELCheckBox()

@@ -77,7 +77,7 @@ namespace OblaNix.Unit.View
         {
             if (args.NewValue != null)
             {
-                var progressBar_2Tone = dependencyObject as ROGScrollBar2;
+                var progressBar_2Tone = dependencyObject as ELVAVELScrollBar2;
                 if (progressBar_2Tone != null)
                 {
                     progressBar_2Tone.MinimumValue = (double)args.NewValue;
@@ -97,7 +97,7 @@ namespace OblaNix.Unit.View
         {
             if (args.NewValue != null)
             {
-                var progressBar_2Tone = dependencyObject as ROGScrollBar2;
+                var progressBar_2Tone = dependencyObject as ELVAVELScrollBar2;
                 if (progressBar_2Tone != null)
                 {
                     progressBar_2Tone.CurrentValue = (double)args.NewValue;
@@ -117,7 +117,7 @@ namespace OblaNix.Unit.View
         {
             if (args.NewValue != null)
             {
-                var progressBar_2Tone = dependencyObject as ROGScrollBar2;
+                var progressBar_2Tone = dependencyObject as ELVAVELScrollBar2;
                 if (progressBar_2Tone != null)
                 {
                     progressBar_2Tone.MaximumValue = (double)args.NewValue;

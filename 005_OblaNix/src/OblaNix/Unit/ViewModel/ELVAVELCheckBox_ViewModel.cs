@@ -17,7 +17,7 @@ namespace OblaNix.Unit.ViewModel
         private String g_DisplayText;
         private ImageSource g_DisplayImage;
 
-        public event ELVAVELRadioChoosedHandler g_ELVAVELRadioChoosedEvent;
+        public event ROGRadioChoosedHandler g_ROGRadioChoosedEvent;
 
         public ELVAVELCheckBox_ViewModel()
         {

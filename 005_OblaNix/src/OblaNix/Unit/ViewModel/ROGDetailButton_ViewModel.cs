@@ -38,6 +38,8 @@ namespace OblaNix.Unit.ViewModel
                
             if (null != this.g_ButtonControl)
             {
+                if (this.g_EventTag == null)
+                    this.EventTag = this.g_ButtonControl.Tag;
                 this.g_ButtonControl.MouseLeave += new MouseEventHandler(g_ButtonControl_MouseLeave);
                 this.g_ButtonControl.MouseEnter += new MouseEventHandler(g_ButtonControl_MouseEnter);
                 this.g_ButtonControl.MouseLeftButtonDown += new MouseButtonEventHandler(g_ButtonControl_MouseEvent);

@@ -8,13 +8,11 @@ using OblaNix.Unit.View;
 
 namespace OblaNix.Unit.ViewModel
 {
-    public delegate void ELVAVELRadioChoosedHandler(string GroupName, int ID);
-
-    public class ELVAVELRadio_ViewModel : BaseOblaNix_ViewModel, IOblaNix
+    public class ROGRadio_ViewModel : BaseOblaNix_ViewModel, IOblaNix
     {
         string g_GroupName = string.Empty;
         
-        ELVAVELRadio g_RadioControl;
+        ROGRadio g_RadioControl;
         bool g_IsChecked;
         int g_ID;
         int g_ELVAVELRadioType;
@@ -24,9 +22,9 @@ namespace OblaNix.Unit.ViewModel
         private double g_DisplayImageWidth;
         private double g_DisplayImageHeight;
 
-        public event ELVAVELRadioChoosedHandler g_ELVAVELRadioChoosedEvent;
+        public event ROGRadioChoosedHandler g_ROGRadioChoosedEvent;
 
-        public ELVAVELRadio_ViewModel()
+        public ROGRadio_ViewModel()
         {
             g_DisplayImage = BaseRadio.UnChoosedOnNormalBitmapImage[g_ELVAVELRadioType];
         }
@@ -34,7 +32,7 @@ namespace OblaNix.Unit.ViewModel
         #region Interface Implement
         public void Control_Loaded(object sender, RoutedEventArgs e)
         {
-            g_RadioControl = sender as ELVAVELRadio;
+            g_RadioControl = sender as ROGRadio;
             if (null != g_RadioControl)
             {
                 g_RadioControl.MouseUp += new MouseButtonEventHandler(g_RadioControl_MouseUp);
@@ -42,8 +40,8 @@ namespace OblaNix.Unit.ViewModel
                 g_RadioControl.MouseLeftButtonDown += new MouseButtonEventHandler(g_RadioControl_MouseLeftButton);
                 g_RadioControl.MouseLeave += new MouseEventHandler(g_RadioControl_MouseLeave);
                 g_RadioControl.MouseEnter += new MouseEventHandler(g_RadioControl_MouseEnter);
-                g_RadioControl.ELVAVELRadioButton.Checked += new RoutedEventHandler(ELVAVELRadioButton_Checked);
-                g_RadioControl.ELVAVELRadioButton.Unchecked += new RoutedEventHandler(ELVAVELRadioButton_Checked);
+                g_RadioControl.ROGRadioButton.Checked += new RoutedEventHandler(ELVAVELRadioButton_Checked);
+                g_RadioControl.ROGRadioButton.Unchecked += new RoutedEventHandler(ELVAVELRadioButton_Checked);
             }
         }
 
@@ -118,9 +116,9 @@ namespace OblaNix.Unit.ViewModel
             {
                 g_IsChecked = CHK.IsChecked.Value;
                 SetELVAVELRadioToNormalMode();
-                if (g_IsChecked && null != g_ELVAVELRadioChoosedEvent)
+                if (g_IsChecked && null != g_ROGRadioChoosedEvent)
                 {
-                    g_ELVAVELRadioChoosedEvent(g_GroupName , g_ID);
+                    g_ROGRadioChoosedEvent(g_GroupName , g_ID);
                 }
             }
         }
@@ -218,7 +216,7 @@ namespace OblaNix.Unit.ViewModel
                 if (value < BaseRadio.ChoosedOnNormalBitmapImage.Length)
                 {
                     g_ELVAVELRadioType = value;
-                    if (true == g_RadioControl.ELVAVELRadioButton.IsChecked)
+                    if (true == g_RadioControl.ROGRadioButton.IsChecked)
                     {
                         DisplayImage = BaseRadio.ChoosedOnNormalBitmapImage[g_ELVAVELRadioType];
                     }

@@ -5,7 +5,7 @@ using OblaNix.Unit.View;
 
 namespace OblaNix.Unit.ViewModel
 {
-    class ELVAVELProgressBarTile_ViewModel : BaseOblaNix_ViewModel , IOblaNix
+    public class ROGProgressBarTile_ViewModel : BaseOblaNix_ViewModel , IOblaNix
     {
         private static readonly double DEFAULT_CONTROL_HEIGHT = 95;
         private static readonly double DEFAULT_CONTROL_WIDTH = 350;
@@ -20,7 +20,7 @@ namespace OblaNix.Unit.ViewModel
         private double g_TitleFontSize;
         private double g_DisplayUintFontSize;
         private double g_DisplayValueFontSize;
-        private ELVAVELProgressBarTile g_TileControl;
+        private ROGProgressBarTile g_TileControl;
 
         private double g_ProgressBarGridWidth;
         private double g_ProgressBarGridHeight;
@@ -29,7 +29,7 @@ namespace OblaNix.Unit.ViewModel
         private Thickness g_ProgressBarGridMargin;
         private Thickness g_ItemNameMargin;
 
-        public ELVAVELProgressBarTile_ViewModel()
+        public ROGProgressBarTile_ViewModel()
         {
             g_DisplayUintFontSize = g_DisplayValueFontSize = g_TitleFontSize = 12;
         }
@@ -37,7 +37,7 @@ namespace OblaNix.Unit.ViewModel
         #region Interface Implement
         public void Control_Loaded(object sender, RoutedEventArgs e)
         {
-            g_TileControl = sender as ELVAVELProgressBarTile;
+            g_TileControl = sender as ROGProgressBarTile;
             if (null != g_TileControl)
             {
                 g_TileControl.SizeChanged += new SizeChangedEventHandler(ELVAVELProgressBarTile_SizeChanged);

@@ -11,9 +11,9 @@ using System.Xaml;
 
 namespace OblaNix.Unit.ViewModel
 {
-    public class ROGDropDownList2_ViewModel : BaseOblaNix_ViewModel, IOblaNix
+    public class ELVAVELDropDownList2_ViewModel : BaseOblaNix_ViewModel, IOblaNix
     {
-        private ROGDropDownList2 OblaNix;
+        private ELVAVELDropDownList2 OblaNix;
         private ROGListBoxControl ROGList;
         private ROGListImageControl ROGImage;
 
@@ -34,7 +34,7 @@ namespace OblaNix.Unit.ViewModel
         private string g_SelectedProfileID;
         public event SelectedChangeHandler g_SelectedChangHandler;
 
-        public ROGDropDownList2_ViewModel()
+        public ELVAVELDropDownList2_ViewModel()
         {
             g_TextFontSize = 12;
             g_SelectedChangHandler = null;
@@ -42,7 +42,7 @@ namespace OblaNix.Unit.ViewModel
 
         public void Control_Loaded(object sender, RoutedEventArgs e)
         {
-            OblaNix = sender as ROGDropDownList2;
+            OblaNix = sender as ELVAVELDropDownList2;
 
             DropDownMenuImage = BaseDropDownList.OnNormalBitmapImage[g_Type];
             g_DropDownListText = new Thickness();

@@ -10,10 +10,10 @@ using System.Windows.Media;
 
 namespace OblaNix.Unit.ViewModel
 {
-    public class ROGDropDownList3_ViewModel : BaseOblaNix_ViewModel, IOblaNix
+    public class ELVAVELDropDownList3_ViewModel : BaseOblaNix_ViewModel, IOblaNix
     {
-        private ROGDropDownList3 OblaNix;
-        private ROGListBoxControl3 ROGList;
+        private ELVAVELDropDownList3 OblaNix;
+        private ELVAVELListBoxControl3 ROGList;
         private ROGListImageControl ROGImage;
         public int g_EventID;
 
@@ -32,7 +32,7 @@ namespace OblaNix.Unit.ViewModel
 
         public event DataChangeHandler g_DataChangeHandler;
 
-        public ROGDropDownList3_ViewModel()
+        public ELVAVELDropDownList3_ViewModel()
         {
             g_DataChangeHandler = null;
         }
@@ -41,13 +41,13 @@ namespace OblaNix.Unit.ViewModel
         {
             if (OblaNix == null)
             {
-                OblaNix = sender as ROGDropDownList3;
+                OblaNix = sender as ELVAVELDropDownList3;
             }
             DropDownMenuImage = BaseDropDownList.OnNormalBitmapImage[0];
             OblaNix.MouseLeave += new MouseEventHandler(Control_MouseLeave);
             OblaNix.FocusableChanged += new DependencyPropertyChangedEventHandler(Control_FocusableChanged);
             OblaNix.SizeChanged += new SizeChangedEventHandler(Control_SizeChanged);
-            ROGList = new ROGListBoxControl3(OblaNix.DropDownListItem, DispalyChange);
+            ROGList = new ELVAVELListBoxControl3(OblaNix.DropDownListItem, DispalyChange);
             ROGImage = new ROGListImageControl(OblaNix.DropDownListImage, ActionEvent, 0);
         }
 

@@ -8,9 +8,8 @@ using OblaNix.Unit.View;
 
 namespace OblaNix.Unit.ViewModel
 {
-    delegate void SwitchChangeHandler(string GroupName, int EventID, bool SwitchStatus);
 
-    class ELVAVELSwitch_ViewModel : BaseOblaNix_ViewModel, IOblaNix
+    public class ROGSwitch_ViewModel : BaseOblaNix_ViewModel, IOblaNix
     {
         protected double g_ScaleRateForWidth;
         protected double g_ScaleRateForHeight;
@@ -33,7 +32,7 @@ namespace OblaNix.Unit.ViewModel
         private int g_EventID;
 
         public event SwitchChangeHandler g_SwitchChangeEvent;
-        ELVAVELSwitch g_SwitchControl;
+        ROGSwitch g_SwitchControl;
 
         private bool g_SwitchIsEnable;
 
@@ -43,7 +42,7 @@ namespace OblaNix.Unit.ViewModel
         #region Interface Method
         public void Control_Loaded(object sender, RoutedEventArgs e)
         {
-            g_SwitchControl = sender as ELVAVELSwitch;
+            g_SwitchControl = sender as ROGSwitch;
 
             if (g_SwitchStatus)
             {
@@ -119,7 +118,7 @@ namespace OblaNix.Unit.ViewModel
             }
         }
         #endregion
-        public ELVAVELSwitch_ViewModel()
+        public ROGSwitch_ViewModel()
         {
             g_SwitImagePosition = new Thickness(0, 0, 0, 0);
             g_SwitchChangeEvent = null;

@@ -10,7 +10,7 @@ using OblaNix.Unit.View;
 
 namespace OblaNix.Unit.ViewModel
 {
-    public class ELVAVELTextBox_ViewModel : BaseOblaNix_ViewModel, IOblaNix
+    public class ROGTextBox_ViewModel : BaseOblaNix_ViewModel, IOblaNix
     {
         #region const area
 
@@ -20,7 +20,7 @@ namespace OblaNix.Unit.ViewModel
 
         #region member
 
-        ELVAVELTextBox g_OblaNix;
+        ROGTextBox g_OblaNix;
         double g_ScaleRateForWidth;
         bool g_IsInitialValue;
 
@@ -30,7 +30,7 @@ namespace OblaNix.Unit.ViewModel
 
         #region ELVAVELTextBox_ViewModel
 
-        public ELVAVELTextBox_ViewModel()
+        public ROGTextBox_ViewModel()
         {
             g_DisplayTextSize = 12;
         }
@@ -45,7 +45,7 @@ namespace OblaNix.Unit.ViewModel
 
         public void Control_Loaded(object sender, RoutedEventArgs e)
         {
-            g_OblaNix = sender as ELVAVELTextBox;
+            g_OblaNix = sender as ROGTextBox;
             DisplayImage = BaseText.OnNormalBitmapImage[g_TextType];
             if (g_OblaNix != null)
             {

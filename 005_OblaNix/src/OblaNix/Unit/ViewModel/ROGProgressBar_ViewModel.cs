@@ -6,7 +6,7 @@ using OblaNix.Unit.Model;
 
 namespace OblaNix.Unit.ViewModel
 {
-    class ELVAVELProgressBar_ViewModel : BaseOblaNix_ViewModel , IOblaNix
+    public class ROGProgressBar_ViewModel : BaseOblaNix_ViewModel , IOblaNix
     {
         protected int g_ProgressValue;
         protected int g_ProgressBarType;
@@ -29,7 +29,7 @@ namespace OblaNix.Unit.ViewModel
         private Thickness g_ProgressBarGridMargin;
         private double g_ProgressBarGridWidth;
        
-        public ELVAVELProgressBar_ViewModel()
+        public ROGProgressBar_ViewModel()
         {
 
         }

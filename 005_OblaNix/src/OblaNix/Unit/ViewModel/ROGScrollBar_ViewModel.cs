@@ -6,9 +6,9 @@ using System.Windows.Media;
 
 namespace OblaNix.Unit.ViewModel
 {
-    public class ELVAVELScrollBar_ViewModel : CommonHelper.BaseOblaNix_ViewModel, CommonHelper.IOblaNix
+    public class ROGScrollBar_ViewModel : CommonHelper.BaseOblaNix_ViewModel, CommonHelper.IOblaNix
     {
-        private View.ELVAVELScrollBar g_ELVAVELScrollBar;
+        private View.ROGScrollBar g_ELVAVELScrollBar;
 
         private double g_ScaleRateForHeight;
         private double g_ScaleRateForWidth;
@@ -53,14 +53,14 @@ namespace OblaNix.Unit.ViewModel
         private string g_Unit = string.Empty;
 
        
-        public ELVAVELScrollBar_ViewModel()
+        public ROGScrollBar_ViewModel()
         {
             g_TitleFontSize = 12;
         }
         #region Handler
         public void Control_Loaded(object sender, RoutedEventArgs e)
         {
-            g_ELVAVELScrollBar = sender as View.ELVAVELScrollBar;
+            g_ELVAVELScrollBar = sender as View.ROGScrollBar;
 
             if (g_ELVAVELScrollBar != null)
             {
