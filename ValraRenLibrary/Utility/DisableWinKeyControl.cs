@@ -15,7 +15,7 @@ namespace ValraRenLibrary
         {
             if (DisableWinKeyControlMessage != 0)
             {
-                var TargetWindow = BriveriaWin32API.User32.FindWindow(IntPtr.Zero, "ROGGamingKey");
+                var TargetWindow = BriveriaWin32API.User32.FindWindow("ROGGamingKey", null);
                 if (TargetWindow != IntPtr.Zero)
                 {
                     BriveriaWin32API.User32.PostMessage(TargetWindow, DisableWinKeyControlMessage, 161, (int)Command);

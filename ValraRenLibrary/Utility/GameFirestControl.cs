@@ -36,6 +36,8 @@ namespace ValraRenLibrary
         [System.Security.Permissions.PermissionSet(System.Security.Permissions.SecurityAction.Demand, Name = "FullTrust")]
         public bool RegisterFileSystemWatcher()
         {
+            if (!Directory.Exists(appDataPath))
+                return false;
             watcher = new FileSystemWatcher();
             watcher.Path = appDataPath;
             if (File.Exists(spDataFilePath))

@@ -224,7 +224,7 @@ namespace OblaNix.Page.ViewModel
             if ((AppList.SUPPORT_APPLICATION_LIST & AppList.MarcoKey) != 0)
             {
                 MacroKeyProfileListChangeEvent += new Action(MacroKeyProfileListChange);
-                ROGMacroKey_ViewMode.GetProfileItemsList(out ListItems);
+                ELVAVELMacroKey_ViewMode.GetProfileItemsList(out ListItems);
             }
         }
         private void InitialMacroKeyList(List<ProfileInfo> MacroKeyList)

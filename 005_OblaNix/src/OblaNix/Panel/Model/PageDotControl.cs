@@ -12,13 +12,13 @@ namespace OblaNix.Panel.Model
         #region Datamember
 
         private StackPanel g_PageDotPanel = null;
-        private ELVAVELRadioChoosedHandler g_ELVAVELRadioChoosedEvent = null;
+        private ROGRadioChoosedHandler g_ELVAVELRadioChoosedEvent = null;
 
         #endregion
 
         #region Constructor and Destructor
 
-        public PageDotControl(StackPanel PageDotPanel, ELVAVELRadioChoosedHandler ELVAVELRadioChoosedEvent)
+        public PageDotControl(StackPanel PageDotPanel, ROGRadioChoosedHandler ELVAVELRadioChoosedEvent)
         {
             g_PageDotPanel = PageDotPanel;
             g_ELVAVELRadioChoosedEvent = ELVAVELRadioChoosedEvent;
@@ -37,10 +37,10 @@ namespace OblaNix.Panel.Model
 
                 for(int Index = Count; Index < (Count + AddCount); Index++)
                 {
-                    ELVAVELPageDot PageDot = new ELVAVELPageDot();
+                    ROGPageDot PageDot = new ROGPageDot();
                     PageDot.GroupName = "PageDot";
                     PageDot.ID = Index;
-                    PageDot.ELVAVELRadioChoosedEvent +=g_ELVAVELRadioChoosedEvent;
+                    PageDot.ROGRadioChoosedEvent +=g_ELVAVELRadioChoosedEvent;
                     g_PageDotPanel.Children.Add(PageDot);
                 }
 
@@ -50,7 +50,7 @@ namespace OblaNix.Panel.Model
 
         public void ScalePageDots(double ScaleRateForWidth, double ScaleRateForHeight)
         {
-            foreach (ELVAVELPageDot PageDot in g_PageDotPanel.Children)
+            foreach (ROGPageDot PageDot in g_PageDotPanel.Children)
             {
                 if (PageDot != null)
                 {
@@ -64,7 +64,7 @@ namespace OblaNix.Panel.Model
         {
             if(Index < g_PageDotPanel.Children.Count)
             {
-                ELVAVELPageDot PageDot = g_PageDotPanel.Children[Index] as ELVAVELPageDot;
+                ROGPageDot PageDot = g_PageDotPanel.Children[Index] as ROGPageDot;
                 if (PageDot != null)
                 {
                     PageDot.IsChecked = true;

@@ -95,10 +95,10 @@ namespace OblaNix.Panel.Model
                 _support_app.Add(new OblaNix.Tile.View.AudioWizard());
 
             if ((AppList.SUPPORT_APPLICATION_LIST & (AppList.MarcoKey)) != 0)
-                _support_app.Add(new OblaNix.Tile.View.ROGMacroKey());
+                _support_app.Add(new OblaNix.Tile.View.ELVAVELMacroKey());
 
             if ((AppList.SUPPORT_APPLICATION_LIST & (AppList.GameFirst)) != 0)
-                _support_app.Add(new OblaNix.Tile.View.ROGGaminFirst());
+                _support_app.Add(new OblaNix.Tile.View.ELVAVELGaminFirst());
 
             if ((AppList.SUPPORT_APPLICATION_LIST & (AppList.NvidiaPerformanceLimit)) != 0)
                 _support_app.Add(new OblaNix.Tile.View.GPUPerfLimiter());

@@ -42,6 +42,8 @@ namespace OblaNix.Tile.ViewModel
         private Visibility g_AppTileStatusVisibility = Visibility.Hidden;
         private Visibility g_AppTileSWitchVisibility = Visibility.Hidden;
         private bool g_AppTileSWitchIsEnableButton = true;
+        private double g_AppTileSWitchWidth;
+        private double g_AppTileSWitchHeight;
 
         /// <summary>
         /// WidthRate: what the tile shows beside its name: 0 nothing (it launches an application), 1 a status, 2 a switch
@@ -101,6 +103,8 @@ namespace OblaNix.Tile.ViewModel
             AppTileNameMargin = g_AppTileNameMargin;
             g_AppTileDisplayStatusMargin.Left = 10 * g_ScaleRateForWidth;
             AppTileDisplayStatusMargin = g_AppTileDisplayStatusMargin;
+            AppTileSWitchWidth = 90 * g_ScaleRateForWidth;
+            AppTileSWitchHeight = 36 * g_ScaleRateForHeight;
             AdjustStatusFont();
         }
 
@@ -231,6 +235,26 @@ namespace OblaNix.Tile.ViewModel
         public Visibility AppTileSWitchVisibility
         {
             get { return g_AppTileSWitchVisibility; }
+        }
+
+        public double AppTileSWitchWidth
+        {
+            get { return g_AppTileSWitchWidth; }
+            set
+            {
+                g_AppTileSWitchWidth = value;
+                NotifyPropertyChanged("AppTileSWitchWidth");
+            }
+        }
+
+        public double AppTileSWitchHeight
+        {
+            get { return g_AppTileSWitchHeight; }
+            set
+            {
+                g_AppTileSWitchHeight = value;
+                NotifyPropertyChanged("AppTileSWitchHeight");
+            }
         }
 
         public bool AppTileSWitchIsEnableButton

@@ -35,7 +35,7 @@ namespace OblaNix.Tile.ViewModel
                 g_OblaNix.MouseLeftButtonDown += new System.Windows.Input.MouseButtonEventHandler(OblaNix_MouseLeftButtonEvent);
                 g_OblaNix.MouseLeftButtonUp += new System.Windows.Input.MouseButtonEventHandler(OblaNix_MouseLeftButtonEvent);
                 DisableTouchPadChangeEvent = DisableTouchPad;
-                g_OblaNix.AppTileSWitchStatus.SwitchStatus = (g_DisableTouchPad != null && g_DisableTouchPad.BriveriaTPStatusRead() == OblaNixSourcheLibrary.TOUCHPAD_STATUS.TPS_ENABLE);
+                g_OblaNix.AppTileSWitchStatus.SwitchStatus = (g_DisableTouchPad != null && g_DisableTouchPad.BriveriaTPStatusRead() == OblaNixSourcheLibrary.TOUCHPAD_STATUS.TPS_DISABLE);
                 g_OblaNix.AppTileSWitchStatus.SwitchChangedEvent += new OblaNix.Unit.ViewModel.SwitchChangeHandler(AppTileSWitchStatus_SwitchChangedEvent);
                 g_OblaNix.SizeChanged += new System.Windows.SizeChangedEventHandler(DisableTouchPad_SizeChanged);
                 ComputerControlRate(g_OblaNix.Width, g_OblaNix.Height);
@@ -124,7 +124,7 @@ namespace OblaNix.Tile.ViewModel
             if (g_OblaNix != null && g_DisableTouchPad != null)
             {
                 IsUpdatedChange = true;
-                g_OblaNix.AppTileSWitchStatus.SwitchStatus = (g_DisableTouchPad.BriveriaTPStatusRead() == OblaNixSourcheLibrary.TOUCHPAD_STATUS.TPS_ENABLE);
+                g_OblaNix.AppTileSWitchStatus.SwitchStatus = (g_DisableTouchPad.BriveriaTPStatusRead() == OblaNixSourcheLibrary.TOUCHPAD_STATUS.TPS_DISABLE);
             }
         }
     }

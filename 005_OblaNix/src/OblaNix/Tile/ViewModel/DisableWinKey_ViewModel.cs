@@ -62,11 +62,11 @@ namespace OblaNix.Tile.ViewModel
         {
             if (IsToRight == true)
             {
-                DisableWinKeyControl.SettingWinKeyStatus(WinKeyCommand.WIN_KEY_ENABLE);
+                DisableWinKeyControl.SettingWinKeyStatus(WinKeyCommand.WIN_KEY_DISABLE);
             }
             else
             {
-                DisableWinKeyControl.SettingWinKeyStatus(WinKeyCommand.WIN_KEY_DISABLE);
+                DisableWinKeyControl.SettingWinKeyStatus(WinKeyCommand.WIN_KEY_ENABLE);
             }
 
             if (IsUpdatedChange == false && NotifyStatusChangedEvent != null)

@@ -436,7 +436,7 @@ namespace OblaNix.Tile.ViewModel
                 if (SilderBarValue == -1)
                 {
                     g_SilderBarTimer.Tag = 0;
-                    InitialSilderBarStatus();
+                    g_OblaNix.Dispatcher.Invoke(new Action(InitialSilderBarStatus));
                     return;
                 }
                 else if (SilderBarValue >= 100)    //max status
@@ -455,7 +455,8 @@ namespace OblaNix.Tile.ViewModel
 
                 }
 
-                NotifyStatusChangedEvent(ValraRenLibrary.ROGSYNCFUNC.FUNC_DOCK_FAN, SilderBarValue);
+                if (NotifyStatusChangedEvent != null)
+                    NotifyStatusChangedEvent(ValraRenLibrary.ROGSYNCFUNC.FUNC_DOCK_FAN, SilderBarValue);
 
 
             }

@@ -40,7 +40,7 @@ namespace OblaNix.Tile.ViewModel
             {
                 g_OblaNix.MouseLeftButtonDown += OblaNix_MouseLeftButtonEvent;
                 g_OblaNix.MouseLeftButtonUp += OblaNix_MouseLeftButtonEvent;
-                g_GameFirstContro = new GameFirestControl(DisplayMessageChangeEvent);
+                g_GameFirstContro = new GameFirestControl((AppList, Mode) => g_OblaNix.Dispatcher.BeginInvoke(new Action(() => DisplayMessageChangeEvent(AppList, Mode))));
             }
         }
 

@@ -10,7 +10,7 @@ using System.Collections.Generic;
 
 namespace OblaNix.Tile.ViewModel
 {
-    class ELVAVELMacroKey_ViewMode : BaseAppTile_ViewModel
+    public class ELVAVELMacroKey_ViewMode : BaseAppTile_ViewModel
     {
         static MacroKeyHelper m_MacroKeyHelper = null;
         static Object thisLock = new Object();

@@ -38,24 +38,21 @@ namespace OblaNix.Tile.ViewModel
         {
         }
 
-        ~GPUPerfLimiter_ViewModel()
-        {
-            if (g_ROGGPUControlHelper != null)
-                g_ROGGPUControlHelper.UnInitialization();
-            g_ROGGPUControlHelper = null;
-        }
-
         protected override void OblaNix_Loaded(object sender)
         {
             g_OblaNix = sender as GPUPerfLimiter;
             if(g_OblaNix != null)
             {
+                if (g_ROGGPUControlHelper == null)
+                    IsInstalled();
                 g_OblaNix.IsEnabledChanged += g_OblaNix_IsEnabledChanged;
                 DisplayMessageChangeEvent();
 
                 g_displathcerTimer = new DispatcherTimer();
                 g_displathcerTimer.Interval += new TimeSpan(0, 0, (int)TimeSpan.FromSeconds(3).TotalSeconds);
                 g_displathcerTimer.Tick += new EventHandler(g_displathcerTimer_Tick);
+                if (g_OblaNix.IsEnabled)
+                    g_displathcerTimer.Start();
             }
         }
 

@@ -74,6 +74,7 @@ namespace OblaNix.Tile.ViewModel
                 Default4Image = BaseLaunchAppTileModel.DefaultGamingModeImage[3];
 
                 DataDirectory = Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().Modules[0].FileName);
+                ComputerControlRate(g_LaunchAppTile.ActualWidth, g_LaunchAppTile.ActualHeight);
             }
         }
         private void ActionEvnt_ButtonClickEvent(object Tag)

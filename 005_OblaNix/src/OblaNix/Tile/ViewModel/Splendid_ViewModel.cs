@@ -71,8 +71,9 @@ namespace OblaNix.Tile.ViewModel
             {
                 g_OblaNix.MouseLeftButtonDown += new MouseButtonEventHandler(this.OblaNix_MouseLeftButtonEvent);
                 g_OblaNix.MouseLeftButtonUp += new MouseButtonEventHandler(this.OblaNix_MouseLeftButtonEvent);
-                g_SplendidControl = new ValraRenLibrary.SplendidControl(DisplayMessageChangeEvent);
+                g_SplendidControl = new ValraRenLibrary.SplendidControl((AppList, Mode) => g_OblaNix.Dispatcher.BeginInvoke(new Action(() => DisplayMessageChangeEvent(AppList, Mode))));
                 g_SplendidControl.RegisterFileSystemWatcher();
+                g_SplendidControl.ShowCurrMode();
             }
         }
 

@@ -108,7 +108,7 @@ namespace OblaNix.Tile.ViewModel
                 int Offset = (int)arg;
                 if (Offset == -1) {
                     g_SilderBarTimer.Tag = 0;
-                    InitialSilderBarStatus();
+                    g_OblaNix.Dispatcher.Invoke(new Action(InitialSilderBarStatus));
                     return;
                 }
                 else {
@@ -124,7 +124,8 @@ namespace OblaNix.Tile.ViewModel
                         ROGRegSetting.SetSystemFanOffsetValue(FanSpeed, Offset);
                     }
                 }   
-                NotifyStatusChangedEvent(ROGSYNCFUNC.SYS_FAN, Offset);
+                if (NotifyStatusChangedEvent != null)
+                    NotifyStatusChangedEvent(ROGSYNCFUNC.SYS_FAN, Offset);
             }
         }
 
