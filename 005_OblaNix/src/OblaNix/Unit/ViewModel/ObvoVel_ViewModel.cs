@@ -230,7 +230,7 @@ namespace OblaNix.Unit.ViewModel
                 //if have parson operate this button
                 //others group button return un-click
                 //and other button in this group return to un-click
-                if (g_IsClicked == true)
+                if (g_IsClicked == true && g_ButtonClick != null)
                 {
                     g_ButtonClick(g_GroupName, g_ID);
                 }
