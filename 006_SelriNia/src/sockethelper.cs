@@ -31,7 +31,7 @@ namespace SelriNia
 
         // names of the Android service (007)
         WIFIADAPTER = WIFIDIRECT,
-        COMMONWIFI = LAN
+        COMMONWIFI = HOTSPOT
     }
 
     public enum ConnectStatus

@@ -62,7 +62,7 @@ namespace ROGGCAndroidService
         private IntPtr g_windowHandle = IntPtr.Zero;
         private Process ROGGamingCenterProcess = null;
         private NETWORKTYPE UseNetworkType = NETWORKTYPE.WIFIADAPTER;
-        private WifiDirectSocketHelper g_WifiDirectSocketHelper = null;
+        private BelreVik g_WifiDirectSocketHelper = null;
         private ROGGamingCenterNetworkHelper g_ROGGamingCenterHelper = null;
         private ConnecteionStatusDelegate DispatcherDelegate = null;
         private ROGMonitorByAsyncNamedPipe g_ROGMonitorInformationPipe = null;
@@ -86,7 +86,7 @@ namespace ROGGCAndroidService
             IntPtr ROGGcExe = User32.FindWindow(IntPtr.Zero, "BRIVERIA ROG Gaming Center");
             if (ROGGcExe == IntPtr.Zero)
             {
-                Close();
+                Dispatcher.BeginInvoke(new Action(Close));
                 return;
             }
             int pid = 0;
@@ -138,14 +138,11 @@ namespace ROGGCAndroidService
         private void InitialLibrary_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             Logger.log_info("Begin - ", this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name);
-            g_WifiDirectSocketHelper = new WifiDirectSocketHelper();
-            if (UseNetworkType == NETWORKTYPE.COMMONWIFI)
-                DispatcherDelegate = new ConnecteionStatusDelegate(AccessPointSocketHelper_ConnectionStatusEvent);
-            else DispatcherDelegate = new ConnecteionStatusDelegate(WifiDirectSocketHelper_ConnectionStatusEvent);
+            g_WifiDirectSocketHelper = new BelreVik();
+            // BelreVik reports every transport alike: one handler (AccessPointSocketHelper_ConnectionStatusEvent is an older copy of it)
+            DispatcherDelegate = new ConnecteionStatusDelegate(WifiDirectSocketHelper_ConnectionStatusEvent);
 
-            g_WifiDirectSocketHelper.ConnectionStatusEvent += DispatcherDelegate;
-
-            g_WifiDirectSocketHelper.Start(UseNetworkType);
+            g_WifiDirectSocketHelper.Start(UseNetworkType, Dispatcher_Function);
             Logger.log_info("End -", this.GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name);
         }
 
@@ -342,9 +339,8 @@ namespace ROGGCAndroidService
                             g_ROGGamingCenterHelper = null;
                             g_WifiDirectSocketHelper = null;
 
-                            g_WifiDirectSocketHelper = new WifiDirectSocketHelper();
-                            g_WifiDirectSocketHelper.ConnectionStatusEvent += DispatcherDelegate;
-                            g_WifiDirectSocketHelper.Start(UseNetworkType);
+                            g_WifiDirectSocketHelper = new BelreVik();
+                            g_WifiDirectSocketHelper.Start(UseNetworkType, Dispatcher_Function);
 
                             InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.STEAMVR_DEVICE_SYNC_STATUS, (int)ConnectStatus.TRYING_CONNECT);
                         }
@@ -445,18 +441,12 @@ namespace ROGGCAndroidService
             switch (connectstatus)
             {
                 case ConnectStatus.ADVERTISER_STATUS_CHANGE:
-                    Windows.Devices.WiFiDirect.WiFiDirectAdvertisementPublisherStatusChangedEventArgs wifidirectPublisherevent =
-                        connectresult as Windows.Devices.WiFiDirect.WiFiDirectAdvertisementPublisherStatusChangedEventArgs;
-                    msg += wifidirectPublisherevent.Status.ToString() + " - " + wifidirectPublisherevent.Error.ToString();
                     ValraRenLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = (uint)ConnectStatus.TRYING_CONNECT;
                     break;
 
                 case ConnectStatus.CONNECT_REQUET_DEVICE:
-                    Windows.Devices.WiFiDirect.WiFiDirectConnectionRequest wifidirectRequestevent =
-                        connectresult as Windows.Devices.WiFiDirect.WiFiDirectConnectionRequest;
-
-                    g_ConnectDevice.DeviceName = wifidirectRequestevent.DeviceInformation.Name;
-                    g_ConnectDevice.DeviceMacAddress = CaptureMacAddress(wifidirectRequestevent.DeviceInformation.Id);
+                    g_ConnectDevice.DeviceName = g_WifiDirectSocketHelper.DeviceName;
+                    g_ConnectDevice.DeviceMacAddress = g_WifiDirectSocketHelper.DeviceMacAddress;
                     msg += "Request Device Name - " + g_ConnectDevice.DeviceName;
                     msg += " - Request Device id - " + g_ConnectDevice.DeviceMacAddress;
 
@@ -464,7 +454,7 @@ namespace ROGGCAndroidService
                     ValraRenLibrary.ROGRegistry.ROGRegSetting.MacAddress = g_ConnectDevice.DeviceMacAddress;
                     ValraRenLibrary.ROGRegistry.ROGRegSetting.DeviceName = g_ConnectDevice.DeviceName;
                     ValraRenLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = (uint)ConnectStatus.TRYING_CONNECT;
-                    if (FindThisDeviceIsTrustDevice(g_ConnectDevice.DeviceMacAddress, g_ConnectDevice.DeviceName))
+                    if (!(bool)connectresult)
                         g_WifiDirectSocketHelper.SetConnectionRequest((int)ConnectStatus.TRYING_CONNECT, true);
                     else InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.STEAMVR_DEVICE_CONNECT_REQUEST, 0);
 
@@ -537,7 +527,7 @@ namespace ROGGCAndroidService
                             ValraRenLibrary.ROGRegistry.ROGRegSetting.ConnectStatus = REG_STATUS_TRUSTDEVICE;
                             InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.STEAMVR_DEVICE_SYNC_STATUS, (int)REG_STATUS_TRUSTDEVICE);
                             if (!g_WifiDirectSocketHelper.IsExistDevice)
-                                SaveTheDeviceAsTrustDevice();
+                                g_WifiDirectSocketHelper.SaveTheDeviceAsTrustDevice();
                         }
                         else
                         {
@@ -564,13 +554,15 @@ namespace ROGGCAndroidService
                         g_ConnectDevice.DeviceName = null;
                         g_ConnectDevice.DeviceMacAddress = null;
 
-                        g_ROGGamingCenterHelper.Stop();
+                        if (g_ROGGamingCenterHelper != null)
+                            g_ROGGamingCenterHelper.Stop();
                         g_ROGGamingCenterHelper = null;
+                        if (g_WifiDirectSocketHelper != null)
+                            g_WifiDirectSocketHelper.Stop();
                         g_WifiDirectSocketHelper = null;
 
-                        g_WifiDirectSocketHelper = new WifiDirectSocketHelper();
-                        g_WifiDirectSocketHelper.ConnectionStatusEvent += DispatcherDelegate;
-                        g_WifiDirectSocketHelper.Start(UseNetworkType);
+                        g_WifiDirectSocketHelper = new BelreVik();
+                        g_WifiDirectSocketHelper.Start(UseNetworkType, Dispatcher_Function);
                         InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.STEAMVR_DEVICE_SYNC_STATUS, (int)ConnectStatus.TRYING_CONNECT);
                         msg += "Reinistialization";
                     }
@@ -727,9 +719,8 @@ namespace ROGGCAndroidService
                             g_WifiDirectSocketHelper.Stop();
                         g_WifiDirectSocketHelper = null;
 
-                        g_WifiDirectSocketHelper = new WifiDirectSocketHelper();
-                        g_WifiDirectSocketHelper.ConnectionStatusEvent += DispatcherDelegate;
-                        g_WifiDirectSocketHelper.Start(UseNetworkType);
+                        g_WifiDirectSocketHelper = new BelreVik();
+                        g_WifiDirectSocketHelper.Start(UseNetworkType, Dispatcher_Function);
                         InitializationHelper.AsyncROGGaminCenterStatus(MSG_SYNC_FUNC_MESSAGE, ROGSYNCFUNC.STEAMVR_DEVICE_SYNC_STATUS, (int)ConnectStatus.TRYING_CONNECT);
                         msg += "Reinistialization";
                     }
@@ -811,6 +802,7 @@ namespace ROGGCAndroidService
             ROGGamingCenterNetworkHelper.MSG_BRIVERIA_ROG_WINDOW_CONTROL = MSG_BRIVERIA_ROG_WINDOW_CONTROL;
             DisableWinKeyControl.DisableWinKeyControlMessage = MSG_BRIVERIA_ROG_WINDOW_CONTROL;
 
+            RelayCommandNotifyHelper.RegistryChangeAction -= RegistryChangeEvent; // registered on every connection: once
             RelayCommandNotifyHelper.RegistryChangeAction += RegistryChangeEvent;
 
             IntPtr handle = User32.RegisterPowerSettingNotification(g_windowHandle, ref User32.GUID_ACDC_POWER_SOURCE, User32.DEVICE_NOTIFY_WINDOW_HANDLE);
@@ -867,8 +859,9 @@ namespace ROGGCAndroidService
             if (curGPUPerLimiterID != g_CurrentNVPrefLimiter)
             {
                 g_CurrentNVPrefLimiter = curGPUPerLimiterID;
-                g_ROGGamingCenterHelper.SendRequestCommand(new ROGNetworkCommand(
-                    ROG_GAMING_CENTER_COMMAND.PERF_LIMITER, DATATYPE.I4_DATA, curGPUPerLimiterID));
+                if (g_ROGGamingCenterHelper != null)
+                    g_ROGGamingCenterHelper.SendRequestCommand(new ROGNetworkCommand(
+                        ROG_GAMING_CENTER_COMMAND.PERF_LIMITER, DATATYPE.I4_DATA, curGPUPerLimiterID));
             }
         }
 

@@ -928,9 +928,12 @@ namespace ValraRenLibrary.ROGRegistry
             set { SetROGValue("UseConnectMode", value, RegistryValueKind.DWord); }
         }
 
+        /// <summary>
+        /// UseConnectMode as the companion program's phone link type (SelriNia NETWORKTYPE): iOS (2) is served by the hotspot (3)
+        /// </summary>
         public static int UseWiFiMode
         {
-            get { return UseConnectMode; }
+            get { return (UseConnectMode == 2) ? 3 : UseConnectMode; }
         }
 
         public static int SelectedGamingProfile
