@@ -109,6 +109,7 @@ namespace ROGGCAndroidService
             /*使用者桌面工作階段變更情形時，所引發的事件*/
             HwndSource source = HwndSource.FromHwnd(g_windowHandle);
             source.AddHook(new HwndSourceHook(WndProc));
+            Wtsapi32.WTSRegisterSessionNotification(g_windowHandle, Wtsapi32.NOTIFY_FOR_THIS_SESSION);
 
             if (ROGRegistry.ROGRegSetting.IsEnableNormalLog())
             {

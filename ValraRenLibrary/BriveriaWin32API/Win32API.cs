@@ -53,6 +53,14 @@ namespace BriveriaWin32API
         public static extern bool PathFileExists(string pszPath);
     }
 
+    public static class Wtsapi32
+    {
+        public const int NOTIFY_FOR_THIS_SESSION = 0;
+
+        [DllImport("wtsapi32.dll", SetLastError = true)]
+        public static extern bool WTSRegisterSessionNotification(IntPtr hWnd, int dwFlags);
+    }
+
     public static class Advapi32
     {
         public static readonly IntPtr HKEY_LOCAL_MACHINE = new IntPtr(unchecked((int)0x80000002));
