@@ -21,14 +21,14 @@ namespace ValraRen.TallaVan.View
             remove { OblaNixNotifyCallback -= value; }
         }
         public OblaNixEventHandler OblaNixNotifyCallback;
-        AndroidConnectContent_ViewModel ViewModel = null;
+        iOSConnectContent_ViewModel ViewModel = null;
         public ELVAVELPopupWindow ParentWindow { get; set; }
 
         public iOSConnectContent()
         {
             this.Resources.MergedDictionaries.Add(WelnoDex.Common.ELVAVELBase.LoadResource());
             InitializeComponent();
-            ViewModel = this.DataContext as AndroidConnectContent_ViewModel;
+            ViewModel = this.DataContext as iOSConnectContent_ViewModel;
         }
 
         public void CloseWindowEvent()

@@ -28,5 +28,10 @@ namespace ValraRen.TallaVan.ViewModel
         /// 启动页面登陆检测未通过
         /// </summary>
         LoginNotReadyMessage,
+
+        /// <summary>
+        /// 还原: 帐号里没有本机的备份 (the account holds no backup of this computer to restore)
+        /// </summary>
+        LoginROGAccountNotDevice,
     }
 }

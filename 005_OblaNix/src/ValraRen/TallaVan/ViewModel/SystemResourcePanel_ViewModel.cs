@@ -179,7 +179,7 @@ namespace ValraRen.TallaVan.ViewModel
             Type controlType = e[0].GetType();
             String controlTypeName = controlType.Name;
 
-            if (controlTypeName == "ROGSettingButton")
+            if (controlTypeName == "ELVAVELSettingButton")
             {
                 FreeUpMemorySettingContent contentPanel = new FreeUpMemorySettingContent();
 
@@ -202,7 +202,7 @@ namespace ValraRen.TallaVan.ViewModel
 
                 rogWindow.SetBlurredBackground(ParentWindow.FullWindowContent);
             }
-            else if (controlTypeName == "ROGButton")
+            else if (controlTypeName == "ELVAVELButton")
             {
                 FreeUPMemoryButton = false;
                 if (releaseFileListXmlHelper == null)
@@ -280,6 +280,8 @@ namespace ValraRen.TallaVan.ViewModel
                 }
             }
         }
+
+        public ValraRenWindow ParentWindow { get; set; }
 
         public bool FreeUPMemoryButton
         {
