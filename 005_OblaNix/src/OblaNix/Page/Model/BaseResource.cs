@@ -40,6 +40,20 @@ namespace OblaNix.Page.Model
             DialogImageBrush[1] = new ImageBrush(new System.Windows.Media.Imaging.BitmapImage(new System.Uri(@"pack://application:,,,/" + UsedUIResource + ";Component/Images/tubor_gear_settings/reboot_dialog_bg2.png")));
         }
         public static ImageBrush[] DialogImageBrush;
+
+        public enum DialogType
+        {
+            SilenceReboot = 0,
+            ThermalPolicy = 1,
+        }
+    }
+
+    /// <summary>
+    /// Codes a process list sends to its page besides the loading progress (0-90, then 100 when loaded)
+    /// </summary>
+    public static class BackgroundPageFunction
+    {
+        public const int RefreshProcess = 101;
     }
 
     public static class BaseApplyEnvironmentPage

@@ -15,6 +15,7 @@ namespace OblaNix.Page.View
             InitializeComponent();
             
             g_ApplyPage_ViewModel = (DataContext as ApplyEnvironmentPage_ViewModel);
+            SourceInitialized += g_ApplyPage_ViewModel.ELVAVELWindow_SourceInitialized;
 
             if (IsWindowMode)
             {
@@ -33,6 +34,15 @@ namespace OblaNix.Page.View
             {
                 g_ApplyPage_ViewModel.SetBackgroundFromParentWindow(window);
             }
+        }
+
+        /// <summary>
+        /// Raised when the user answered: SelectType 0, yes (the listed applications were ended) or no
+        /// </summary>
+        public event SelectedResultHandler SelectedResultEvent
+        {
+            add { g_ApplyPage_ViewModel.g_SelectedResultHandler += value; }
+            remove { g_ApplyPage_ViewModel.g_SelectedResultHandler -= value; }
         }
     }
 }

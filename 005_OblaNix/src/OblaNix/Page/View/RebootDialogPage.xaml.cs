@@ -11,10 +11,13 @@ namespace OblaNix.Page.View
     public partial class RebootDialogPage : Window
     {
         private RebootDialog_ViewModel ViewModel = null;
-        public RebootDialogPage(bool IsWindowMode)
+        /// <param name="DialogType">0 TurboGear mode needs a restart, 1 Silence mode, 2 performance mode, 3 a message (thermal policy)</param>
+        public RebootDialogPage(bool IsWindowMode, int DialogType)
         {                                                                                                               
             InitializeComponent();                                                                                      
             ViewModel = (DataContext as RebootDialog_ViewModel);
+            ViewModel.SettingDialogType(DialogType);
+            SourceInitialized += ViewModel.ELVAVELWindow_SourceInitialized;
 
             if (IsWindowMode)
             {
@@ -33,6 +36,15 @@ namespace OblaNix.Page.View
             {
                 ViewModel.SetBackgroundFromParentWindow(window);
             }
+        }
+
+        /// <summary>
+        /// Raised by Yes and No (not for the message, type 3): the dialog type and whether the user agreed to restart
+        /// </summary>
+        public event SelectedResultHandler SelectedResultEvent
+        {
+            add { ViewModel.g_SelectedResultHandler += value; }
+            remove { ViewModel.g_SelectedResultHandler -= value; }
         }
     }
 }

@@ -1,6 +1,4 @@
 using Microsoft.Win32;
-using ROG_Gaming_Center;
-using ROG_Gaming_Center.Core.Logger;
 using OblaNix.Page.Model;
 using OblaNix.Page.ViewModel;
 using OblaNix.Unit.Model;

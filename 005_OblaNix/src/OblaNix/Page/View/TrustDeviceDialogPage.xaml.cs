@@ -18,6 +18,7 @@ namespace OblaNix.Page.View
             InitializeComponent();                                                                                      
             ViewModel = (DataContext as TrustDeviceDialog_ViewModel);
             ViewModel.DialogType = DialogType;
+            SourceInitialized += ViewModel.ELVAVELWindow_SourceInitialized;
             if (IsWindowMode)
             {
                 WindowBorder.Visibility = Visibility.Visible;
@@ -35,6 +36,15 @@ namespace OblaNix.Page.View
             {
                 ViewModel.SetBackgroundFromParentWindow(window);
             }
+        }
+
+        /// <summary>
+        /// Raised when the page closes by its buttons: the dialog type, and yes when the unchecked phones were saved
+        /// </summary>
+        public event SelectedResultHandler SelectedResultEvent
+        {
+            add { ViewModel.g_SelectedResultHandler += value; }
+            remove { ViewModel.g_SelectedResultHandler -= value; }
         }
 
         private void TrustCheckBoxMessage_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)

@@ -1,5 +1,3 @@
-using ROG_Gaming_Center;
-using ROG_Gaming_Center.Core.Logger;
 using OblaNix.Page.Model;
 using OblaNix.Panel.View;
 using OblaNix.Unit.Model;
@@ -27,6 +25,7 @@ namespace OblaNix.Page.View
         {
             InitializeComponent();
             g_TurboGearManualSettingPage = this.DataContext as TurboGearManualSettingPage_ViewModel;
+            SourceInitialized += g_TurboGearManualSettingPage.ELVAVELWindow_SourceInitialized;
 
             if (IsWindowMode)
             {

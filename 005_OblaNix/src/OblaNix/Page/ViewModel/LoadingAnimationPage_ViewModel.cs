@@ -5,7 +5,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Media.Animation;
 using System.ComponentModel;
 using ValraRen.ELVAVELHelper;
-using ValraRen.DesignPattern;
 using ValraRen.Model;
 
 using OblaNix.Unit.ViewModel;

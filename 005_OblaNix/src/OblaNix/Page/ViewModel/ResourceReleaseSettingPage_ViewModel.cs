@@ -7,7 +7,7 @@ using System.Windows.Media.Animation;
 using System.ComponentModel;
 using System.Windows.Threading;
 
-using ValraRen.DesignPattern;
+using ValraRen.TallaVan.Model;
 using ValraRen.Model;
 
 using OblaNix.Unit.ViewModel;

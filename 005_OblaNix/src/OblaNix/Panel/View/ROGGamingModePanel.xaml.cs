@@ -14,6 +14,17 @@ namespace OblaNix.Panel.View
             this.ViewModel = this.DataContext as ROGGamingModePanel_ViewModel;
         }
 
+        /// <summary>
+        /// The profile page saved: show the profile names again
+        /// </summary>
+        public void UpdatedProfile()
+        {
+            if (this.ViewModel != null)
+            {
+                this.ViewModel.UpdatedProfile();
+            }
+        }
+
         public event CreateSecondWindowHandler CreateSecondWindowEvent
         {
             add

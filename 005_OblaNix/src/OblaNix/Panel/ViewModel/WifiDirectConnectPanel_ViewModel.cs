@@ -239,16 +239,16 @@ namespace OblaNix.Panel.ViewModel
             string TagStr = Tag.ToString();
             if (TagStr == "1")
             {
-                NotifyStatusChangedEvent(ROGSYNCFUNC.SWITCHLG, 1);
+                NotifyStatusChangedEvent?.Invoke(ROGSYNCFUNC.SWITCHLG, 1);
                 WiFiDirtPanelStatus(2);
             }
             else if (TagStr == "2")
             {
-                NotifyStatusChangedEvent(ROGSYNCFUNC.NBSHARE, 0);
+                NotifyStatusChangedEvent?.Invoke(ROGSYNCFUNC.NBSHARE, 0);
             }
             else if (TagStr == "3")
             {
-                NotifyStatusChangedEvent(ROGSYNCFUNC.SWITCHLG, 0);
+                NotifyStatusChangedEvent?.Invoke(ROGSYNCFUNC.SWITCHLG, 0);
                 WiFiDirtPanelStatus(5);
 
             }
