@@ -18,6 +18,7 @@ namespace OblaNix.Page.View
         {
             InitializeComponent();
             ViewModel = (DataContext as GamingProfileSettingPage_ViewModel);
+            SourceInitialized += ViewModel.ELVAVELWindow_SourceInitialized;
             
             if (IsWindowMode)
             {

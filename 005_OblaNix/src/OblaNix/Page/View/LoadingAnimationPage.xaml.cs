@@ -14,6 +14,7 @@ namespace OblaNix.Page.View
         public LoadingAnimationPage()
         {
             InitializeComponent();
+            SourceInitialized += (DataContext as LoadingAnimationPage_ViewModel).ELVAVELWindow_SourceInitialized;
         }
     }
 }

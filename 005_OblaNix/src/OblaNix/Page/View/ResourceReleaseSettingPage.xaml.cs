@@ -27,6 +27,7 @@ namespace OblaNix.Page.View
             InitializeComponent();
 
             g_ResourceReleaseSettingPage = this.DataContext as ResourceReleaseSettingPage_ViewModel;
+            SourceInitialized += g_ResourceReleaseSettingPage.ELVAVELWindow_SourceInitialized;
 
             if (IsWindowMode)
             {

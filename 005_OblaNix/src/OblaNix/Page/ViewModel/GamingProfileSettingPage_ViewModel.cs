@@ -170,35 +170,12 @@ namespace OblaNix.Page.ViewModel
             g_ReadMarcoKeyListTimer = new DispatcherTimer();
             g_ReadMarcoKeyListTimer.Interval = new TimeSpan(0, 0, 0, 0, 500);
             g_ReadMarcoKeyListTimer.Tick += new EventHandler(g_ReadMarcoKeyListTimer_Tick);
-            g_ReadMarcoKeyListTimer.IsEnabled = true;
-            g_ReadMarcoKeyListTimer.Start();
         }
         #endregion
 
         #region BackGroundWorkerInitial
         private void background_DoWork(object sender, DoWorkEventArgs e)
         {
-            //Mask image event handler
-            g_GamingProfilePage.MaskImage.MouseDown += new System.Windows.Input.MouseButtonEventHandler(MaskImage_MouseButtonEvent);
-            g_GamingProfilePage.MaskImage.MouseUp += new System.Windows.Input.MouseButtonEventHandler(MaskImage_MouseButtonEvent);
-
-            //Control button event handler
-            g_GamingProfilePage.CloseButton.ButtonClickEvent += new DetailButtonClickHandler(ROGButton_ButtonClickEvent);
-            g_GamingProfilePage.ResourceRelease.ButtonClickEvent += new DetailButtonClickHandler(ROGButton_ButtonClickEvent);
-
-            //button group event handler
-            g_GamingProfilePage.GamingMode1Button.ButtonClickEvent += new GroupButtonClickHandler(GamingModeButton_ButtonClickEvent);
-            g_GamingProfilePage.GamingMode2Button.ButtonClickEvent += new GroupButtonClickHandler(GamingModeButton_ButtonClickEvent);
-            g_GamingProfilePage.GamingMode3Button.ButtonClickEvent += new GroupButtonClickHandler(GamingModeButton_ButtonClickEvent);
-            g_GamingProfilePage.GamingMode4Button.ButtonClickEvent += new GroupButtonClickHandler(GamingModeButton_ButtonClickEvent);
-
-            //Save and cancel button
-            g_GamingProfilePage.SaveButton.ButtonClickEvent += new ButtonClickHandler(SaveButton_ButtonClickEvent);
-            g_GamingProfilePage.CancelButton.ButtonClickEvent += new ButtonClickHandler(CancelButton_ButtonClickEvent);
-
-            //Restore button
-            g_GamingProfilePage.RestoreButton.ButtonClickEvent += new DetailButtonClickHandler(ROGButton_ButtonClickEvent);
-
             //Create XML helper for reading profile settings.
             g_GamingProfileXmlHelper = new GamingProfileXmlHelper("GamingProfile.xml");
 
@@ -223,6 +200,7 @@ namespace OblaNix.Page.ViewModel
 
             if ((AppList.SUPPORT_APPLICATION_LIST & AppList.MarcoKey) != 0)
             {
+                MacroKeyProfileListChangeEvent -= new Action(MacroKeyProfileListChange);
                 MacroKeyProfileListChangeEvent += new Action(MacroKeyProfileListChange);
                 ELVAVELMacroKey_ViewMode.GetProfileItemsList(out ListItems);
             }
@@ -256,6 +234,7 @@ namespace OblaNix.Page.ViewModel
 
             //Retrieve profile setting.
             g_GamingProfilePage.GamingMode1Button.IsClicked = true;
+            g_ReadMarcoKeyListTimer.Start();
         }
         private void MacroKeyProfileListChange()
         {
@@ -1587,6 +1566,27 @@ namespace OblaNix.Page.ViewModel
 
                 ComputerControlRate(g_GamingProfilePage.Width, g_GamingProfilePage.Height);
                 PanelImage = BaseGamngProfileSettingPage.PageImageBrush;
+
+                //Mask image event handler
+                g_GamingProfilePage.MaskImage.MouseDown += new System.Windows.Input.MouseButtonEventHandler(MaskImage_MouseButtonEvent);
+                g_GamingProfilePage.MaskImage.MouseUp += new System.Windows.Input.MouseButtonEventHandler(MaskImage_MouseButtonEvent);
+
+                //Control button event handler
+                g_GamingProfilePage.CloseButton.ButtonClickEvent += new DetailButtonClickHandler(ROGButton_ButtonClickEvent);
+                g_GamingProfilePage.ResourceRelease.ButtonClickEvent += new DetailButtonClickHandler(ROGButton_ButtonClickEvent);
+
+                //button group event handler
+                g_GamingProfilePage.GamingMode1Button.ButtonClickEvent += new GroupButtonClickHandler(GamingModeButton_ButtonClickEvent);
+                g_GamingProfilePage.GamingMode2Button.ButtonClickEvent += new GroupButtonClickHandler(GamingModeButton_ButtonClickEvent);
+                g_GamingProfilePage.GamingMode3Button.ButtonClickEvent += new GroupButtonClickHandler(GamingModeButton_ButtonClickEvent);
+                g_GamingProfilePage.GamingMode4Button.ButtonClickEvent += new GroupButtonClickHandler(GamingModeButton_ButtonClickEvent);
+
+                //Save and cancel button
+                g_GamingProfilePage.SaveButton.ButtonClickEvent += new ButtonClickHandler(SaveButton_ButtonClickEvent);
+                g_GamingProfilePage.CancelButton.ButtonClickEvent += new ButtonClickHandler(CancelButton_ButtonClickEvent);
+
+                //Restore button
+                g_GamingProfilePage.RestoreButton.ButtonClickEvent += new DetailButtonClickHandler(ROGButton_ButtonClickEvent);
 
                 g_background.RunWorkerAsync();
 

@@ -176,7 +176,6 @@ namespace OblaNix.Page.ViewModel
                 g_ResourceReleasePage.CPUUsagePanel.MouseLeave += ArrowImage_MouseLeave;
 
                 g_ResourceReleasePage.MemoryUsagePanel.MouseLeftButtonDown += ArrowImage_MouseLeftButtonEvent;
-                g_ResourceReleasePage.MemoryUsagePanel.MouseLeftButtonDown += ArrowImage_MouseLeftButtonEvent;
                 g_ResourceReleasePage.MemoryUsagePanel.MouseLeftButtonUp += ArrowImage_MouseLeftButtonEvent;
                 g_ResourceReleasePage.MemoryUsagePanel.MouseEnter += ArrowImage_MouseEnter;
                 g_ResourceReleasePage.MemoryUsagePanel.MouseLeave += ArrowImage_MouseLeave;

@@ -13,6 +13,25 @@ namespace OblaNix.Panel.View
             this.ViewModel = this.DataContext as ComputerInformationPanel_ViewModel;
         }
 
+        /// <summary>
+        /// Free the memory, ending the applications of the release list first when IsDeleteProcesses
+        /// </summary>
+        public void StartClearMemory(bool IsDeleteProcesses)
+        {
+            if (this.ViewModel != null)
+            {
+                this.ViewModel.StartClearMemory(IsDeleteProcesses);
+            }
+        }
+
+        public void SettingGPUHardwareInformation()
+        {
+            if (this.ViewModel != null)
+            {
+                this.ViewModel.SettingGPUHardwareInformation();
+            }
+        }
+
         public event CreateSecondWindowHandler CreateSecondWindowEvent
         {
             add

@@ -14,6 +14,28 @@ namespace OblaNix.Panel.View
             g_ViewModel = this.DataContext as SimpleMonitorPanel_ViewModel;
         }
 
+        /// <summary>
+        /// The monitor of the service pipe the panel shows (the host reads it, GetCPUInformation and GetGPUInformation)
+        /// </summary>
+        public void Initialization(ValraRen.ROGHelper.MonitorInformation.ROGMonitorByAsyncNamedPipe MonitorInformationHelper)
+        {
+            if (g_ViewModel != null)
+            {
+                g_ViewModel.Initialization(MonitorInformationHelper);
+            }
+        }
+
+        /// <summary>
+        /// Show the values last read (the host calls it on its timer)
+        /// </summary>
+        public void DisplayInformation()
+        {
+            if (g_ViewModel != null)
+            {
+                g_ViewModel.DisplayInformation();
+            }
+        }
+
         public event CreateSecondWindowHandler CreateSecondWindowEvent
         {
             add

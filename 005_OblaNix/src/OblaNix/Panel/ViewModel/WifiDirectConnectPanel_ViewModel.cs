@@ -8,10 +8,6 @@ using ValraRenLibrary;
 using ValraRenLibrary.ROGSystemInformation;
 using ValraRenLibrary.ROGRegistry;
 
-using ValraRenLibrary;
-using ValraRenLibrary.ROGSystemInformation;
-using ValraRenLibrary.ROGRegistry;
-
 using OblaNix.Unit.ViewModel;
 
 using OblaNix.CommonHelper;
