@@ -374,20 +374,22 @@ namespace ValraRen.TallaVan.Model
             return file;
         }
 
+        /// <summary>
+        /// The PNG beside the release list that shows the application when it doesn't run (written when it has an icon)
+        /// </summary>
         private static string SaveIcon(ImageSource Icon, string ClosePath)
         {
-            if (Icon == null || string.IsNullOrEmpty(ClosePath))
-                return string.Empty;
-
             string iconPath = Path.Combine(XmlHelper.DEFAULT_XML_BASE_PATH, "ReleaseIcon_" + Path.GetFileName(ClosePath) + ".png");
-            try
+            if (Icon != null)
             {
-                Directory.CreateDirectory(XmlHelper.DEFAULT_XML_BASE_PATH);
-                GamingCenterHelper.SavePNGImageFromImageSource(iconPath, Icon);
-            }
-            catch (Exception)
-            {
-                return string.Empty;
+                try
+                {
+                    Directory.CreateDirectory(XmlHelper.DEFAULT_XML_BASE_PATH);
+                    GamingCenterHelper.SavePNGImageFromImageSource(iconPath, Icon);
+                }
+                catch (Exception)
+                {
+                }
             }
             return iconPath;
         }

@@ -39,12 +39,21 @@ namespace OblaNix.Page.View
         }
 
         /// <summary>
-        /// Raised when the page closes by its buttons: the dialog type, and yes when the unchecked phones were saved
+        /// Raised when the page closes by its buttons: the dialog type, and yes (the phone accepted, or the unchecked
+        /// phones saved) or no
         /// </summary>
         public event SelectedResultHandler SelectedResultEvent
         {
             add { ViewModel.g_SelectedResultHandler += value; }
             remove { ViewModel.g_SelectedResultHandler -= value; }
+        }
+
+        /// <summary>
+        /// DialogType 0: the user asked to trust the phone
+        /// </summary>
+        public bool IsTrustDevice
+        {
+            get { return TrustCheckBox.IsChecked; }
         }
 
         private void TrustCheckBoxMessage_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)

@@ -12,8 +12,10 @@ using ValraRenXMLHelper;
 namespace OblaNix.Page.ViewModel
 {
     /// <summary>
-    /// The trusted phones (TrustDevice.xml, which the companion program reads when a phone connects): check the phones
-    /// to remove ("select all" with the check box), "yes" saves the others; the result goes to g_SelectedResultHandler
+    /// The trusted phones. DialogType 0: a new phone asks to connect (the companion program wrote its DeviceName and
+    /// MacAddress): yes accepts it, with TrustCheckBox checked the phone is to be trusted. DialogType 1: the trust list
+    /// (TrustDevice.xml, which the companion program reads when a phone connects): check the phones to remove, "yes"
+    /// saves the others. The answer goes to g_SelectedResultHandler (the dialog type, yes or no).
     /// </summary>
     public class TrustDeviceDialog_ViewModel : BasePage_ViewModel
     {
@@ -22,6 +24,7 @@ namespace OblaNix.Page.ViewModel
         private TrustDeviceDialogPage g_TrustDevicePage;
         private List<TrustDeviceItem> g_TrustDeviceItems;
         private int g_DialogType;
+        private string g_TrustDeviceMessage;
         private bool g_IsEnableButton;
         private Brush g_DialogPanelBackground;
         private double g_DialogPanelWidth;
@@ -59,13 +62,26 @@ namespace OblaNix.Page.ViewModel
             g_TrustDevicePage.YesButton.ButtonClickEvent += YesButton_ButtonClickEvent;
             g_TrustDevicePage.NoButton.ButtonClickEvent += NoButton_ButtonClickEvent;
             g_TrustDevicePage.CloseButton.ButtonClickEvent += CloseButton_ButtonClickEvent;
-            ((INotifyPropertyChanged)g_TrustDevicePage.TrustCheckBox.DataContext).PropertyChanged += TrustCheckBox_PropertyChanged;
 
-            // the file is decrypted in the background
-            BackgroundWorker LoadWorker = new BackgroundWorker();
-            LoadWorker.DoWork += LoadWorker_DoWork;
-            LoadWorker.RunWorkerCompleted += LoadWorker_RunWorkerCompleted;
-            LoadWorker.RunWorkerAsync();
+            if (g_DialogType == 0)
+            {
+                string MessageFormat = "Do you trust the device {0} ({1})?";
+                object Text = g_TrustDevicePage.TryFindResource("TrustDeviceMessage");
+                if (Text != null)
+                {
+                    MessageFormat = Text.ToString();
+                }
+                TrustDeviceMessage = String.Format(MessageFormat, ValraRenLibrary.ROGRegistry.ROGRegSetting.DeviceName, ValraRenLibrary.ROGRegistry.ROGRegSetting.MacAddress);
+                IsEnableButton = true;
+            }
+            else
+            {
+                // the file is decrypted in the background
+                BackgroundWorker LoadWorker = new BackgroundWorker();
+                LoadWorker.DoWork += LoadWorker_DoWork;
+                LoadWorker.RunWorkerCompleted += LoadWorker_RunWorkerCompleted;
+                LoadWorker.RunWorkerAsync();
+            }
 
             ComputerControlRate(g_TrustDevicePage.Width, g_TrustDevicePage.Height);
         }
@@ -99,26 +115,18 @@ namespace OblaNix.Page.ViewModel
             IsEnableButton = false;
         }
 
-        // "select all"
-        private void TrustCheckBox_PropertyChanged(object sender, PropertyChangedEventArgs e)
-        {
-            if (e.PropertyName == "IsChecked" && g_TrustDeviceItems != null)
-            {
-                foreach (TrustDeviceItem Item in g_TrustDeviceItems)
-                {
-                    Item.IsChecked = g_TrustDevicePage.TrustCheckBox.IsChecked;
-                }
-                IsEnableButton = g_TrustDevicePage.TrustCheckBox.IsChecked && g_TrustDeviceItems.Count > 0;
-            }
-        }
-
         /// <summary>
-        /// Keep the phones that are not checked
+        /// Accept the phone, or keep the phones that are not checked
         /// </summary>
         private void YesButton_ButtonClickEvent()
         {
-            if (!IsEnableButton || g_TrustDeviceItems == null)
+            if (!IsEnableButton)
                 return;
+            if (g_DialogType == 0)
+            {
+                CloseWithResult(true);
+                return;
+            }
 
             TrustDeviceConfigure TrustDeviceSetting = new TrustDeviceConfigure(XmlHelper.DEFAULT_XML_BASE_PATH, true);
             TrustDeviceSetting.ClearAllData();
@@ -172,12 +180,31 @@ namespace OblaNix.Page.ViewModel
 
         #region Bindable properties
         /// <summary>
-        /// The look of the dialog (BaseTrustDeviceDialogPage.DialogImageBrush index), given by the page's creator
+        /// 0 a phone asks to connect, 1 the trust list (also the BaseTrustDeviceDialogPage.DialogImageBrush index)
         /// </summary>
         public int DialogType
         {
             get { return g_DialogType; }
-            set { g_DialogType = value; NotifyPropertyChanged("DialogType"); }
+            set
+            {
+                g_DialogType = value;
+                NotifyPropertyChanged("DialogType");
+                NotifyPropertyChanged("DialogType0Visibility");
+                NotifyPropertyChanged("DialogType1Visibility");
+            }
+        }
+        public string TrustDeviceMessage
+        {
+            get { return g_TrustDeviceMessage; }
+            set { g_TrustDeviceMessage = value; NotifyPropertyChanged("TrustDeviceMessage"); }
+        }
+        public Visibility DialogType0Visibility
+        {
+            get { return (g_DialogType == 0) ? Visibility.Visible : Visibility.Collapsed; }
+        }
+        public Visibility DialogType1Visibility
+        {
+            get { return (g_DialogType == 0) ? Visibility.Collapsed : Visibility.Visible; }
         }
         public bool IsEnableButton
         {
