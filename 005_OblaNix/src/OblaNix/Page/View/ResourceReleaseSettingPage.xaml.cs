@@ -1,6 +1,4 @@
 using Microsoft.Win32;
-using ROG_Gaming_Center;
-using ROG_Gaming_Center.Core.Logger;
 using OblaNix.Page.Model;
 using OblaNix.Page.ViewModel;
 using OblaNix.Unit.Model;
@@ -29,6 +27,7 @@ namespace OblaNix.Page.View
             InitializeComponent();
 
             g_ResourceReleaseSettingPage = this.DataContext as ResourceReleaseSettingPage_ViewModel;
+            SourceInitialized += g_ResourceReleaseSettingPage.ELVAVELWindow_SourceInitialized;
 
             if (IsWindowMode)
             {

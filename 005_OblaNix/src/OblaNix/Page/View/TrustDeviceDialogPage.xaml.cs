@@ -18,6 +18,7 @@ namespace OblaNix.Page.View
             InitializeComponent();                                                                                      
             ViewModel = (DataContext as TrustDeviceDialog_ViewModel);
             ViewModel.DialogType = DialogType;
+            SourceInitialized += ViewModel.ELVAVELWindow_SourceInitialized;
             if (IsWindowMode)
             {
                 WindowBorder.Visibility = Visibility.Visible;
@@ -35,6 +36,24 @@ namespace OblaNix.Page.View
             {
                 ViewModel.SetBackgroundFromParentWindow(window);
             }
+        }
+
+        /// <summary>
+        /// Raised when the page closes by its buttons: the dialog type, and yes (the phone accepted, or the unchecked
+        /// phones saved) or no
+        /// </summary>
+        public event SelectedResultHandler SelectedResultEvent
+        {
+            add { ViewModel.g_SelectedResultHandler += value; }
+            remove { ViewModel.g_SelectedResultHandler -= value; }
+        }
+
+        /// <summary>
+        /// DialogType 0: the user asked to trust the phone
+        /// </summary>
+        public bool IsTrustDevice
+        {
+            get { return TrustCheckBox.IsChecked; }
         }
 
         private void TrustCheckBoxMessage_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)

@@ -7,7 +7,7 @@ using System.Windows.Media.Animation;
 using System.ComponentModel;
 using System.Windows.Threading;
 
-using ValraRen.DesignPattern;
+using ValraRen.TallaVan.Model;
 using ValraRen.Model;
 
 using OblaNix.Unit.ViewModel;
@@ -175,7 +175,6 @@ namespace OblaNix.Page.ViewModel
                 g_ResourceReleasePage.CPUUsagePanel.MouseEnter += ArrowImage_MouseEnter;
                 g_ResourceReleasePage.CPUUsagePanel.MouseLeave += ArrowImage_MouseLeave;
 
-                g_ResourceReleasePage.MemoryUsagePanel.MouseLeftButtonDown += ArrowImage_MouseLeftButtonEvent;
                 g_ResourceReleasePage.MemoryUsagePanel.MouseLeftButtonDown += ArrowImage_MouseLeftButtonEvent;
                 g_ResourceReleasePage.MemoryUsagePanel.MouseLeftButtonUp += ArrowImage_MouseLeftButtonEvent;
                 g_ResourceReleasePage.MemoryUsagePanel.MouseEnter += ArrowImage_MouseEnter;

@@ -8,10 +8,6 @@ using ValraRenLibrary;
 using ValraRenLibrary.ROGSystemInformation;
 using ValraRenLibrary.ROGRegistry;
 
-using ValraRenLibrary;
-using ValraRenLibrary.ROGSystemInformation;
-using ValraRenLibrary.ROGRegistry;
-
 using OblaNix.Unit.ViewModel;
 
 using OblaNix.CommonHelper;
@@ -239,16 +235,16 @@ namespace OblaNix.Panel.ViewModel
             string TagStr = Tag.ToString();
             if (TagStr == "1")
             {
-                NotifyStatusChangedEvent(ROGSYNCFUNC.SWITCHLG, 1);
+                NotifyStatusChangedEvent?.Invoke(ROGSYNCFUNC.SWITCHLG, 1);
                 WiFiDirtPanelStatus(2);
             }
             else if (TagStr == "2")
             {
-                NotifyStatusChangedEvent(ROGSYNCFUNC.NBSHARE, 0);
+                NotifyStatusChangedEvent?.Invoke(ROGSYNCFUNC.NBSHARE, 0);
             }
             else if (TagStr == "3")
             {
-                NotifyStatusChangedEvent(ROGSYNCFUNC.SWITCHLG, 0);
+                NotifyStatusChangedEvent?.Invoke(ROGSYNCFUNC.SWITCHLG, 0);
                 WiFiDirtPanelStatus(5);
 
             }
