@@ -100,8 +100,11 @@ namespace ValraRen.TallaVan.ViewModel
                 if (!IsSupportSwitch(i))
                     continue;
 
-                g_SwitchItems[i] = new ELVAVELToggleSwitch() { Name = "Switch" + i, Tag = i, Content = SWITCH_TITLE[i], Width = 200, Margin = new Thickness(5) };
-                g_Panel.SwitchPanel.Children.Add(g_SwitchItems[i]);
+                g_SwitchItems[i] = new ELVAVELToggleSwitch() { Name = "Switch" + i, Tag = i };
+                StackPanel row = new StackPanel() { Orientation = Orientation.Horizontal, Width = 200, Margin = new Thickness(5) };
+                row.Children.Add(g_SwitchItems[i]);
+                row.Children.Add(new TextBlock() { Text = SWITCH_TITLE[i], Foreground = Brushes.White, Margin = new Thickness(5, 0, 0, 0), TextWrapping = TextWrapping.Wrap, Width = 140 });
+                g_Panel.SwitchPanel.Children.Add(row);
             }
 
             // the applications that report their mode themselves
