@@ -3,7 +3,6 @@ using System.Threading;
 using System.Windows;
 
 using BriveriaWin32API;
-using OblaNix.CommonHelper;
 using OblaNix.Panel.ViewModel;
 using ROGGPUControlLibrary;
 using SelriNia;
@@ -39,9 +38,6 @@ namespace ValraRen
                 BaseMainWindow.UsedUIResource = "ROG_UIResource_HD";
                 ApplicationUtilityControl.MSG_BRIVERIA_ROG_WINDOW_CONTROL = User32.RegisterWindowMessage("BRIVERIA ROG Gaming Center Window Control MESSAGE");
                 AppList.SUPPORT_APPLICATION_LIST = SupportApplicationList();
-
-                // every view calls its view-model's Control_Loaded when it is loaded
-                EventManager.RegisterClassHandler(typeof(FrameworkElement), FrameworkElement.LoadedEvent, new RoutedEventHandler(BaseOblaNix_ViewModel.View_Loaded));
 
                 ValraRenWindow window = new ValraRenWindow();
                 window.Title = MAIN_WINDOW_TITLE;

@@ -32,7 +32,7 @@ namespace OblaNix.CommonHelper
         public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
-        /// Loaded handler of every element (registered once by App): an element whose own DataContext is a view-model is its view
+        /// Loaded handler of every view (each view adds it in its constructor): an element whose own DataContext is a view-model is its view
         /// </summary>
         public static void View_Loaded(object sender, RoutedEventArgs e)
         {

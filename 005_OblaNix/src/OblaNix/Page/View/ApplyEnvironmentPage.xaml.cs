@@ -6,6 +6,7 @@ namespace OblaNix.Page.View
     using OblaNix.Page.ViewModel;
     using System.Windows;
     using System.Windows.Controls;
+    using OblaNix.CommonHelper;
 
     public partial class ApplyEnvironmentPage : Window
     {
@@ -13,6 +14,7 @@ namespace OblaNix.Page.View
         public ApplyEnvironmentPage(bool IsWindowMode)
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             
             g_ApplyPage_ViewModel = (DataContext as ApplyEnvironmentPage_ViewModel);
             SourceInitialized += g_ApplyPage_ViewModel.ELVAVELWindow_SourceInitialized;

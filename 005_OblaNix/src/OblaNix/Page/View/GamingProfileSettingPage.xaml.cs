@@ -9,6 +9,7 @@ namespace OblaNix.Page.View
     using OblaNix.Page.ViewModel;
     using OblaNix.Panel.ViewModel;
     using Microsoft.Win32;
+    using OblaNix.CommonHelper;
 
     public partial class GamingProfileSettingPage : Window
     {
@@ -17,6 +18,7 @@ namespace OblaNix.Page.View
         public GamingProfileSettingPage(bool IsWindowMode)
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             ViewModel = (DataContext as GamingProfileSettingPage_ViewModel);
             SourceInitialized += ViewModel.ELVAVELWindow_SourceInitialized;
             

@@ -8,12 +8,14 @@ namespace OblaNix.Page.View
     using OblaNix.Page.ViewModel;
     using OblaNix.Unit.View;
     using OblaNix.Page.Model;
+    using OblaNix.CommonHelper;
 
     public partial class LoadingAnimationPage : Window
     {
         public LoadingAnimationPage()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             SourceInitialized += (DataContext as LoadingAnimationPage_ViewModel).ELVAVELWindow_SourceInitialized;
         }
     }

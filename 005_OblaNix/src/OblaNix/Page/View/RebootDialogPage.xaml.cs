@@ -8,6 +8,7 @@ namespace OblaNix.Page.View
     using OblaNix.Unit.View;
     using OblaNix.Page.ViewModel;
     using System.Windows.Media.Animation;
+    using OblaNix.CommonHelper;
     public partial class RebootDialogPage : Window
     {
         private RebootDialog_ViewModel ViewModel = null;
@@ -15,6 +16,7 @@ namespace OblaNix.Page.View
         public RebootDialogPage(bool IsWindowMode, int DialogType)
         {                                                                                                               
             InitializeComponent();                                                                                      
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             ViewModel = (DataContext as RebootDialog_ViewModel);
             ViewModel.SettingDialogType(DialogType);
             SourceInitialized += ViewModel.ELVAVELWindow_SourceInitialized;

@@ -9,6 +9,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Page.View
 {
@@ -25,6 +26,7 @@ namespace OblaNix.Page.View
         public ResourceReleaseSettingPage(bool IsWindowMode)
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
 
             g_ResourceReleaseSettingPage = this.DataContext as ResourceReleaseSettingPage_ViewModel;
             SourceInitialized += g_ResourceReleaseSettingPage.ELVAVELWindow_SourceInitialized;

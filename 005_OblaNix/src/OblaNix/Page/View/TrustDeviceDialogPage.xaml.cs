@@ -10,12 +10,14 @@ namespace OblaNix.Page.View
     using OblaNix.Page.ViewModel;
     using System.Windows.Media.Animation;
     using OblaNix.Page.Model;
+    using OblaNix.CommonHelper;
     public partial class TrustDeviceDialogPage : Window
     {
         private TrustDeviceDialog_ViewModel ViewModel = null;
         public TrustDeviceDialogPage(bool IsWindowMode, int DialogType)
         {                                                                                                               
             InitializeComponent();                                                                                      
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             ViewModel = (DataContext as TrustDeviceDialog_ViewModel);
             ViewModel.DialogType = DialogType;
             SourceInitialized += ViewModel.ELVAVELWindow_SourceInitialized;

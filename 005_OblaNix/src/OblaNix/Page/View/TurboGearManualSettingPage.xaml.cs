@@ -8,6 +8,7 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using OblaNix.Page.ViewModel;
 using Microsoft.Win32;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Page.View
 {
@@ -24,6 +25,7 @@ namespace OblaNix.Page.View
         public TurboGearManualSettingPage(bool IsWindowMode)
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             g_TurboGearManualSettingPage = this.DataContext as TurboGearManualSettingPage_ViewModel;
             SourceInitialized += g_TurboGearManualSettingPage.ELVAVELWindow_SourceInitialized;
 

@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Panel.View
 {
@@ -13,6 +14,7 @@ namespace OblaNix.Panel.View
         public AppListControlPanel()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             View_Model = this.DataContext as ViewModel.AppListControlPanel_ViewModel;
         }
     }

@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using OblaNix.Panel.ViewModel;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Panel.View
 {
@@ -10,6 +11,7 @@ namespace OblaNix.Panel.View
         public ComputerInformationPanel()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             this.ViewModel = this.DataContext as ComputerInformationPanel_ViewModel;
         }
 

@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using OblaNix.Panel.ViewModel;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Panel.View
 {
@@ -11,6 +12,7 @@ namespace OblaNix.Panel.View
         public ROGGamingModePanel()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             this.ViewModel = this.DataContext as ROGGamingModePanel_ViewModel;
         }
 

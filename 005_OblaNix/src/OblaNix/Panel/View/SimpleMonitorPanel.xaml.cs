@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using OblaNix.Panel.ViewModel;
 using OblaNix.Tile.Model;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Panel.View
 {
@@ -11,6 +12,7 @@ namespace OblaNix.Panel.View
         public SimpleMonitorPanel()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             g_ViewModel = this.DataContext as SimpleMonitorPanel_ViewModel;
         }
 

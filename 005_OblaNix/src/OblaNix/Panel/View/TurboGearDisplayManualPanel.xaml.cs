@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using OblaNix.Panel.ViewModel;
 using ValraRen.Model;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Panel.View
 {
@@ -12,6 +13,7 @@ namespace OblaNix.Panel.View
         public TurboGearDisplayManualPanel()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             g_ViewModel = this.DataContext as TurboGearDisplayManualPanel_ViewModel;
             TuningButton.ButtonClickEvent += TuningButton_ButtonClickEvent;
         }

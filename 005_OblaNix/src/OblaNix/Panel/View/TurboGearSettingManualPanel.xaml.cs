@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using OblaNix.Panel.ViewModel;
 using ValraRen.Model;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Panel.View
 {
@@ -25,6 +26,7 @@ namespace OblaNix.Panel.View
         public TurboGearSettingManualPanel()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             g_TurboGearSettingManualPanel = this.DataContext as TurboGearSettingManualPanel_ViewModel;
         }
 

@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using OblaNix.Panel.ViewModel;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Panel.View
 {
@@ -14,6 +15,7 @@ namespace OblaNix.Panel.View
         public WifiDirectConnectPanel()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             g_ViewModel = this.DataContext as WifiDirectConnectPanel_ViewModel;
         }
 

@@ -7,6 +7,7 @@ using System.Windows.Media.Animation;
 using ValraRen.Model;
 using OblaNix.Unit.Model;
 using ValraRenLibrary;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Tile.View
 {
@@ -18,6 +19,7 @@ namespace OblaNix.Tile.View
         public AudioWizard()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using OblaNix.Unit;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Tile.View
 {
@@ -12,6 +13,7 @@ namespace OblaNix.Tile.View
         public EssTile()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
         }
 
     }

@@ -6,6 +6,7 @@ using System.Windows.Navigation;    //For Hyperlink
 using System.Windows.Media.Animation;
 using ValraRen.Model;
 using ValraRenLibrary;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Tile.View
 {
@@ -17,6 +18,7 @@ namespace OblaNix.Tile.View
         public GPUPerfLimiter()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
         }
     }
 }

@@ -1,6 +1,7 @@
 using OblaNix.Unit;
 using System.Windows;
 using System.Windows.Controls;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Tile.View
 {
@@ -12,6 +13,7 @@ namespace OblaNix.Tile.View
         public HotZone()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             
         }
 

@@ -33,6 +33,7 @@ namespace OblaNix.Tile.View
         public LaunchAppTile()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             ViewModel = this.DataContext as LaunchAppTile_ViewModel;
 
         }

@@ -7,6 +7,7 @@ using System.Windows.Media.Animation;
 using ValraRen.Model;
 using OblaNix.Unit.Model;
 using ValraRenLibrary;
+using OblaNix.CommonHelper;
 namespace OblaNix.Tile.View
 {
     /// <summary>
@@ -17,6 +18,7 @@ namespace OblaNix.Tile.View
         public LightBarControl()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
         }
     }
 }

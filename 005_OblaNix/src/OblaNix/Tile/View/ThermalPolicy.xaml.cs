@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using OblaNix.Unit.View;
 using System.Windows.Media.Animation;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Tile.View
 {
@@ -14,6 +15,7 @@ namespace OblaNix.Tile.View
         public ThermalPolicy()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
         }
     }
 }

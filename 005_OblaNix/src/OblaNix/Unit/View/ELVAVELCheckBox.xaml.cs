@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using OblaNix.Unit.ViewModel;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Unit.View
 {
@@ -31,6 +32,7 @@ namespace OblaNix.Unit.View
         public ELVAVELCheckBox()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
 
             AttachedViewModel = this.DataContext as ELVAVELCheckBox_ViewModel;
         }

@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using OblaNix.Unit.Model;
 using OblaNix.Unit.ViewModel;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Unit.View
 {
@@ -13,6 +14,7 @@ namespace OblaNix.Unit.View
         public ELVAVELDropDownList2()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
 
             ViewModel = this.DataContext as ELVAVELDropDownList2_ViewModel;
         }

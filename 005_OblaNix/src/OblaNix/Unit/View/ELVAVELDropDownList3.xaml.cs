@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using OblaNix.Unit.ViewModel;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Unit.View
 {
@@ -12,6 +13,7 @@ namespace OblaNix.Unit.View
         public ELVAVELDropDownList3()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
 
             ViewModel = this.DataContext as ELVAVELDropDownList3_ViewModel;
         }

@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using OblaNix.Unit.ViewModel;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Unit.View
 {
@@ -74,6 +75,7 @@ namespace OblaNix.Unit.View
         public ELVAVELLongScrollBar()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
 
             ViewModel = this.DataContext as ELVAVELLongScrollBar_ViewModel;
         }

@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using OblaNix.Unit.ViewModel;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Unit.View
 {
@@ -64,6 +65,7 @@ namespace OblaNix.Unit.View
         public ObvoVel()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             ViewModel = this.DataContext as ObvoVel_ViewModel;
         }
         public int ID

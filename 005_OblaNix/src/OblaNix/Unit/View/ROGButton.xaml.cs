@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using OblaNix.Unit.ViewModel;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Unit.View
 {
@@ -63,6 +64,7 @@ namespace OblaNix.Unit.View
         public ROGButton()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             ViewModel = this.DataContext as ROGButton_ViewModel;
         }
 

@@ -1,6 +1,7 @@
 using OblaNix.Unit.ViewModel;
 using System.Windows;
 using System.Windows.Controls;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Unit.View
 {
@@ -14,6 +15,7 @@ namespace OblaNix.Unit.View
         public ROGDropDownList()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             ViewModel = this.DataContext as ROGDropDownList_ViewModel;
         }
 

@@ -2,6 +2,7 @@ using OblaNix.Unit.ViewModel;
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Unit.View
 {
@@ -15,6 +16,7 @@ namespace OblaNix.Unit.View
         public ROGPageDot()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             AttachedViewModel = this.DataContext as ROGPageDot_ViewModel;
         }
 

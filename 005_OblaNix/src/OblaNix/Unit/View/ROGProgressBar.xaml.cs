@@ -1,6 +1,7 @@
 using OblaNix.Unit.ViewModel;
 using System.Windows;
 using System.Windows.Controls;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Unit.View
 {
@@ -41,6 +42,7 @@ namespace OblaNix.Unit.View
         public ROGProgressBar()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             AttachedViewModel = this.DataContext as ROGProgressBar_ViewModel;
         }
 

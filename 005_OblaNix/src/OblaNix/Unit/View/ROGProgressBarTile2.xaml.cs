@@ -1,6 +1,7 @@
 using OblaNix.Unit.ViewModel;
 using System.Windows;
 using System.Windows.Controls;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Unit.View
 {
@@ -84,6 +85,7 @@ namespace OblaNix.Unit.View
         public ROGProgressBarTile2()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             AttachedViewModel = this.DataContext as ROGProgressBarTile2_ViewModel;
         }
 

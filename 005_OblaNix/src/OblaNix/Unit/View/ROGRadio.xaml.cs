@@ -1,6 +1,7 @@
 using OblaNix.Unit.ViewModel;
 using System.Windows;
 using System.Windows.Controls;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Unit.View
 {
@@ -21,6 +22,7 @@ namespace OblaNix.Unit.View
         public ROGRadio()
         {
             this.InitializeComponent();
+            this.Loaded += BaseOblaNix_ViewModel.View_Loaded;
             AttachedViewModel = this.DataContext as ROGRadio_ViewModel;
         }
 

@@ -2,6 +2,7 @@ using OblaNix.Unit.ViewModel;
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Unit.View
 {
@@ -140,6 +141,7 @@ namespace OblaNix.Unit.View
         public ROGRadioTile()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             AttachedViewModel = this.DataContext as ROGRadioTile_ViewModel;
         }
 

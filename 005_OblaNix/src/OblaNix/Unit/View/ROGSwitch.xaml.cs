@@ -1,6 +1,7 @@
 using OblaNix.Unit.ViewModel;
 using System.Windows;
 using System.Windows.Controls;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Unit.View
 {
@@ -49,6 +50,7 @@ namespace OblaNix.Unit.View
         public ROGSwitch()
         {
             this.InitializeComponent();
+            this.Loaded += BaseOblaNix_ViewModel.View_Loaded;
             this.ViewModel = this.DataContext as ROGSwitch_ViewModel;
         }
 

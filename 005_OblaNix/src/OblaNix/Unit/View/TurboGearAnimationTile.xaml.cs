@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using OblaNix.Unit.ViewModel;
+using OblaNix.CommonHelper;
 
 namespace OblaNix.Unit.View
 {
@@ -40,6 +41,7 @@ namespace OblaNix.Unit.View
         public TurboGearAnimationTile()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             g_TurboGearTile = this.DataContext as TurboGearAminationTile_ViewModel;
         }
 

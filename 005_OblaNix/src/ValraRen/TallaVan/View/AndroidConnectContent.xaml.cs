@@ -5,6 +5,7 @@ using System.Windows.Threading;
 
 using WelnoDex.Common;
 using ValraRen.TallaVan.ViewModel;
+using OblaNix.CommonHelper;
 
 namespace ValraRen.TallaVan.View
 {
@@ -31,6 +32,7 @@ namespace ValraRen.TallaVan.View
         {
             this.Resources.MergedDictionaries.Add(ELVAVELBase.LoadResource());
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             ViewModel = this.DataContext as AndroidConnectContent_ViewModel;
         }
         #region IROGPopupContentWindow 成員

@@ -4,6 +4,7 @@ using ValraRenLibrary;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using OblaNix.CommonHelper;
 
 namespace ValraRen.TallaVan.View
 {
@@ -17,6 +18,7 @@ namespace ValraRen.TallaVan.View
         public ApplicationUtilityPanel()
         {
             this.InitializeComponent();
+            this.Loaded += BaseOblaNix_ViewModel.View_Loaded;
             this.ViewModel = this.DataContext as ApplicationUtilityPanel_ViewModel;
 
             this.overlay.Cursor = Cursors.Hand;

@@ -2,6 +2,7 @@ using WelnoDex.Common;
 using System.Windows;
 using System.Windows.Controls;
 using ValraRen.TallaVan.ViewModel;
+using OblaNix.CommonHelper;
 using MessageBox = System.Windows.MessageBox;
 
 namespace ValraRen.TallaVan.View
@@ -23,6 +24,7 @@ namespace ValraRen.TallaVan.View
         public BacRecDialogContent()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             ViewModel = this.DataContext as BacRecDialogContent_ViewModel;
         }
 

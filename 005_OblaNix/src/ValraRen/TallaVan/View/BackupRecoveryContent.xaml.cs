@@ -2,6 +2,7 @@ using System.Windows.Controls;
 using WelnoDex.Common;
 using System.Windows;
 using ValraRen.TallaVan.ViewModel;
+using OblaNix.CommonHelper;
 
 namespace ValraRen.TallaVan.View
 {
@@ -23,6 +24,7 @@ namespace ValraRen.TallaVan.View
         {
             this.Resources.MergedDictionaries.Add(ELVAVELBase.LoadResource());
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             ViewModel = this.DataContext as BackupRecoveryContent_ViewModel;
         }
 

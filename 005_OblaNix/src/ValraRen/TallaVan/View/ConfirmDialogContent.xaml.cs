@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using ValraRen.TallaVan.ViewModel;
 using WelnoDex.Common;
 using WelnoDex.Module;
+using OblaNix.CommonHelper;
 
 namespace ValraRen.TallaVan.View
 {
@@ -31,6 +32,7 @@ namespace ValraRen.TallaVan.View
         public ConfirmDialogContent()
         {
             this.InitializeComponent();
+            this.Loaded += BaseOblaNix_ViewModel.View_Loaded;
             this.ViewModel = this.DataContext as ConfirmDialogContent_ViewModel;
         }
 

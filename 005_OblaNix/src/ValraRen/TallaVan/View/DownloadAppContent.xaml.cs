@@ -3,6 +3,7 @@ using ValraRen.TallaVan.ViewModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
+using OblaNix.CommonHelper;
 
 namespace ValraRen.TallaVan.View
 {
@@ -26,6 +27,7 @@ namespace ValraRen.TallaVan.View
         {
             this.Resources.MergedDictionaries.Add(WelnoDex.Common.ELVAVELBase.LoadResource());
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             ViewModel = this.DataContext as DownloadAppContent_ViewModel;
         }
 

@@ -2,6 +2,7 @@ using WelnoDex.Common;
 using ValraRen.TallaVan.ViewModel;
 using System.Windows;
 using System.Windows.Controls;
+using OblaNix.CommonHelper;
 namespace ValraRen.TallaVan.View
 {
     /// <summary>
@@ -14,6 +15,7 @@ namespace ValraRen.TallaVan.View
         public FanBoostSettingContent()
         {
             this.InitializeComponent();
+            this.Loaded += BaseOblaNix_ViewModel.View_Loaded;
             this.ViewModel = (FanBoostSettingContent_ViewModel)this.DataContext;
         }
 

@@ -3,6 +3,7 @@ using ValraRen.TallaVan.ViewModel;
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using OblaNix.CommonHelper;
 namespace ValraRen.TallaVan.View
 {
     /// <summary>
@@ -23,6 +24,7 @@ namespace ValraRen.TallaVan.View
             this.Resources.MergedDictionaries.Add(ComponentDic);
 
             this.InitializeComponent();
+            this.Loaded += BaseOblaNix_ViewModel.View_Loaded;
             this.ViewModel = (GamingProfileSettingContent_ViewModel)this.DataContext;
         }
 

@@ -13,6 +13,7 @@ using System.Windows.Threading;
 
 using WelnoDex.Common;
 using ValraRen.TallaVan.ViewModel;
+using OblaNix.CommonHelper;
 
 namespace ValraRen.TallaVan.View
 {
@@ -34,6 +35,7 @@ namespace ValraRen.TallaVan.View
         {
             this.Resources.MergedDictionaries.Add(ELVAVELBase.LoadResource());
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             ViewModel = this.DataContext as PrivacyPublicyContent_ViewModel;
             BackgroundWorker background = new BackgroundWorker()
                    { 

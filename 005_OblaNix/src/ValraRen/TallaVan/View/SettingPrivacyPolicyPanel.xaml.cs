@@ -2,6 +2,7 @@ using WelnoDex.Common;
 using ValraRen.TallaVan.ViewModel;
 using System.Windows;
 using System.Windows.Controls;
+using OblaNix.CommonHelper;
 
 namespace ValraRen.TallaVan.View
 {
@@ -19,6 +20,7 @@ namespace ValraRen.TallaVan.View
             this.Resources.MergedDictionaries.Add(ELVAVELBase.LoadResource());
 
             this.InitializeComponent();
+            this.Loaded += BaseOblaNix_ViewModel.View_Loaded;
             this.ViewModel = this.DataContext as SettingPrivacyPolicyPanel_ViewModel;
         }
 

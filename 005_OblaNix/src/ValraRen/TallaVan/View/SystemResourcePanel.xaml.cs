@@ -4,6 +4,7 @@ using System.Resources;
 using System.Windows.Threading;
 
 using ValraRen.TallaVan.ViewModel;
+using OblaNix.CommonHelper;
 
 namespace ValraRen.TallaVan.View
 {
@@ -19,6 +20,7 @@ namespace ValraRen.TallaVan.View
         public SystemResourcePanel()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             ViewModel = this.DataContext as SystemResourcePanel_ViewModel;
         }
         #region Public method

@@ -1,6 +1,7 @@
 using System.Windows.Controls;
 using WelnoDex.Common;
 using ValraRen.TallaVan.ViewModel;
+using OblaNix.CommonHelper;
 
 namespace ValraRen.TallaVan.View
 {
@@ -15,6 +16,7 @@ namespace ValraRen.TallaVan.View
         {
             this.Resources.MergedDictionaries.Add(ELVAVELBase.LoadResource());
             this.InitializeComponent();
+            this.Loaded += BaseOblaNix_ViewModel.View_Loaded;
             this.ViewModel = this.DataContext as TrustDeviceListContent_ViewModel;
         }
 

@@ -7,6 +7,7 @@ using ValraRenCommonLibrary;
 using ValraRenLibrary;
 using System.Windows.Media.Animation;
 using BriveriaWin32API;
+using OblaNix.CommonHelper;
 
 namespace ValraRen.TallaVan.View
 {
@@ -19,6 +20,7 @@ namespace ValraRen.TallaVan.View
         public ValraRenWindow()
         {
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
 
             this.Focus();
 

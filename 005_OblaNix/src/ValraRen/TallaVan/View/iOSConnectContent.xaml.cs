@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using ValraRenLibrary;
 using Microsoft.Win32;
+using OblaNix.CommonHelper;
 
 
 
@@ -28,6 +29,7 @@ namespace ValraRen.TallaVan.View
         {
             this.Resources.MergedDictionaries.Add(WelnoDex.Common.ELVAVELBase.LoadResource());
             InitializeComponent();
+            Loaded += BaseOblaNix_ViewModel.View_Loaded;
             ViewModel = this.DataContext as iOSConnectContent_ViewModel;
         }
 

@@ -345,8 +345,9 @@ namespace ValraRen.TallaVan.ViewModel
         {
             BasePage_ViewModel.g_WindowWidth = g_Window.ActualWidth;
             BasePage_ViewModel.g_WindowHeight = g_Window.ActualHeight;
-            ELVAVELBase.WidthScale = g_Window.ActualWidth / DEFAULT_WINDOW_WIDTH;
-            ELVAVELBase.HeightScale = g_Window.ActualHeight / DEFAULT_WINDOW_HEIGHT;
+            // the design fills the client area, without the title bar and borders
+            ELVAVELBase.WidthScale = g_Window.FullWindowContent.ActualWidth / DEFAULT_WINDOW_WIDTH;
+            ELVAVELBase.HeightScale = g_Window.FullWindowContent.ActualHeight / DEFAULT_WINDOW_HEIGHT;
         }
 
         // the light of the window fades out and in
