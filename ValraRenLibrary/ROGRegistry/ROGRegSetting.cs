@@ -899,6 +899,15 @@ namespace ValraRenLibrary.ROGRegistry
         }
 
         /// <summary>
+        /// Policy of the GPU performance limiter (-1 unknown), written by the desktop app's limiter tile and read by the Android service
+        /// </summary>
+        public static int GPUPerLimiterID
+        {
+            get { return GetROGValue("GPUPerLimiterID", -1); }
+            set { SetROGValue("GPUPerLimiterID", value, RegistryValueKind.DWord); }
+        }
+
+        /// <summary>
         /// Phone link state written by the Android service (ConnectStatus codes) and read by the desktop app
         /// </summary>
         public static uint ConnectStatus

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ValraRenLibrary;
-using Microsoft.Win32;
 using ValraRenLibrary.MacroKeyWrapper;
 using ValraRenLibrary.ROGRegistry;
 
@@ -43,26 +42,12 @@ namespace ValraRenCommonLibrary
         public static string GPUHardwareInformation { get; set; }
 
         /// <summary>
-        /// Policy of the GPU performance limiter (-1 unknown), as the GPU tools record it
+        /// Policy of the GPU performance limiter (-1 unknown), as the desktop app's limiter tile records it
         /// </summary>
         public static int GPUPerLimiterID
         {
-            get
-            {
-                try
-                {
-                    using (RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32))
-                    using (RegistryKey key = baseKey.OpenSubKey(@"SOFTWARE\BRIVERIA\ROG Gaming Center", false))
-                    {
-                        if (key != null)
-                            return Convert.ToInt32(key.GetValue("GPUPerLimiterID", -1));
-                    }
-                }
-                catch (Exception)
-                {
-                }
-                return -1;
-            }
+            get { return ROGRegSetting.GPUPerLimiterID; }
+            set { ROGRegSetting.GPUPerLimiterID = value; }
         }
 
         public static int RealTurboGearMode

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
@@ -128,7 +129,8 @@ namespace OblaNix.Page.ViewModel
         private async void MonitorTimer_Tick(object sender, EventArgs e)
         {
             g_MonitorTimer.Stop();
-            bool IsCPUInformation = await g_Monitor.GetCPUInformation(true);
+            // the CPU request connects synchronously: off the UI thread
+            bool IsCPUInformation = await Task.Run(() => g_Monitor.GetCPUInformation(true));
             bool IsGPUInformation = await g_Monitor.GetGPUInformation(true);
             if (!g_TurboGearPage.IsLoaded)
                 return;

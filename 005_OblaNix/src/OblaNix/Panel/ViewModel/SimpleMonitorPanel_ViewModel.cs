@@ -1,6 +1,7 @@
 using OblaNix.CommonHelper;
 using OblaNix.Panel.Model;
 using OblaNix.Panel.View;
+using OblaNix.Tile.ViewModel;
 using OblaNix.Unit.ViewModel;
 using ValraRen.ROGHelper.MonitorInformation;
 using ValraRenLibrary;
@@ -539,6 +540,10 @@ namespace OblaNix.Panel.ViewModel
         private void RegistryChangeEvent(int TruboGearMode)
         {
             this.g_SimpleMonitorPanel.Dispatcher.Invoke(this.ModeChangedNotifyEvent, TruboGearMode);
+
+            // the service applied the saved mode: the companion program relays it to the phone
+            if (BaseAppTile_ViewModel.NotifyStatusChangedEvent != null)
+                BaseAppTile_ViewModel.NotifyStatusChangedEvent(ROGSYNCFUNC.REGISTRY_NOTIFY_CHANGE, TruboGearMode);
         }
 
         private void SimpleMonitorPanel_IsEnabledChanged(object sender, DependencyPropertyChangedEventArgs e)

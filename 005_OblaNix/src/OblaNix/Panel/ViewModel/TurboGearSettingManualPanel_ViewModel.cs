@@ -150,8 +150,9 @@ namespace OblaNix.Panel.ViewModel
                 {
                     g_TurboGearSettingManualPanel.ReferenceClock.AddData(ReferenceClock);
                 }
-                g_TurboGearSettingManualPanel.ReferenceClock.FindItem(Value);
+                // FindItem raises the list's change event, which compares with the saved clock
                 g_SavedReferenceClock = Value;
+                g_TurboGearSettingManualPanel.ReferenceClock.FindItem(Value);
             }
             else if (SupportedValues.Count > 0)
             {
@@ -161,6 +162,7 @@ namespace OblaNix.Panel.ViewModel
                     ScrollBar.IsInteger = true;
                     ScrollBar.MinimumValue = (double)SupportedValues.Min();
                     ScrollBar.MaximumValue = (double)SupportedValues.Max();
+                    ScrollBar.LimitMaximumValue = ScrollBar.MaximumValue;
                     ScrollBar.CurrentValue = (double)Value;
                 }
                 if (TuningID == ROGTuningItems.CPUMultiplierActiveCore1)
@@ -213,7 +215,7 @@ namespace OblaNix.Panel.ViewModel
 
         #region GPU offsets
         /// <summary>
-        /// The range of the GPU helper (kHz), within the limits of the model's configuration (MHz)
+        /// The range of the GPU helper, within the limits of the model's configuration (both kHz, shown in MHz)
         /// </summary>
         private void InitialGPUOffset()
         {
@@ -240,8 +242,13 @@ namespace OblaNix.Panel.ViewModel
             g_GPUClockFreqOffset = Math.Max(g_GPUClockMinFreqOffset, Math.Min(g_GPUClockMaxFreqOffset, g_GPUClockFreqOffset));
             g_GPUMemoryFreqOffset = Math.Max(g_GPUMemoryMinFreqOffset, Math.Min(g_GPUMemoryMaxFreqOffset, g_GPUMemoryFreqOffset));
 
-            InitialGPUOffsetControls(g_TurboGearSettingManualPanel.GraphicsFrequencyOffsetScrollBar, g_TurboGearSettingManualPanel.GraphicsFrequencyOffset, g_GPUClockOffsets, g_GPUClockMinFreqOffset, g_GPUClockMaxFreqOffset, g_GPUClockFreqOffset);
-            InitialGPUOffsetControls(g_TurboGearSettingManualPanel.MemoryFrequencyOffsetScrollBar, g_TurboGearSettingManualPanel.MemoryFrequencyOffset, g_GPUMemoryOffsets, g_GPUMemoryMinFreqOffset, g_GPUMemoryMaxFreqOffset, g_GPUMemoryFreqOffset);
+            int ClockOffset = g_GPUClockFreqOffset;
+            int MemoryOffset = g_GPUMemoryFreqOffset;
+            InitialGPUOffsetControls(g_TurboGearSettingManualPanel.GraphicsFrequencyOffsetScrollBar, g_TurboGearSettingManualPanel.GraphicsFrequencyOffset, g_GPUClockOffsets, g_GPUClockMinFreqOffset, g_GPUClockMaxFreqOffset, ClockOffset);
+            InitialGPUOffsetControls(g_TurboGearSettingManualPanel.MemoryFrequencyOffsetScrollBar, g_TurboGearSettingManualPanel.MemoryFrequencyOffset, g_GPUMemoryOffsets, g_GPUMemoryMinFreqOffset, g_GPUMemoryMaxFreqOffset, MemoryOffset);
+            // the lists' FindItem reported their nearest step: the saved offsets stand
+            GPUClockFreqOffset = ClockOffset;
+            GPUMemoryFreqOffset = MemoryOffset;
             GPUFreqVisibility = Visibility.Visible;
         }
 
@@ -249,9 +256,9 @@ namespace OblaNix.Panel.ViewModel
         {
             int Limit;
             if (int.TryParse(LowerLimit, out Limit))
-                Minimum = Math.Max(Minimum, Limit);
+                Minimum = Math.Max(Minimum, Limit / KHZ_PER_MHZ);
             if (int.TryParse(UpperLimit, out Limit))
-                Maximum = Math.Min(Maximum, Limit);
+                Maximum = Math.Min(Maximum, Limit / KHZ_PER_MHZ);
         }
 
         // the scroll bar (CPU_SYNC_GPU_AUTOMANUAL) and the list of steps (CPU_SYNC_GPU_UNIQUE_AUTOMANUAL)
@@ -260,6 +267,7 @@ namespace OblaNix.Panel.ViewModel
             ScrollBar.IsInteger = true;
             ScrollBar.MinimumValue = Minimum;
             ScrollBar.MaximumValue = Maximum;
+            ScrollBar.LimitMaximumValue = Maximum;
             ScrollBar.CurrentValue = Value;
 
             Steps.Clear();

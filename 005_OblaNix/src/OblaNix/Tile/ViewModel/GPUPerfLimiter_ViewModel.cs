@@ -3,6 +3,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using ROGGPUControlLibrary;
+using ValraRenCommonLibrary;
+using ValraRenLibrary;
 using OblaNix.Tile.Model;
 using OblaNix.Tile.View;
 
@@ -74,6 +76,14 @@ namespace OblaNix.Tile.ViewModel
             {
                 g_ROGGPUControlHelper.GetPerfLimiter(ref ProlicyID);
                 DisplayMessageChangeEvent();
+
+                // the companion program reads the policy when told of the change, and relays it to the phone
+                if (RelayCommandHelper.GPUPerLimiterID != ProlicyID)
+                {
+                    RelayCommandHelper.GPUPerLimiterID = ProlicyID;
+                    if (NotifyStatusChangedEvent != null)
+                        NotifyStatusChangedEvent(ROGSYNCFUNC.REGISTRY_NOTIFY_CHANGE, ProlicyID);
+                }
             }
         }
 
