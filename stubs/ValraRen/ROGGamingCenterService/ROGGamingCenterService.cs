@@ -1,16 +1,25 @@
 // Stand-in for the vendor's Windows service "ROGGamingCenterService" and its named pipe "ROGGamingCenterPipeAsync",
 // which cannot be had here. It answers the monitor requests of ROGCPUMonitorByAsyncNamedPipe (0xA0 -> 0x0A + CPU
 // information) and ROGMonitorByAsyncNamedPipe (0xB0 -> 0x0B + GPU information) and the tuning-item requests of
-// ROGCPUTuningByAsyncNamedPipe (0xA1 -> 0x1A with no value). It measures the processor's core count and load; it has no
-// sensor, so frequencies, voltages, fan speeds and temperatures are 0, and it sees no graphics card.
-// Install it as the service "ROGGamingCenterService", or run it with --console.
+// ROGCPUTuningByAsyncNamedPipe (0xA1 -> 0x1A + the default and the supported values, as decimals, from g_TuningItems:
+// reference clock (1) 100 of 100..103 MHz, core voltage (2) 1.20 of 1.00..1.50 V, cache ratio (76) 40 of 8..45, the
+// ratios of 1..4 active cores (29..32) 41, 41, 40, 39 of 8..45; other items get no value). It measures the processor's
+// core count and load; it has no sensor, so frequencies, voltages, fan speeds and temperatures are 0, and it sees no
+// graphics card. Each client is served on its own thread. While it runs it applies the TurboGear mode the gaming centre
+// saved (TurboGearMode, 1-4) by writing it as RealTurboGearMode, checked once a second.
+// The programs use the pipe only when the Windows service manager reports the service "ROGGamingCenterService" running
+// (their StartROGGamingCenterService), so it must be installed as that service; --console only serves the pipe for a
+// look by hand.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Pipes;
 using System.ServiceProcess;
 using System.Threading;
 using ValraRen.ROGHelper;
+using ValraRen.ROGHelper.TuningInformation;
+using ValraRenLibrary.ROGRegistry;
 using ValraRenCommonLibrary.ROGGPUInformation;
 
 namespace ROGGamingCenterService
@@ -20,16 +29,59 @@ namespace ROGGamingCenterService
         private volatile bool g_IsRunning;
         private TimeSpan g_LastBusyTime = TimeSpan.Zero;
         private DateTime g_LastSampleTime = DateTime.MinValue;
+        private readonly object g_MeasureLock = new object();
+        private Timer g_TurboGearTimer;
+
+        // the tuning items answered: the default value first, then the supported values
+        private static readonly Dictionary<UInt32, decimal[]> g_TuningItems = new Dictionary<UInt32, decimal[]>()
+        {
+            { ROGTuningItems.ReferenceClock, new decimal[] { 100m, 100m, 101m, 102m, 103m } },
+            { ROGTuningItems.CPUCorVoltage, new decimal[] { 1.20m, 1.00m, 1.10m, 1.20m, 1.30m, 1.40m, 1.50m } },
+            { ROGTuningItems.ProcesssorCacheRatio, Ratios(40m) },
+            { ROGTuningItems.CPUMultiplierActiveCore1, Ratios(41m) },
+            { ROGTuningItems.CPUMultiplierActiveCore2, Ratios(41m) },
+            { ROGTuningItems.CPUMultiplierActiveCore3, Ratios(40m) },
+            { ROGTuningItems.CPUMultiplierActiveCore4, Ratios(39m) }
+        };
+
+        private static decimal[] Ratios(decimal defaultValue)
+        {
+            decimal[] values = new decimal[39];
+            values[0] = defaultValue;
+            for (int ratio = 8; ratio <= 45; ratio++)
+            {
+                values[ratio - 7] = ratio;
+            }
+            return values;
+        }
 
         public void Start()
         {
             g_IsRunning = true;
             new Thread(ServeLoop) { IsBackground = true }.Start();
+            g_TurboGearTimer = new Timer(ApplyTurboGearMode, null, 0, 1000);
         }
 
         public void Stop()
         {
             g_IsRunning = false;
+            g_TurboGearTimer.Dispose();
+        }
+
+        // applies the TurboGear mode the gaming centre saved (TurboGearMode) as the one in force (RealTurboGearMode)
+        private void ApplyTurboGearMode(object state)
+        {
+            try
+            {
+                int mode = ROGRegSetting.GetTurboGearMode();
+                if (mode >= 1 && mode <= 4 && mode != ROGRegSetting.GetRealTurboGearMode())
+                {
+                    ROGRegSetting.SetRealTurboGearMode(mode);
+                }
+            }
+            catch (Exception)
+            {
+            }
         }
 
         private void ServeLoop()
@@ -38,15 +90,27 @@ namespace ROGGamingCenterService
             {
                 try
                 {
-                    using (NamedPipeServerStream pipe = new NamedPipeServerStream("ROGGamingCenterPipeAsync", PipeDirection.InOut, 4, PipeTransmissionMode.Byte))
-                    {
-                        pipe.WaitForConnection();
-                        Serve(pipe);
-                    }
+                    NamedPipeServerStream pipe = new NamedPipeServerStream("ROGGamingCenterPipeAsync", PipeDirection.InOut, NamedPipeServerStream.MaxAllowedServerInstances, PipeTransmissionMode.Byte);
+                    pipe.WaitForConnection();
+                    new Thread(() => ServeClient(pipe)) { IsBackground = true }.Start();
                 }
                 catch (IOException)
                 {
                 }
+            }
+        }
+
+        private void ServeClient(NamedPipeServerStream pipe)
+        {
+            try
+            {
+                using (pipe)
+                {
+                    Serve(pipe);
+                }
+            }
+            catch (IOException)
+            {
             }
         }
 
@@ -61,7 +125,11 @@ namespace ROGGamingCenterService
                 {
                     reply.WriteByte(0x0A);
                     reply.WriteByte(request[1]);
-                    ASUSCPUInformation information = MeasureCPU();
+                    ASUSCPUInformation information;
+                    lock (g_MeasureLock)
+                    {
+                        information = MeasureCPU();
+                    }
                     ASUSCPUInformation.WriteToStream(ref information, reply);
                 }
                 else if (request[0] == 0xB0)
@@ -80,7 +148,18 @@ namespace ROGGamingCenterService
                 else if (request[0] == 0xA1)
                 {
                     tuningItems--;
-                    reply.Write(new byte[] { 0x1A, 0, 0, 0, 0 }, 0, 5);
+                    decimal[] values;
+                    if (!g_TuningItems.TryGetValue(BitConverter.ToUInt32(request, 1), out values))
+                    {
+                        values = new decimal[0];
+                    }
+                    reply.WriteByte(0x1A);
+                    BinaryWriter writer = new BinaryWriter(reply);
+                    writer.Write(16 * values.Length);
+                    foreach (decimal value in values)
+                    {
+                        writer.Write(value);
+                    }
                 }
                 else
                 {
