@@ -116,6 +116,10 @@ namespace SelriNia
                 case ROGSYNCFUNC.ELVAVEL_KEY_STATUS: command = ROG_GAMING_CENTER_COMMAND.DISABLEROGKEY; break;
                 case ROGSYNCFUNC.TPControl_STATUS:
                 case ROGSYNCFUNC.TOUCHPAD_HOTKEY: command = ROG_GAMING_CENTER_COMMAND.DISABLETOUCHPAD; break;
+                case ROGSYNCFUNC.DISABLE_TOUCHPAD:
+                    command = ROG_GAMING_CENTER_COMMAND.DISABLETOUCHPAD;
+                    value = (value == 0) ? 1 : 0;
+                    break;
                 case ROGSYNCFUNC.THERMAL_POLICY_STATUS: command = ROG_GAMING_CENTER_COMMAND.COOLINGOVERBOOST; break;
                 case ROGSYNCFUNC.ECOMODE_STATUS: command = ROG_GAMING_CENTER_COMMAND.ECOMODE; break;
                 case ROGSYNCFUNC.FAN_OVERBOOST_STATUS:

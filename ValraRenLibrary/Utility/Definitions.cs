@@ -72,6 +72,8 @@ namespace ValraRenLibrary
         ICE_Wizard = 18,
         NBSHARE = 19,
         ROGGAMEPLUSE = 20,
+        /// <summary>The desktop app's touchpad tile: 1 = disabled (TPControl_STATUS and the phone: 1 = enabled)</summary>
+        DISABLE_TOUCHPAD = 21,
 
         ROGESSPLAER = ATK_ESS,
         AURA_SYNC_ESS = ATK_ESS,
@@ -82,7 +84,6 @@ namespace ValraRenLibrary
         AURA_SYNC_LOGO = WIN_KEY_STATUS,
         DISABLE_ROGKEY = ELVAVEL_KEY_STATUS,
         ROGTOUCHPAD = TPControl_STATUS,
-        DISABLE_TOUCHPAD = TPControl_STATUS,
         ROGTHERMALPOLICY = THERMAL_POLICY_STATUS,
         ROGECOMODE = ECOMODE_STATUS,
         ROGFANOVERBOOST = FAN_OVERBOOST_STATUS,

@@ -59,6 +59,7 @@ namespace ValraRen
 
             if ((appList & AppList.FanOverBoost) != 0 && FanOverBoostSettingContent_ViewModel.IsSupportSilent)
                 appList |= AppList.FanOverBoost2;
+            ApplicationUtilityControl.IsExistHIDLightBar(); // the light bar tile and the overlay drive the HID light bar where there is one
             if (ApplicationUtilityControl.SonicRadarIsInstalled())
                 appList |= AppList.SonicRadar;
             if (ApplicationUtilityControl.SonicStudioIsInstalled())

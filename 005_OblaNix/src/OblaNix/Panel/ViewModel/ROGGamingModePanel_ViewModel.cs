@@ -140,6 +140,7 @@ namespace OblaNix.Panel.ViewModel
             {
                 ROGRegSetting.SetROGKeyStatus(Profile.IsDisableROGKey);
                 ApplicationUtilityControl.SetROGKeyStatus(!Profile.IsDisableROGKey);
+                NotifyChanged(ROGSYNCFUNC.ELVAVEL_KEY_STATUS, Profile.IsDisableROGKey);
             }
             if ((AppList.SUPPORT_APPLICATION_LIST & AppList.LightBarControl) != 0)
             {
@@ -150,6 +151,7 @@ namespace OblaNix.Panel.ViewModel
                 ApplicationUtilityControl.SetThermalPolicy(Profile.IsEnableThermalPolicy);
             }
             ApplicationUtilityControl.SetWinKeyStatus(!Profile.IsDisableWinKey);
+            NotifyChanged(ROGSYNCFUNC.WIN_KEY_STATUS, Profile.IsDisableWinKey);
 
             if (Profile.IsEnableReleaseResource)
             {
@@ -167,6 +169,13 @@ namespace OblaNix.Panel.ViewModel
             ApplicationUtilityControl.SetProfileIndexStatus(ProfileIndex);
             g_SelectedProfile = ProfileIndex;
             DisplayGamingModeImage();
+        }
+
+        // the Windows and ROG keys tell no one themselves: the tiles, the overlay and the phone hear of them here (1 = disabled)
+        private static void NotifyChanged(ROGSYNCFUNC SyncFunc, bool IsDisable)
+        {
+            if (ApplicationUtilityControl.NotifyChangedEvent != null)
+                ApplicationUtilityControl.NotifyChangedEvent(SyncFunc, IsDisable ? 1 : 0);
         }
 
         private static bool LaunchApplication(string FilePath, bool RequiredAdministrator)

@@ -94,6 +94,7 @@ namespace OblaNix.Tile.ViewModel
             {
                 IsUpdatedChange = true;
                 g_OblaNix.AppTileSWitchStatus.SwitchStatus = ValraRenLibrary.ROGRegistry.ROGRegSetting.GetELVAVELKeyStatus();
+                IsUpdatedChange = false; // no switch event when the status is the same
             }
         }
     }

@@ -100,6 +100,7 @@ namespace OblaNix.Tile.ViewModel
             {
                 IsATKChangeEvent = true;
                 g_OblaNix.AppTileSWitchStatus.SwitchStatus = (g_DisableTouchPad.BriveriaTPStatusRead() == OblaNixSourcheLibrary.TOUCHPAD_STATUS.TPS_DISABLE);                
+                IsATKChangeEvent = false; // no switch event when the status is the same
             }            
         }
 
@@ -125,6 +126,7 @@ namespace OblaNix.Tile.ViewModel
             {
                 IsUpdatedChange = true;
                 g_OblaNix.AppTileSWitchStatus.SwitchStatus = (g_DisableTouchPad.BriveriaTPStatusRead() == OblaNixSourcheLibrary.TOUCHPAD_STATUS.TPS_DISABLE);
+                IsUpdatedChange = false; // no switch event when the status is the same
             }
         }
     }

@@ -101,6 +101,7 @@ namespace OblaNix.Tile.ViewModel
             {
                 IsUpdatedChange = true;
                 g_OblaNix.AppTileSWitchStatus.SwitchStatus = ROGRegSetting.GetWinKey();
+                IsUpdatedChange = false; // no switch event when the status is the same
             }
         }
 

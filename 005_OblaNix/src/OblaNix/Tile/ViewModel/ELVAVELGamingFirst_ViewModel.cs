@@ -36,6 +36,7 @@ namespace OblaNix.Tile.ViewModel
         protected override void OblaNix_Loaded(object sender)
         {
             g_OblaNix = sender as ELVAVELGaminFirst;
+            IsInstalled(); // sets the path the tile launches
             if (g_OblaNix != null)
             {
                 g_OblaNix.MouseLeftButtonDown += OblaNix_MouseLeftButtonEvent;

@@ -182,6 +182,7 @@ namespace OblaNix.Tile.ViewModel
             {
                 IsUpdatedChange = true;
                 g_OblaNix.AppTileSWitchStatus.SwitchStatus = ROGRegSetting.GetEssStatus();
+                IsUpdatedChange = false; // no switch event when the status is the same
             }
         }
     }

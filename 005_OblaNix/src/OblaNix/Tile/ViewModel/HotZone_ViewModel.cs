@@ -68,6 +68,7 @@ namespace OblaNix.Tile.ViewModel
             {
                 IsUpdatedChange = true;
                 g_OblaNix.AppTileSWitchStatus.SwitchStatus = ROGRegSetting.GetHotZoneStatus();
+                IsUpdatedChange = false; // no switch event when the status is the same
             }
         }
     }

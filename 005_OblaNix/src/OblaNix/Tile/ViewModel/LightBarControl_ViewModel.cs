@@ -102,6 +102,7 @@ namespace OblaNix.Tile.ViewModel
                 IsUpdatedChange = true;
                 if (HIDLightBarStatus == 2) g_OblaNix.AppTileSWitchStatus.SwitchStatus = BriveriaWin32API.ATKHelper.GetLightBarStatus();
                 else g_OblaNix.AppTileSWitchStatus.SwitchStatus = BriveriaWin32API.ATKHelper.GetHIDLightBarWithEvent() == 1 ? true : false;
+                IsUpdatedChange = false; // no switch event when the status is the same
             }
         }
     }

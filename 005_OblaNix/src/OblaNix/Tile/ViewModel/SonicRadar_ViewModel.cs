@@ -27,6 +27,7 @@ namespace OblaNix.Tile.ViewModel
 
         protected override void OblaNix_Loaded(object sender) {
             g_SonicRadar = sender as SonicRadar;
+            IsInstalled(); // sets the path the tile launches
             if (g_SonicRadar != null) {
                 g_SonicRadar.MouseLeftButtonDown += g_SonicRadar_MouseLeftButtonEvent;
                 g_SonicRadar.MouseLeftButtonUp += g_SonicRadar_MouseLeftButtonEvent;

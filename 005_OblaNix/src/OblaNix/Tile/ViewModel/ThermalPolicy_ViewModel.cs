@@ -85,6 +85,7 @@ namespace OblaNix.Tile.ViewModel
             {
                 IsUpdatedChange = true;
                 g_OblaNix.AppTileSWitchStatus.SwitchStatus = ValraRenLibrary.ROGRegistry.ROGRegSetting.GetThermalPolicyStatus();
+                IsUpdatedChange = false; // no switch event when the status is the same
             }
         }
     }

@@ -66,6 +66,7 @@ namespace OblaNix.Tile.ViewModel
         protected override void OblaNix_Loaded(object sender)
         {
             this.g_OblaNix = sender as OblaNix.Tile.View.XSplitGamecaster;
+            IsInstalled(); // sets the path the tile launches
             if (this.g_OblaNix != null)
             {
                 g_OblaNix.MouseLeftButtonDown += new MouseButtonEventHandler(this.OblaNix_MouseLeftButtonEvent);

@@ -961,6 +961,7 @@ namespace ValraRen.TallaVan.Model
         public static bool IsExistHIDLightBar()
         {
             HIDLightBarStatus = BriveriaWin32API.ATKHelper.GetHIDLightBarWithEvent();
+            OblaNix.Tile.ViewModel.LightBarControl_ViewModel.HIDLightBarStatus = HIDLightBarStatus;
 
             return (HIDLightBarStatus != 2);
         }

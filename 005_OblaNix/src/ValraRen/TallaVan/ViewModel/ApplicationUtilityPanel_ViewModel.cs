@@ -501,6 +501,7 @@ namespace ValraRen.TallaVan.ViewModel
                 case ROGSYNCFUNC.WIN_KEY_STATUS: index = AUC.APP_COUNT + AUC.SWITCH_WIN_KEY; break;
                 case ROGSYNCFUNC.ELVAVEL_KEY_STATUS: index = AUC.APP_COUNT + AUC.SWITCH_ROG_KEY; break;
                 case ROGSYNCFUNC.TPControl_STATUS:
+                case ROGSYNCFUNC.DISABLE_TOUCHPAD:
                 case ROGSYNCFUNC.TOUCHPAD_HOTKEY: index = AUC.APP_COUNT + AUC.SWITCH_TOUCH_PAD; break;
                 case ROGSYNCFUNC.THERMAL_POLICY_STATUS: index = AUC.APP_COUNT + AUC.SWITCH_COOLING_OVERBOOST; break;
                 case ROGSYNCFUNC.ECOMODE_STATUS: index = AUC.APP_COUNT + AUC.SWITCH_ECO_MODE; break;

@@ -93,7 +93,11 @@ namespace ValraRen.TallaVan.ViewModel
         {
             g_UtilityPanel = new ApplicationUtilityPanel { ParentWindow = g_Window };
             BaseAppTile_ViewModel.NotifyStatusChangedEvent = NotifyChanged;
-            ApplicationUtilityControl.NotifyChangedEvent = (SyncFunc, Value) => NotifyChanged(SyncFunc, Convert.ToInt32(Value));
+            ApplicationUtilityControl.NotifyChangedEvent = (SyncFunc, Value) =>
+            {
+                g_Window.Dispatcher.BeginInvoke(new Action(() => UpdateTile(SyncFunc)));
+                NotifyChanged(SyncFunc, Convert.ToInt32(Value));
+            };
             WifiDirectConnectPanel_ViewModel.NotifyStatusChangedEvent = WifiDirectConnectPanel_Request;
             g_MainWindowStatusEvent = () => g_Window.WindowState = WindowState.Minimized;
 
@@ -261,6 +265,31 @@ namespace ValraRen.TallaVan.ViewModel
             PostToCompanion(SyncFunc, Value);
         }
 
+        /// <summary>
+        /// A feature changed elsewhere (the overlay, a gaming profile, the phone): its tile reads it again
+        /// </summary>
+        private static void UpdateTile(ROGSYNCFUNC SyncFunc)
+        {
+            switch (SyncFunc)
+            {
+                case ROGSYNCFUNC.ATK_ESS: EssTile_ViewModel.UpdatedStatus(); break;
+                case ROGSYNCFUNC.ATK_HOTZONE: HotZone_ViewModel.UpdatedStatus(); break;
+                case ROGSYNCFUNC.ATK_LIGHTBAR: LightBarControl_ViewModel.UpdatedStatus(); break;
+                case ROGSYNCFUNC.WIN_KEY_STATUS: DisableWinKey_ViewModel.UpdatedStatus(); break;
+                case ROGSYNCFUNC.ELVAVEL_KEY_STATUS: DisableELVAVELKey_ViewModel.UpdatedStatus(); break;
+                case ROGSYNCFUNC.TPControl_STATUS:
+                case ROGSYNCFUNC.TOUCHPAD_HOTKEY: DisableTouchPad_ViewModel.UpdatedStatus(); break;
+                case ROGSYNCFUNC.THERMAL_POLICY_STATUS: ThermalPolicy_ViewModel.UpdatedStatus(); break;
+                case ROGSYNCFUNC.ATK_SYSTEMFAN: SystemFanCtrl_ViewModel.UpdatedStatus(); break;
+                case ROGSYNCFUNC.ATK_DOCKINGFAN: DockingFanCtrl_ViewModel.UpdatedStatus(); break;
+                case ROGSYNCFUNC.ROGGAMEPLUSE:
+                    // a gaming profile applied its Macro Key profile
+                    if (ELVAVELMacroKey_ViewMode.MacroKeyProfileChangeEvent != null)
+                        ELVAVELMacroKey_ViewMode.MacroKeyProfileChangeEvent(0);
+                    break;
+            }
+        }
+
         private void PostToCompanion(ROGSYNCFUNC SyncFunc, int Value)
         {
             IntPtr companion = User32.FindWindow(IntPtr.Zero, COMPANION_WINDOW_TITLE);
@@ -312,17 +341,25 @@ namespace ValraRen.TallaVan.ViewModel
                 else if (SyncFunc == ROGSYNCFUNC.STEAMVR_DEVICE_CONNECT_REQUEST)
                     AskConnectRequest();
                 else
+                {
                     g_UtilityPanel.UpdatedUI(SyncFunc, lParam.ToInt32());
+                    UpdateTile(SyncFunc);
+                }
                 handled = true;
             }
             else if (message == MSG_ATK_HOTKEY_NOTIFICATION)
             {
                 g_UtilityPanel.UpdatedTileNotifyEvent(wParam.ToInt32());
+                if (wParam.ToInt32() == (int)ATKNotifyCode.TOUCHPAD_MODE && DisableTouchPad_ViewModel.DisableTouchPadChangeEvent != null)
+                    DisableTouchPad_ViewModel.DisableTouchPadChangeEvent();
+                else if (wParam.ToInt32() == (int)ATKNotifyCode.DOCKING_MODE)
+                    DockingFanCtrl_ViewModel.UpdatedStatus();
                 handled = true;
             }
             else if (message == DisableWinKeyControl.DisableWinKeyControlMessage && DisableWinKeyControl.DisableWinKeyEvent != null)
             {
                 DisableWinKeyControl.DisableWinKeyEvent(wParam.ToInt32(), lParam.ToInt32());
+                DisableWinKey_ViewModel.UpdatedStatus();
                 handled = true;
             }
             return IntPtr.Zero;
