@@ -1,5 +1,3 @@
-// The P/Invoke declarations of the vendor's NativeGamingCenterHelper.dll. Left out of the build: the DLL cannot be had,
-// stubs/ValraRen/NativeGamingCenterHelper.cs stands in for it with the same members.
 using System;
 using System.Runtime.InteropServices;
 

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
+using BriveriaWin32API;
 using Microsoft.Win32;
 using ValraRenLibrary.ELVAVELFreeUpMemory;
 
@@ -35,9 +37,20 @@ namespace ValraRenLibrary.ROGSystemInformation
             {
             }
 
-            GCMemoryInfo memory = GC.GetGCMemoryInfo();
-            PhysicalMemorySize = Math.Round(memory.TotalAvailableMemoryBytes / GB, 1);
-            AvailablePhysicalMemorySize = Math.Round((memory.TotalAvailableMemoryBytes - memory.MemoryLoadBytes) / GB, 1);
+            PhysicalMemorySize = AvailablePhysicalMemorySize = 0;
+            try
+            {
+                MEMORYSTATUSEX memory = new MEMORYSTATUSEX();
+                memory.dwLength = (uint)Marshal.SizeOf(typeof(MEMORYSTATUSEX));
+                if (Kernel32.GlobalMemoryStatusEx(ref memory))
+                {
+                    PhysicalMemorySize = Math.Round(memory.ullTotalPhys / GB, 1);
+                    AvailablePhysicalMemorySize = Math.Round(memory.ullAvailPhys / GB, 1);
+                }
+            }
+            catch (Exception)
+            {
+            }
         }
 
         public static void DisplaySystemInformation(out string DiskInformation, out string MemoryInformation)

@@ -1,23 +1,49 @@
 // Stand-in for the ATK ACPI driver and its libraries (ATKHelper, ATKLib), which cannot be had here. It reports a machine
-// whose ATK driver supports every function but docking, and keeps what is set (light bar, HID light bar, ESS, hot zone,
-// thermal policy, ECO mode, fan and docking levels, ATK method values) in memory, so that a read sees the last write.
-using System.Collections.Generic;
+// whose ATK driver supports every function but docking. Like the one driver of the machine, it keeps what is set (light
+// bar, HID light bar, ESS, hot zone, thermal policy, ECO mode, fan and docking levels, ATK method values) where every
+// program sees it: in the registry, HKLM SOFTWARE\BRIVERIA\ROG Stand-ins\ATK (64-bit view), read on each get and written
+// on each set; a value that is absent or cannot be read takes its default, a write that fails fails the set.
+using System;
+using Microsoft.Win32;
 
 namespace BriveriaWin32API
 {
     public static class ATKHelper
     {
-        private static bool g_LightBarStatus = true;
-        private static bool g_ECOMode = false;
-        private static readonly Dictionary<string, int> g_Values = new Dictionary<string, int>();
+        private const string g_strPath = @"SOFTWARE\BRIVERIA\ROG Stand-ins\ATK";
+
+        internal static int Get(string Name, int DefaultValue)
+        {
+            try
+            {
+                using (RegistryKey regBase = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
+                using (RegistryKey regSubKey = regBase.OpenSubKey(g_strPath))
+                {
+                    if (regSubKey != null)
+                        return Convert.ToInt32(regSubKey.GetValue(Name, DefaultValue));
+                }
+            }
+            catch (Exception)
+            {
+            }
+            return DefaultValue;
+        }
 
         private static bool Set(string Name, int Value)
         {
-            lock (g_Values)
+            try
             {
-                g_Values[Name] = Value;
+                using (RegistryKey regBase = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
+                using (RegistryKey regSubKey = regBase.CreateSubKey(g_strPath))
+                {
+                    regSubKey.SetValue(Name, Value, RegistryValueKind.DWord);
+                }
+                return true;
             }
-            return true;
+            catch (Exception)
+            {
+            }
+            return false;
         }
 
         public static bool CheckATKIsSupport(ref SupportATKFunc SupportFunctions)
@@ -57,13 +83,12 @@ namespace BriveriaWin32API
 
         public static bool GetLightBarStatus()
         {
-            return g_LightBarStatus;
+            return Get("LightBar", 1) == 1;
         }
 
         public static bool SetLightBarStatus(bool IsEnable)
         {
-            g_LightBarStatus = IsEnable;
-            return true;
+            return Set("LightBar", IsEnable ? 1 : 0);
         }
 
         /// <summary>
@@ -71,11 +96,7 @@ namespace BriveriaWin32API
         /// </summary>
         public static uint GetHIDLightBarWithEvent()
         {
-            lock (g_Values)
-            {
-                int value;
-                return g_Values.TryGetValue("HIDLightBar", out value) ? (uint)value : 2;
-            }
+            return (uint)Get("HIDLightBar", 2);
         }
 
         public static bool SetHIDLightBarWithEvent(bool IsEnable)
@@ -105,13 +126,12 @@ namespace BriveriaWin32API
 
         public static bool SetECOMode(bool IsEnable)
         {
-            g_ECOMode = IsEnable;
-            return true;
+            return Set("ECOMode", IsEnable ? 1 : 0);
         }
 
         public static bool IsEnableECOMode()
         {
-            return g_ECOMode;
+            return Get("ECOMode", 0) == 1;
         }
 
         /// <summary>
@@ -119,18 +139,13 @@ namespace BriveriaWin32API
         /// </summary>
         public static int GetGPUMode()
         {
-            lock (g_Values)
-            {
-                int value;
-                return g_Values.TryGetValue("GPUMode", out value) ? value : 0;
-            }
+            return Get("GPUMode", 0);
         }
     }
 
     public class ATKLib
     {
         public const uint STSD = 0x53545344;
-        private static readonly Dictionary<ulong, uint> g_MethodValues = new Dictionary<ulong, uint>();
         private bool g_IsInitialized = false;
 
         public bool InitializeATKACPIdevice()
@@ -145,17 +160,13 @@ namespace BriveriaWin32API
         }
 
         /// <summary>
-        /// ATK WMI method with one integer: the value last given to (MethodID, DeviceID), 0 at first
+        /// ATK WMI method with one integer: the value kept for (MethodID, DeviceID) as "WMIMethod MMMMMMMM DDDDDDDD" (hex), 0 when absent
         /// </summary>
         public bool One_WMIMethod_INT(uint MethodID, uint DeviceID, ref uint Value)
         {
             if (!g_IsInitialized)
                 return false;
-            lock (g_MethodValues)
-            {
-                uint stored;
-                Value = g_MethodValues.TryGetValue(((ulong)MethodID << 32) | DeviceID, out stored) ? stored : 0;
-            }
+            Value = (uint)ATKHelper.Get("WMIMethod " + MethodID.ToString("X8") + " " + DeviceID.ToString("X8"), 0);
             return true;
         }
     }

@@ -1,22 +1,34 @@
 // Stand-in for the relay of the Aura, Aura Core and UWP Macro Key applications (their profile lists and the profile they
-// apply), which cannot be had here. It knows no profile list; the profile set for an application is kept in memory and
-// reported back as the applied one.
+// apply), which cannot be had here. It knows no profile list. Like the one relay of the machine, it keeps the profile set
+// for each application where every program sees it: in the registry, HKLM SOFTWARE\BRIVERIA\ROG Stand-ins\ProfileRelay
+// (64-bit view), one string named by the profile type's number, read on each get and written on each set, and reports it
+// back as the applied one ("None" when absent or unreadable; a write that fails fails the set).
+using System;
 using System.Collections.Generic;
+using Microsoft.Win32;
 using ValraRenLibrary;
 
 namespace ValraRenCommonLibrary
 {
     internal static class ProfileRelay
     {
-        private static readonly Dictionary<ProfileTypeEnum, string> g_AppliedProfile = new Dictionary<ProfileTypeEnum, string>();
+        private const string g_strPath = @"SOFTWARE\BRIVERIA\ROG Stand-ins\ProfileRelay";
 
         public static bool SetApplyProfile(ProfileTypeEnum ProfileType, string ProfileID)
         {
-            lock (g_AppliedProfile)
+            try
             {
-                g_AppliedProfile[ProfileType] = ProfileID;
+                using (RegistryKey regBase = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
+                using (RegistryKey regSubKey = regBase.CreateSubKey(g_strPath))
+                {
+                    regSubKey.SetValue(((int)ProfileType).ToString(), ProfileID ?? string.Empty, RegistryValueKind.String);
+                }
+                return true;
             }
-            return true;
+            catch (Exception)
+            {
+            }
+            return false;
         }
 
         public static bool GetApplyProfileList(ProfileTypeEnum ProfileType, out List<ProfileInfo> ProfileList)
@@ -27,10 +39,18 @@ namespace ValraRenCommonLibrary
 
         public static string GetApplyProfileName(ProfileTypeEnum ProfileType)
         {
-            string ProfileID;
-            lock (g_AppliedProfile)
+            string ProfileID = null;
+            try
             {
-                g_AppliedProfile.TryGetValue(ProfileType, out ProfileID);
+                using (RegistryKey regBase = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
+                using (RegistryKey regSubKey = regBase.OpenSubKey(g_strPath))
+                {
+                    if (regSubKey != null)
+                        ProfileID = regSubKey.GetValue(((int)ProfileType).ToString()) as string;
+                }
+            }
+            catch (Exception)
+            {
             }
             return string.IsNullOrEmpty(ProfileID) ? "None" : ProfileID;
         }

@@ -70,11 +70,12 @@ namespace ValraRen.Tests
             Assert.Contains("RAM", document.SelectSingleNode("/*/DevInfo/@MemoryInformation").Value);
         }
 
+        // the sets through the ATK and ACPI stand-ins (fan overboost and the like) keep their state in HKLM, which needs Windows
         [Fact]
         public void SetCommandIsAcknowledgedAndOneThePhoneCannotSetIsRefused()
         {
-            Request(ROG_GAMING_CENTER_COMMAND.FANOVERBOOST, DATATYPE.INTEGER, BitConverter.GetBytes(1));
-            AssertReply(ROG_GAMING_CENTER_COMMAND.FANOVERBOOST, ACKTYPE.SUCCESS, DATATYPE.WITHOUTDATA, out _);
+            Request(ROG_GAMING_CENTER_COMMAND.DISABLEWINKEY, DATATYPE.INTEGER, BitConverter.GetBytes(1));
+            AssertReply(ROG_GAMING_CENTER_COMMAND.DISABLEWINKEY, ACKTYPE.SUCCESS, DATATYPE.WITHOUTDATA, out _);
 
             Request(ROG_GAMING_CENTER_COMMAND.FREEMEMORY, DATATYPE.WITHOUTDATA, new byte[0]);
             ROGPackage refused = Read(out _);
