@@ -5,6 +5,7 @@ using System.Text;
 using System.Threading;
 using System.Xml;
 using SelriNia;
+using ValraRenLibrary;
 using Xunit;
 
 namespace ValraRen.Tests
@@ -99,6 +100,21 @@ namespace ValraRen.Tests
             ROGPackage change = Read(out data);
             Assert.Equal(ROG_GAMING_CENTER_COMMAND.GAMINGPROFILE, change.Command);
             Assert.Equal("Change", Encoding.UTF8.GetString(data));
+        }
+
+        // the desktop's touchpad tile says "off" as DISABLE_TOUCHPAD 1, the overlay as ROGTOUCHPAD 0: the phone hears one value
+        [Fact]
+        public void TouchpadOffOfTheTileAndOfTheOverlayReachesThePhoneAlike()
+        {
+            engine.SyncROGFunc(ROGSYNCFUNC.DISABLE_TOUCHPAD, new IntPtr(1));
+            engine.SyncROGFunc(ROGSYNCFUNC.ROGTOUCHPAD, new IntPtr(0));
+
+            ROGPackage tile = Read(out byte[] tileValue);
+            ROGPackage overlay = Read(out byte[] overlayValue);
+            Assert.Equal(ROG_GAMING_CENTER_COMMAND.DISABLETOUCHPAD, tile.Command);
+            Assert.Equal(tile.Command, overlay.Command);
+            Assert.Equal(0, BitConverter.ToInt32(overlayValue, 0));
+            Assert.Equal(overlayValue, tileValue);
         }
 
         [Fact]
