@@ -135,6 +135,11 @@ namespace ROGGCAndroidService
             UseNetworkType = (NETWORKTYPE)ValraRenLibrary.ROGRegistry.ROGRegSetting.UseWiFiMode;
 
             g_ROGMonitorInformationPipe = new ROGMonitorByAsyncNamedPipe();
+
+            // the GPU helper publishes the GPU description the phone gets with the device information, as in the gaming centre
+            ROGGPUControlLibrary.ROGGPUControlHelper gpu = new ROGGPUControlLibrary.ROGGPUControlHelper();
+            if (gpu.Initialization(1))
+                gpu.UnInitialization();
         }
         private void InitialLibrary_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {

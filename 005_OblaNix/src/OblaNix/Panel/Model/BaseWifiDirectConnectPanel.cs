@@ -11,6 +11,8 @@ namespace OblaNix.Panel.Model
         public static ImageSource ComputerImage;
         public static ImageSource ArrowImage;
         public static ImageSource[] PhoneImage;
+        /// <summary>The QR code of the phone application, shown while the pointer is over the connect button</summary>
+        public static ImageSource QRCodeImage;
 
         static BaseWifiDirectConnectPanel()
         {
@@ -22,6 +24,7 @@ namespace OblaNix.Panel.Model
         {
             ComputerImage = new BitmapImage(new Uri("pack://application:,,,/" + UsedUIResource + ";Component/Images/wifi_direct_connected/NB_icon.png"));
             ArrowImage = new BitmapImage(new Uri("pack://application:,,,/" + UsedUIResource + ";Component/Images/wifi_direct_connected/arrow.png"));
+            QRCodeImage = new BitmapImage(new Uri("pack://application:,,,/" + UsedUIResource + ";Component/Images/wifi_direct_connected/QRCode.png"));
             PhoneImage = new BitmapImage[]
             {
                 new BitmapImage(new Uri("pack://application:,,,/" + UsedUIResource + ";Component/Images/wifi_direct_connected/phone_icon.png")),

@@ -394,10 +394,13 @@ namespace ValraRen.TallaVan.ViewModel
                     AndroidConnectContent connectContent = new AndroidConnectContent();
                     ELVAVELPopupWindow connectWindow = new ELVAVELPopupWindow();
                     connectContent.ParentWindow = connectWindow;
+                    // the content saves the mode itself; the companion reconnects only when it changed
+                    int previousConnectMode = ROGRegSetting.UseConnectMode;
                     connectContent.OblaNixNotifyEvent += (window, value) =>
                     {
                         ((Window)window).Close();
-                        NotifyChanged(ROGSYNCFUNC.ROGREMOTECONNECT, ROGRegSetting.UseConnectMode);
+                        if (ROGRegSetting.UseConnectMode != previousConnectMode)
+                            NotifyChanged(ROGSYNCFUNC.ROGREMOTECONNECT, ROGRegSetting.UseConnectMode);
                         UpdateItem(AUC.APP_REMOTE_CONNECT_MODE);
                     };
                     ShowPopup(connectWindow, connectContent, APP_TITLE[Index]);
