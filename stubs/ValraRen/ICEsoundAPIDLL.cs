@@ -1,18 +1,41 @@
 // Stand-in for the ICEpower ICEsound API DLL of Audio Wizard, which cannot be had here. It has one output path (the
-// speaker); the mode set is kept in memory, read back and reported to the registered callback.
+// speaker). Like the one audio driver of the machine, it keeps the mode set where every program sees it: in the driver's
+// registry key HKLM SOFTWARE\ICEpower\ICEsound\Parameters (64-bit view, value "ROGMode"), which ICEPowerDLLHelper
+// watches in each program; it reads it back and reports a set to the registered callback.
 using System;
+using Microsoft.Win32;
 
 namespace ValraRenLibrary
 {
     internal static class ICEsoundAPIDLL
     {
-        private static ICEsoundOutputROGMode g_ROGMode = ICEsoundOutputROGMode.eICEsoundOutputROGMode_Off;
+        private const string g_strPath = @"SOFTWARE\ICEpower\ICEsound\Parameters";
         private static ICEsoundOutputNormalMode g_NormalMode = ICEsoundOutputNormalMode.AW_MODE_OFF;
         private static ICEsoundChangeEventHandle g_Callback;
 
         public static IntPtr Initialize()
         {
+            // the key the helpers watch exists from the start
+            SetValue(null);
             return new IntPtr(1);
+        }
+
+        private static bool SetValue(object Mode)
+        {
+            try
+            {
+                using (RegistryKey regBase = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
+                using (RegistryKey regSubKey = regBase.CreateSubKey(g_strPath))
+                {
+                    if (Mode != null)
+                        regSubKey.SetValue("ROGMode", Mode, RegistryValueKind.DWord);
+                }
+                return true;
+            }
+            catch (Exception)
+            {
+            }
+            return false;
         }
 
         public static void UnInitialize()
@@ -26,12 +49,25 @@ namespace ValraRenLibrary
 
         public static ICEsoundOutputROGMode GetOutputModeForPath(ICEsoundOutputPath OutputPath)
         {
-            return g_ROGMode;
+            try
+            {
+                using (RegistryKey regBase = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
+                using (RegistryKey regSubKey = regBase.OpenSubKey(g_strPath))
+                {
+                    if (regSubKey != null)
+                        return (ICEsoundOutputROGMode)Convert.ToInt32(regSubKey.GetValue("ROGMode", (int)ICEsoundOutputROGMode.eICEsoundOutputROGMode_Off));
+                }
+            }
+            catch (Exception)
+            {
+            }
+            return ICEsoundOutputROGMode.eICEsoundOutputROGMode_Off;
         }
 
         public static bool SetOutputMode(ICEsoundOutputROGMode Mode)
         {
-            g_ROGMode = Mode;
+            if (!SetValue((int)Mode))
+                return false;
             if (g_Callback != null)
                 g_Callback(0);
             return true;
