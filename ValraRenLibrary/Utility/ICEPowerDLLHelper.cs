@@ -198,7 +198,7 @@ namespace ValraRenLibrary
 
         public static string g_InstalledPath = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86) + "\\ICEpower\\AudioWizard\\AudioWizard.exe";
         static string g_strSoundModePath = "SOFTWARE\\ICEpower\\ICEsound\\Parameters";
-        static IntPtr g_ICEPowerDllHandle = IntPtr.Zero;
+        IntPtr g_ICEPowerDllHandle = IntPtr.Zero;
 
         ManualResetEvent _eventTerminate = new ManualResetEvent(false);
         AutoResetEvent _eventNotify;

@@ -2,7 +2,9 @@
 // whose ATK driver supports every function but docking. Like the one driver of the machine, it keeps what is set (light
 // bar, HID light bar, ESS, hot zone, thermal policy, ECO mode, fan and docking levels, ATK method values) where every
 // program sees it: in the registry, HKLM SOFTWARE\BRIVERIA\ROG Stand-ins\ATK (64-bit view), read on each get and written
-// on each set; a value that is absent or cannot be read takes its default, a write that fails fails the set.
+// on each set; a value that is absent or cannot be read takes its default, a write that fails fails the set. When it is
+// asked what it supports, it gives the ATK service's value FanOverBoostFullStatus (HKLM SOFTWARE\BRIVERIA\ROG ATKStatus)
+// its first state, 3 modes and Auto, if the value does not exist yet.
 using System;
 using Microsoft.Win32;
 
@@ -11,6 +13,7 @@ namespace BriveriaWin32API
     public static class ATKHelper
     {
         private const string g_strPath = @"SOFTWARE\BRIVERIA\ROG Stand-ins\ATK";
+        private const string g_strATKStatusPath = @"SOFTWARE\BRIVERIA\ROG ATKStatus";
 
         internal static int Get(string Name, int DefaultValue)
         {
@@ -48,6 +51,19 @@ namespace BriveriaWin32API
 
         public static bool CheckATKIsSupport(ref SupportATKFunc SupportFunctions)
         {
+            // the ATK service's fan overboost state, until a mode is set: 3 modes (Auto, Overboost, Silent), Auto
+            try
+            {
+                using (RegistryKey regBase = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
+                using (RegistryKey regSubKey = regBase.CreateSubKey(g_strATKStatusPath))
+                {
+                    if (regSubKey.GetValue("FanOverBoostFullStatus") == null)
+                        regSubKey.SetValue("FanOverBoostFullStatus", 3, RegistryValueKind.DWord);
+                }
+            }
+            catch (Exception)
+            {
+            }
             SupportFunctions.FanOverboost = true;
             SupportFunctions.SystemFan = true;
             SupportFunctions.DockingFan = false;

@@ -2,10 +2,11 @@
 // which cannot be had here. It answers the monitor requests of ROGCPUMonitorByAsyncNamedPipe (0xA0 -> 0x0A + CPU
 // information) and ROGMonitorByAsyncNamedPipe (0xB0 -> 0x0B + GPU information) and the tuning-item requests of
 // ROGCPUTuningByAsyncNamedPipe (0xA1 -> 0x1A + the default and the supported values, as decimals, from g_TuningItems:
-// reference clock (1) 100 of 100..103 MHz, core voltage (2) 1.20 of 1.00..1.50 V, cache ratio (76) 40 of 8..45, the
+// reference clock (1) 100 of 100..103 MHz, core voltage (2) 1200 of 1000..1500 mV, cache ratio (76) 40 of 8..45, the
 // ratios of 1..4 active cores (29..32) 41, 41, 40, 39 of 8..45; other items get no value). It measures the processor's
-// core count and load; it has no sensor, so frequencies, voltages, fan speeds and temperatures are 0, and it sees no
-// graphics card. Each client is served on its own thread. While it runs it applies the TurboGear mode the gaming centre
+// core count and load, and reads on each request the processor's current and maximum clock (WMI Win32_Processor) and the
+// memory clock (Win32_PhysicalMemory: configured and rated speed); it has no sensor, so voltages, fan speeds and
+// temperatures are 0, and it sees no graphics card. Each client is served on its own thread. While it runs it applies the TurboGear mode the gaming centre
 // saved (TurboGearMode, 1-4) by writing it as RealTurboGearMode, checked once a second.
 // The programs use the pipe only when the Windows service manager reports the service "ROGGamingCenterService" running
 // (their StartROGGamingCenterService), so it must be installed as that service; --console only serves the pipe for a
@@ -15,6 +16,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Pipes;
+using System.Management;
 using System.ServiceProcess;
 using System.Threading;
 using ValraRen.ROGHelper;
@@ -36,7 +38,7 @@ namespace ROGGamingCenterService
         private static readonly Dictionary<UInt32, decimal[]> g_TuningItems = new Dictionary<UInt32, decimal[]>()
         {
             { ROGTuningItems.ReferenceClock, new decimal[] { 100m, 100m, 101m, 102m, 103m } },
-            { ROGTuningItems.CPUCorVoltage, new decimal[] { 1.20m, 1.00m, 1.10m, 1.20m, 1.30m, 1.40m, 1.50m } },
+            { ROGTuningItems.CPUCorVoltage, new decimal[] { 1200m, 1000m, 1100m, 1200m, 1300m, 1400m, 1500m } },
             { ROGTuningItems.ProcesssorCacheRatio, Ratios(40m) },
             { ROGTuningItems.CPUMultiplierActiveCore1, Ratios(41m) },
             { ROGTuningItems.CPUMultiplierActiveCore2, Ratios(41m) },
@@ -192,6 +194,32 @@ namespace ROGGamingCenterService
             }
             g_LastBusyTime = busyTime;
             g_LastSampleTime = now;
+
+            // the clocks Windows reports, in MHz
+            try
+            {
+                using (ManagementObjectSearcher processors = new ManagementObjectSearcher("SELECT CurrentClockSpeed, MaxClockSpeed FROM Win32_Processor"))
+                {
+                    foreach (ManagementBaseObject processor in processors.Get())
+                    {
+                        information.CPUFrequency.Current = Convert.ToInt32(processor["CurrentClockSpeed"]);
+                        information.CPUFrequency.Maximum = Convert.ToInt32(processor["MaxClockSpeed"]);
+                    }
+                }
+                using (ManagementObjectSearcher modules = new ManagementObjectSearcher("SELECT Speed, ConfiguredClockSpeed FROM Win32_PhysicalMemory"))
+                {
+                    foreach (ManagementBaseObject module in modules.Get())
+                    {
+                        int speed = Convert.ToInt32(module["Speed"]);
+                        int configured = Convert.ToInt32(module["ConfiguredClockSpeed"] ?? speed);
+                        information.MemoryFrequency.Maximum = Math.Max(information.MemoryFrequency.Maximum, speed);
+                        information.MemoryFrequency.Current = Math.Max(information.MemoryFrequency.Current, configured);
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
             return information;
         }
     }

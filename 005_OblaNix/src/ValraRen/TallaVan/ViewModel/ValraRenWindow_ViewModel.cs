@@ -353,7 +353,10 @@ namespace ValraRen.TallaVan.ViewModel
                 if (wParam.ToInt32() == (int)ATKNotifyCode.TOUCHPAD_MODE && DisableTouchPad_ViewModel.DisableTouchPadChangeEvent != null)
                     DisableTouchPad_ViewModel.DisableTouchPadChangeEvent();
                 else if (wParam.ToInt32() == (int)ATKNotifyCode.DOCKING_MODE)
+                {
+                    DockingFanCtrl_ViewModel.CheckDockingStatus();
                     DockingFanCtrl_ViewModel.UpdatedStatus();
+                }
                 handled = true;
             }
             else if (message == DisableWinKeyControl.DisableWinKeyControlMessage && DisableWinKeyControl.DisableWinKeyEvent != null)
