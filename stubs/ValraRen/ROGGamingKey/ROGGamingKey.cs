@@ -51,6 +51,9 @@ namespace ROGGamingKey
             public int ptY;
         }
 
+        [DllImport("kernel32.dll", EntryPoint = "GetModuleHandleW", CharSet = CharSet.Unicode)]
+        private static extern IntPtr GetModuleHandle(string lpModuleName);
+
         [DllImport("user32.dll", EntryPoint = "RegisterClassW", CharSet = CharSet.Unicode, SetLastError = true)]
         private static extern ushort RegisterClass(ref WNDCLASS lpWndClass);
 
@@ -79,7 +82,7 @@ namespace ROGGamingKey
             if (User32.FindWindow("ROGGamingKey", null) != IntPtr.Zero)
                 return 0;
 
-            WNDCLASS windowClass = new WNDCLASS { lpfnWndProc = g_WndProc, hInstance = Marshal.GetHINSTANCE(typeof(Program).Module), lpszClassName = "ROGGamingKey" };
+            WNDCLASS windowClass = new WNDCLASS { lpfnWndProc = g_WndProc, hInstance = GetModuleHandle(null), lpszClassName = "ROGGamingKey" };
             if (RegisterClass(ref windowClass) == 0)
                 return 1;
             IntPtr hwnd = CreateWindowEx(0, "ROGGamingKey", string.Empty, 0, 0, 0, 0, 0, IntPtr.Zero, IntPtr.Zero, windowClass.hInstance, IntPtr.Zero);
