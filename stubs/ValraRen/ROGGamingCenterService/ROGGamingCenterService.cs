@@ -6,8 +6,9 @@
 // ratios of 1..4 active cores (29..32) 41, 41, 40, 39 of 8..45; other items get no value). It measures the processor's
 // core count and load, and reads on each request the processor's current and maximum clock (WMI Win32_Processor) and the
 // memory clock (Win32_PhysicalMemory: configured and rated speed); it has no sensor, so voltages, fan speeds and
-// temperatures are 0, and it sees no graphics card. Each client is served on its own thread. While it runs it applies the TurboGear mode the gaming centre
-// saved (TurboGearMode, 1-4) by writing it as RealTurboGearMode, checked once a second.
+// temperatures are 0, and it sees no graphics card. Each client is served on its own thread. While it runs it applies
+// the TurboGear mode the gaming centre saved (TurboGearMode, 1-4) by writing it as RealTurboGearMode, checked once a
+// second.
 // The programs use the pipe only when the Windows service manager reports the service "ROGGamingCenterService" running
 // (their StartROGGamingCenterService), so it must be installed as that service; --console only serves the pipe for a
 // look by hand.
@@ -132,6 +133,7 @@ namespace ROGGamingCenterService
                     {
                         information = MeasureCPU();
                     }
+                    ReadClocks(information);
                     ASUSCPUInformation.WriteToStream(ref information, reply);
                 }
                 else if (request[0] == 0xB0)
@@ -194,8 +196,12 @@ namespace ROGGamingCenterService
             }
             g_LastBusyTime = busyTime;
             g_LastSampleTime = now;
+            return information;
+        }
 
-            // the clocks Windows reports, in MHz
+        // the clocks Windows reports, in MHz (no shared state: read outside the measuring lock)
+        private static void ReadClocks(ASUSCPUInformation information)
+        {
             try
             {
                 using (ManagementObjectSearcher processors = new ManagementObjectSearcher("SELECT CurrentClockSpeed, MaxClockSpeed FROM Win32_Processor"))
@@ -220,7 +226,6 @@ namespace ROGGamingCenterService
             catch (Exception)
             {
             }
-            return information;
         }
     }
 
