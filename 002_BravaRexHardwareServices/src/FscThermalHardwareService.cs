@@ -165,7 +165,12 @@ namespace BravaRex.HardwareServices
                 decimal value = new decimal(0);
                 int state = 0;
 
-                nativeMethods.GetSensorState(sensor.Type, sensor.Index, out state, out value);
+                bool read = nativeMethods.GetSensorState(sensor.Type, sensor.Index, out state, out value);
+
+                if (!read)
+                {
+                    throw new InvalidOperationException(string.Format("Monitor ID {0} could not be read", ControlIdHelper.ControlIdToString(monitorId)));
+                }
 
                 return value;
             }
