@@ -226,7 +226,7 @@ namespace BravaRex.HardwareServices
                 mailboxResponse = this.SubmitMailboxCommand(writeControl, false);
                 if (command == (byte)OcMailBoxCommand.SetIaGfxRatios)
                 {
-                    if (param1 == 1 || param1 == 3)
+                    if ((param1 == 1 || param1 == 3) && mailboxResponse.CompletionCode == 0)
                     {
                         Log.LogInformation("Notifying graphics driver of GT domain change via IOCTL call");
                         this.NotifyGraphicsChangeToDriver(writeControl);
