@@ -173,6 +173,11 @@ namespace BravaRex.HardwareServices
                 headerSize = 14;
                 Log.LogInformation("Using revision 1 header to write settings");
                 writeBuffer = CreateV1WriteRequest(writeBuffer);
+                if (writeBuffer == null)
+                {
+                    Log.LogError("Unable to read raw SMI values to build revision 1 write request");
+                    return 1;
+                }
             }
             const int requestBufferOffset = 6;
 
@@ -309,6 +314,10 @@ namespace BravaRex.HardwareServices
         {
             //Need to create a version 1 buffer out of the full buffer to send to SMI.
             var rawValues = ReadValues(true);
+            if (rawValues == null)
+            {
+                return null;
+            }
             var settings = SmiHardwareSerialization.FromReadValues(inputBuffer);
             foreach (var entry in settings)
             {
