@@ -136,6 +136,11 @@ namespace BravaRex.Tests
             Assert.Contains("If(LEqual(Arg0, 46))", asl);
             Assert.Contains("If(LEqual(Arg0, 7))", asl);
             Assert.Contains("0x28, // Current device value", asl);
+
+            // a file without a BIOS table still gives the device, with no controls
+            var noBios = new AslGenerator();
+            Assert.False(noBios.Load(string.Join(Environment.NewLine, "[SMIADDRESS]", "Address", "0xB2")));
+            Assert.StartsWith("Device(PTMD)", noBios.GenerateAsl());
         }
 
         [Fact]

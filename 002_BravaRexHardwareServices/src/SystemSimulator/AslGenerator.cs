@@ -387,7 +387,7 @@ namespace BravaRex.HardwareServices.SystemSimulator
             returnString += "Method(CDRD, 0x1, Serialized, 0, PkgObj, IntObj)" + endStatement;
             returnString += "{" + indentedEndStatement;
 
-            foreach (BiosDeviceInput device in biosData)
+            foreach (BiosDeviceInput device in biosData ?? new List<BiosDeviceInput>())
             {
                 if (device.Flags == 1)
                 {
@@ -419,7 +419,7 @@ namespace BravaRex.HardwareServices.SystemSimulator
             returnString += "Method(CDWR, 0x2, Serialized, 0, PkgObj, {IntObj, IntObj})" + endStatement;
             returnString += "{" + indentedEndStatement;
 
-            foreach (BiosDeviceInput device in biosData)
+            foreach (BiosDeviceInput device in biosData ?? new List<BiosDeviceInput>())
             {
                 if (device.Flags == 1)
                 {
