@@ -31,6 +31,7 @@ namespace OblaNix.Page.View
                 PageGrid.LostFocus += g_AttachedWindow_LostFocus;
                 PageGrid.MouseLeave += g_AttachedWindow_MouseLeave;
                 SystemEvents.DisplaySettingsChanged += SystemEvents_DisplaySettingsChanged;
+                Closed += delegate { SystemEvents.DisplaySettingsChanged -= SystemEvents_DisplaySettingsChanged; };
             }
             else
             {

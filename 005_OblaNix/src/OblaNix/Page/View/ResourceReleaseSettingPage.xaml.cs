@@ -40,6 +40,7 @@ namespace OblaNix.Page.View
                 this.PageGrid.LostFocus += g_AttachedWindow_LostFocus;
                 this.PageGrid.MouseLeave += g_AttachedWindow_MouseLeave;
                 SystemEvents.DisplaySettingsChanged += SystemEvents_DisplaySettingsChanged;
+                Closed += delegate { SystemEvents.DisplaySettingsChanged -= SystemEvents_DisplaySettingsChanged; };
             }
             else
                 WindowBorder.Visibility = Visibility.Hidden;

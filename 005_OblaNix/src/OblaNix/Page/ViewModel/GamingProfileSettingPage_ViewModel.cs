@@ -1604,6 +1604,7 @@ namespace OblaNix.Page.ViewModel
 
 
                 SystemEvents.DisplaySettingsChanged += new EventHandler(SystemEvents_DisplaySettingsChanged_Close);
+                g_GamingProfilePage.Closed += delegate { SystemEvents.DisplaySettingsChanged -= SystemEvents_DisplaySettingsChanged_Close; };
             }
         }
         public void SetBackgroundFromParentWindow(Window window)

@@ -181,6 +181,7 @@ namespace OblaNix.Page.ViewModel
                 g_ResourceReleasePage.MemoryUsagePanel.MouseLeave += ArrowImage_MouseLeave;
 
                 SystemEvents.DisplaySettingsChanged += SystemEvents_DisplaySettingsChanged_Close;
+                g_ResourceReleasePage.Closed += ResourceReleasePage_Closed;
 
                 object Res = g_ResourceReleasePage.TryFindResource("ProcessesChecked");
 
@@ -259,6 +260,11 @@ namespace OblaNix.Page.ViewModel
 
                 IsEnableFileControl = true;
             }
+        }
+
+        private void ResourceReleasePage_Closed(object sender, EventArgs e)
+        {
+            SystemEvents.DisplaySettingsChanged -= SystemEvents_DisplaySettingsChanged_Close;
         }
 
         private void SystemEvents_DisplaySettingsChanged_Close(object sender, EventArgs e)
