@@ -58,7 +58,7 @@ namespace OblaNix.Tile.ViewModel
 
         private void g_backgroundwork_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (e.Result != null)
+            if (e.Error == null && !e.Cancelled && e.Result != null)
                 AppTileDisplayStatusContent = e.Result.ToString();
             else
                 AppTileDisplayStatusContent = "None";
@@ -92,7 +92,7 @@ namespace OblaNix.Tile.ViewModel
 
         private void ELVAVELTile_MouseLeftButtonEvent(object sender, MouseButtonEventArgs e)
         {
-            if (e.ButtonState == MouseButtonState.Pressed)
+            if (e.ButtonState == MouseButtonState.Released)
             {
                 if (!BaseOblaNix_ViewModel.HaveScoll)
                 {
