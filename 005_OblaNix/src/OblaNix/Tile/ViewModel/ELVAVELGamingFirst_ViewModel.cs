@@ -82,7 +82,7 @@ namespace OblaNix.Tile.ViewModel
 
         private void OblaNix_MouseLeftButtonEvent(object sender, MouseButtonEventArgs e)
         {
-            if (e.ButtonState == MouseButtonState.Pressed && !BaseOblaNix_ViewModel.HaveScoll)
+            if (e.ButtonState == MouseButtonState.Released && !BaseOblaNix_ViewModel.HaveScoll)
                 LaunchApp(g_InstalledPath);
             BaseOblaNix_ViewModel.HaveScoll = false;
         }

@@ -35,7 +35,7 @@ namespace OblaNix.Tile.ViewModel
         }
 
         void g_SonicRadar_MouseLeftButtonEvent(object sender, MouseButtonEventArgs e) {
-            if (e.ButtonState == MouseButtonState.Pressed) {
+            if (e.ButtonState == MouseButtonState.Released) {
                 if (!BaseOblaNix_ViewModel.HaveScoll) {
                     LaunchApp(g_InstalledPath);
                     if (BaseOblaNix_ViewModel.g_MainWindowStatusEvent != null) {
