@@ -40,7 +40,7 @@ namespace OblaNix.Tile.ViewModel
 
         void OblaNix_MouseLeftButtonEvent(object sender, MouseButtonEventArgs e)
         {
-            if (e.ButtonState == MouseButtonState.Pressed)
+            if (e.ButtonState == MouseButtonState.Released)
             {
                 if (!BaseOblaNix_ViewModel.HaveScoll)
                 {
