@@ -219,7 +219,7 @@ namespace OblaNix.Unit.Model
         public void ClearProfileLis()
         {
             ObservableCollection<OblaNix.Unit.Model.ProfileNameItem> ProfileList = g_ROGListBox.ItemsSource as ObservableCollection<OblaNix.Unit.Model.ProfileNameItem>;
-            if (ProfileList != null & ProfileList.Count > 1)
+            if (ProfileList != null && ProfileList.Count > 0)
             {
                 ProfileList.Clear();
                 InverstAnimation.To = ExtendedAnimation.From = 0;
