@@ -131,6 +131,8 @@ namespace OblaNix.Unit.ViewModel
                 {
                     CurrentValue = g_CurrentValue - UnitValue;
                 }
+
+                AjustDotPosition(g_CurrentValue);
             }
         }
 
@@ -162,7 +164,7 @@ namespace OblaNix.Unit.ViewModel
                 g_StepLength = g_TotalMoveDistance / g_StepLength;
             }
 
-            g_DotImageMargin.Left = g_CurrentValue * g_StepLength;
+            g_DotImageMargin.Left = (g_CurrentValue - g_MinimumValue) * g_StepLength;
             DotImageMargin = g_DotImageMargin;
         }
 
