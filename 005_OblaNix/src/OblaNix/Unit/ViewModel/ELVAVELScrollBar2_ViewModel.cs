@@ -92,14 +92,14 @@ namespace OblaNix.Unit.ViewModel
                     if (newPosition <= 0)
                     {
                         g_CurrentPosition = 0;
-                        CurrentValue = 0;
+                        CurrentValue = g_MinimumValue;
                         newPoint.X = 0;
                     }
                     else if (newPosition >= g_TotalMoveDistance)
                     {
                         g_CurrentPosition = g_TotalMoveDistance;
                         newPoint.X = g_TotalMoveDistance;
-                        CurrentValue = 100;
+                        CurrentValue = g_MaximumValue;
                     }
 
                     lastPoint = newPoint;
@@ -384,6 +384,10 @@ namespace OblaNix.Unit.ViewModel
                 if (g_MaximumValue != nValue)
                 {
                     g_MaximumValue = nValue;
+                    if (g_CurrentValue > nValue)
+                    {
+                        CurrentValue = nValue;
+                    }
                     ModifyScrollRang();
                     NotifyPropertyChanged("MaximumValue");
                 }
