@@ -83,8 +83,8 @@ namespace OblaNix.Unit.ViewModel
             {
                 if (!double.IsNaN(e.NewSize.Height))
                 {
-                    this.DisplayWidth = e.NewSize.Height;
-                    this.DisplayHeight = e.NewSize.Width;
+                    this.DisplayWidth = e.NewSize.Width;
+                    this.DisplayHeight = e.NewSize.Height;
                 }
             }
         }
