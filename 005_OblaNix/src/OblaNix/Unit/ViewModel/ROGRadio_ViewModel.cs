@@ -216,7 +216,7 @@ namespace OblaNix.Unit.ViewModel
                 if (value < BaseRadio.ChoosedOnNormalBitmapImage.Length)
                 {
                     g_ELVAVELRadioType = value;
-                    if (true == g_RadioControl.ROGRadioButton.IsChecked)
+                    if (null != g_RadioControl ? true == g_RadioControl.ROGRadioButton.IsChecked : g_IsChecked)
                     {
                         DisplayImage = BaseRadio.ChoosedOnNormalBitmapImage[g_ELVAVELRadioType];
                     }
