@@ -101,7 +101,7 @@ namespace OblaNix.Unit.ViewModel
                     if (moveDistance <= 0)
                     {
                         g_CurrentPosition = 0;
-                        CurrentValue = 0;
+                        CurrentValue = g_MinimumValue;
                         newPoint.X = 0;
                     }
                     else if (moveDistance >= g_TotalMoveDistance)
