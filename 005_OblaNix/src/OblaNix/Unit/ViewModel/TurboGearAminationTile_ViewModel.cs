@@ -68,6 +68,7 @@ namespace OblaNix.Unit.ViewModel
             if (null != g_TurboGearAnimation)
             {
                 g_TurboGearAnimation.SizeChanged += new SizeChangedEventHandler(userControl_SizeChanged);
+                ComputerControlRate(g_TurboGearAnimation.ActualWidth, g_TurboGearAnimation.ActualHeight);
             }
             
         }

@@ -65,6 +65,7 @@ namespace OblaNix.Unit.ViewModel
             {
 
                 g_TurboGearAnimation.SizeChanged += userControl_SizeChanged;                
+                ComputerControlRate(g_TurboGearAnimation.ActualWidth, g_TurboGearAnimation.ActualHeight);
             }
         }
         private void AnimationTimer_Tick(object sender, EventArgs e)
