@@ -435,6 +435,7 @@ namespace ValraRen.TallaVan.ViewModel
                 {
                     fs = new MemoryStream((Int32)f.Length);
                     f.CopyTo(fs);
+                    fs.Position = 0;
                     BitmapImage iconFile = new BitmapImage();
                     iconFile.BeginInit();
                     iconFile.StreamSource = fs;
@@ -1335,7 +1336,7 @@ namespace ValraRen.TallaVan.ViewModel
 
                 for (int i = 0; i < Items.Length; ++i)
                 {
-                    object Item = g_Content.TryFindResource(Items[i]);
+                    object Item = g_Content.Dispatcher.Invoke(new Func<object>(() => g_Content.TryFindResource(Items[i])));
                     if (Item != null)
                     {
                         g_SplendidItemList.Add(new ROGListBoxItem(Item.ToString(), i + 1));
