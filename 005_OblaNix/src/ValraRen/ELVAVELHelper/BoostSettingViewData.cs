@@ -163,9 +163,9 @@ namespace ValraRen.ELVAVELHelper
                 if (g_IsHeaderItem)
                     return g_Title;
                 else if (g_desktopProcessInformation != null)
-                    return g_desktopProcessInformation.BaseInformation.WindowTitle;
+                    return g_Title;
                 else if (g_metroProcessInformation != null)
-                    return string.Format("{0}-({1})", g_metroProcessInformation.BaseInformation.WindowTitle, g_metroProcessInformation.ServerName);
+                    return g_Title;
                 else
                     return string.Empty;
             }
