@@ -135,7 +135,7 @@ namespace ValraRen.TallaVan.View
 
                 PrivacyPublicyContent.IsReadOnly = true;
 
-                using (FileStream fileStream = new FileStream(FilePath, FileMode.Open))
+                using (FileStream fileStream = new FileStream(FilePath, FileMode.Open, FileAccess.Read))
                 {
                     PrivacyPublicyContent.Selection.Load(fileStream, DataFormats.Rtf);
                 }
