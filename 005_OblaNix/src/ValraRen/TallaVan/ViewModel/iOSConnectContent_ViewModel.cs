@@ -115,7 +115,7 @@ namespace ValraRen.TallaVan.ViewModel
             else
             if (type.Name == "ELVAVELButton")
             {
-                ROGRegSetting.UseConnectMode = 2;
+                ROGRegSetting.UseConnectMode = g_BluetoothIsChecked ? 1 : 2;
 
                 if (g_Content.OblaNixNotifyCallback != null)
                 {
