@@ -242,7 +242,10 @@ namespace SelriNia
                 return;
             }
             if (socket != null)
+            {
                 CancelSocketIO(socket);
+                socket.Dispose();
+            }
 
             socket = null;
 
