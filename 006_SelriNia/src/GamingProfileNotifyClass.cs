@@ -135,7 +135,7 @@ namespace SelriNia
                     }
                     if (IconUMS[i] == null)
                     {
-                        IconUMS[i] = res.GetObject(DefaultIcon[i], true) as UnmanagedMemoryStream;
+                        IconUMS[i] = res.GetObject(DefaultIcon[(Icon > 0 && Icon < 4) ? Icon : i], true) as UnmanagedMemoryStream;
                         if (IconUMS[i] == null)
                         {
                             Info.IconSize = 0;
@@ -143,7 +143,8 @@ namespace SelriNia
                         else
                         {
                             Info.IconSize = IconUMS[i].Length;
-                            InitialProfileStatus[i, 1] = BitConverter.ToString(ha.ComputeHash(IconUMS[i]));
+                            if (!(Icon > 0 && Icon < 4))
+                                InitialProfileStatus[i, 1] = BitConverter.ToString(ha.ComputeHash(IconUMS[i]));
                         }
                     }
                 }
