@@ -170,8 +170,11 @@ namespace SelriNia
                     if (!package.Deserialize(ref header) || package.Length < 0)
                         break;
 
-                    byte[] data = new byte[package.Length];
+                    // only the first Int32 of the payload is used; the rest is read and dropped
+                    byte[] data = new byte[Math.Min(package.Length, 4)];
                     g_InputStream.ReadExactly(data, 0, data.Length);
+                    for (int left = package.Length - data.Length; left > 0; left -= Math.Min(left, header.Length))
+                        g_InputStream.ReadExactly(header, 0, Math.Min(left, header.Length));
 
                     if (package.Command == ROG_GAMING_CENTER_COMMAND.DISCONNECTED)
                         break;
