@@ -133,7 +133,10 @@ namespace BravaRex.XtuApplication
             }
 
             // Global Frequency Limit Override should only show up when OC bins have been enabled, otherwise not useful
-            completeControlList.RemoveAll(v => (v.ControlId == 72));
+            if (this.platformInfo.NumAllowedOCTurboBins == 0)
+            {
+                completeControlList.RemoveAll(v => (v.ControlId == 72));
+            }
 
             return completeControlList;
         }
