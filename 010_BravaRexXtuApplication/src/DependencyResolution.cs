@@ -767,7 +767,7 @@ namespace BravaRex.XtuApplication
             var turboEnableControl = tuningState.FirstOrDefault(v => v.ControlId == (uint)TuningControlId.TurboModeEnable);
 
             uint controlIndex = 0;
-            bool IsIndependentRatioEnabled = (independenRatioControl != null && independenRatioControl.Enabled == true);
+            bool IsIndependentRatioEnabled = (independenRatioControl != null && independenRatioControl.Proposed == EnabledValue);
 
 
             if (IsIndependentRatioEnabled)
@@ -779,6 +779,11 @@ namespace BravaRex.XtuApplication
             {
 
                 controlIndex = (uint)turboCoreRatios.ToList().IndexOf(proposedTurboRatios.Min());
+
+                if (controlIndex >= currentRatioArray.Length)
+                {
+                    controlIndex = 0;
+                }
             }
 
             uint sameRatioIndex = (uint)(controlIndex == 0 ? 1 : 0);
@@ -988,7 +993,7 @@ namespace BravaRex.XtuApplication
                         .Where(x => tuningState.FirstOrDefault(v => v.ControlId == x) != null)
                         .Select(tc => tuningState.FirstOrDefault(v => v.ControlId == tc)).ToList();
 
-                    var highestRatio = ratioArray.Last();
+                    var highestRatio = ratioArray.First();
 
                     var proposal = tuningProposal as TuningProposal[] ?? tuningProposal.ToArray();
                     bool independentRatioCoreProposed = tuningProposal != null && proposal.Contains(x => (ratioArray.FirstOrDefault(v => v.ControlId == x.ControlId)?.Proposed ?? 0) != 0);

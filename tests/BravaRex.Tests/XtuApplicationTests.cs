@@ -89,6 +89,16 @@ namespace BravaRex.Tests
 
             Assert.True(Propose(out results, out reboot, (40, 50)));
             Assert.Equal(50m, Control(41).Proposed);
+
+            Func<uint, (uint Id, decimal Proposed)[], Dictionary<uint, decimal>> resolve = (proposedId, controls) => IoC.Resolve<IDependencyResolution>().ResolveDependencies(
+                controls.Select(c => new ProposableTuningControl { ControlId = c.Id, Proposed = c.Proposed, Enabled = true, Settable = true, SupportedValues = Enumerable.Range(0, 81).Select(v => (decimal)v).ToList() }).ToList(),
+                new[] { new TuningProposal { ControlId = proposedId, ProposedValue = controls.Single(c => c.Id == proposedId).Proposed } }).ToDictionary(d => d.ControlId, d => d.Value);
+
+            // the turbo ratio override enable (45) is off, so the other core ratios follow
+            Assert.Equal(44m, resolve(10, new[] { (7u, 40m), (8u, 40m), (9u, 40m), (10u, 44m), (45u, 0m) })[7]);
+
+            // a graphics turbo ratio (29) on four cores, and the mailbox ratio override (52) takes the highest core ratio
+            Assert.Equal(45m, resolve(29, new[] { (7u, 45m), (8u, 42m), (9u, 42m), (10u, 42m), (29u, 20m), (52u, 40m) })[52]);
         }
 
         [Fact]
