@@ -155,7 +155,6 @@ namespace BravaRex.XtuApplication
 
                         // Start the runnable thread for monitoring
                         monitorRunEvent.Reset();
-                        runThread = new Thread(Run);
 
                         // Now start all underlying hardware monitoring access
                         Log.LogImportant("XtuMonitoring -> Starting monitoring access devices");
@@ -165,6 +164,7 @@ namespace BravaRex.XtuApplication
                         }
 
                         Log.LogInformation("XtuMonitoring -> Starting monitoring thread");
+                        runThread = new Thread(Run);
                         runThread.Start();
 
                         if (this.XtuMonitorReset != null && !suspended)
@@ -227,6 +227,7 @@ namespace BravaRex.XtuApplication
                 if (disposing)
                 {
                     // Dispose too all our resources
+                    Stop();
                     monitorRunEvent.Close();
                 }
 
