@@ -203,7 +203,7 @@ namespace ValraRen.ROGHelper.TuningInformation
         {
             get
             {
-                return RetrieveProprety(ref g_DynamicCPUVoltageOffset, "Popose");
+                return RetrieveProprety(ref g_DynamicCPUVoltageOffset, "Propose");
             }
         }
         public decimal[] DynamicCPUVoltageSupportedValues
