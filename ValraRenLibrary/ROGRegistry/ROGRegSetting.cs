@@ -665,10 +665,10 @@ namespace ValraRenLibrary.ROGRegistry
 
             try
             {
-                RegistryKey regBase = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
+                RegistryKey regBase = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
                 if (regBase != null)
                 {
-                    RegistryKey regSubKey = regBase.OpenSubKey(g_strROGPath);
+                    RegistryKey regSubKey = regBase.OpenSubKey(g_strOverClockPath);
                     if (regSubKey != null)
                     {
                         SwitchStatus = (int)regSubKey.GetValue("SwitchStatus", SwitchStatus);
@@ -721,10 +721,10 @@ namespace ValraRenLibrary.ROGRegistry
 
             try
             {
-                RegistryKey regBase = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
+                RegistryKey regBase = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
                 if (regBase != null)
                 {
-                    RegistryKey regSubKey = regBase.OpenSubKey(g_strROGPath);
+                    RegistryKey regSubKey = regBase.OpenSubKey(g_strOverClockPath);
                     if (regSubKey != null)
                     {
                         LogPath = (string)regSubKey.GetValue("LogPath", LogPath);
