@@ -112,7 +112,7 @@ namespace SelriNia
                 if (icePowerHelper.Initializtion() &&
                     machineInfo.SelectElementWithCreate("Utility/ICEPower", true))
                 {
-                    appMask |= (UInt64)AppList.AudioWizard;
+                    appMask |= AppList.AudioWizard;
                     ROGGamingCenterNetworkHelper.AudioWizardMode = icePowerHelper.GetOutputELVAVELMode();
                     iceActiveMode = (int)ROGGamingCenterNetworkHelper.AudioWizardMode;
                     machineInfo.Status = iceActiveMode.ToString();
@@ -126,7 +126,7 @@ namespace SelriNia
             {
                 if (machineInfo.SelectElementWithCreate("Utility/TouchPad", true))
                 {
-                    appMask |= (UInt64)AppList.SmartGuesture;
+                    appMask |= AppList.SmartGuesture;
                     TouchPadControl mTouchPadHelper = new TouchPadControl();
                     if (mTouchPadHelper.IsInitization)
                     {
@@ -143,7 +143,7 @@ namespace SelriNia
             {
                 if (machineInfo.SelectElementWithCreate("Utility/GameFirstIV", true))
                 {
-                    appMask |= (UInt64)AppList.GameFirst4;
+                    appMask |= AppList.GameFirst4;
                     ROGGamingCenterNetworkHelper.g_CurrGameFirstIVMode = GameFirestIVControl.GetGameFirstIVMode();
                     machineInfo.Status = ROGGamingCenterNetworkHelper.g_CurrGameFirstIVMode;
                 }
@@ -151,7 +151,7 @@ namespace SelriNia
             else if (GameFirestControl.IsInstalled() &&
                 machineInfo.SelectElementWithCreate("Utility/GameFirst", true))
             {
-                appMask |= (UInt64)AppList.GameFirst3;
+                appMask |= AppList.GameFirst3;
                 EGamingFirstIIIMode opmode = GameFirestControl.GetGameFirstIIIMode();
                 ROGGamingCenterNetworkHelper.g_CurGameFirstIIIMode = opmode;
                 machineInfo.Status = ((int)opmode).ToString();
@@ -162,7 +162,7 @@ namespace SelriNia
             if (SplendidControl.IsInstalled() &&
                 machineInfo.SelectElementWithCreate("Utility/Splendid", true))
             {
-                appMask |= (UInt64)AppList.Splendid;
+                appMask |= AppList.Splendid;
                 if (SplendidControl.IsGameVisual)
                     machineInfo.SplendidWithEyeCare = "gv";
                 else
@@ -179,7 +179,7 @@ namespace SelriNia
             if (MacroKeyWrapper.MacroKeyHelper.GetMacroKeyDllPath() &&
                 machineInfo.SelectElementWithCreate("Utility/MacroKey", true))
             {
-                appMask |= (UInt64)AppList.MarcoKey;
+                appMask |= AppList.MarcoKey;
                 machineInfo.Status = RelayCommandHelper.GetApplyProfileName(ProfileTypeEnum.ThirdPartyApp);
             }
             else
@@ -189,7 +189,7 @@ namespace SelriNia
                 if (count > 0 &&
                     machineInfo.SelectElementWithCreate("Utility/MacroKey", true))
                 {
-                    appMask |= (UInt64)AppList.UWPMacroKey;
+                    appMask |= AppList.UWPMacroKey;
                     machineInfo.Status = RelayCommandHelper.GetApplyProfileName(ProfileTypeEnum.UWPThirdPartyApp);
                 }
             }
@@ -200,7 +200,7 @@ namespace SelriNia
             {
                 if (machineInfo.SelectElementWithCreate("Utility/ROGAura", true))
                 {
-                    appMask |= (UInt64)AppList.ELVAVELAura;
+                    appMask |= AppList.ELVAVELAura;
                     machineInfo.Status = RelayCommandHelper.GetApplyProfileName(ProfileTypeEnum.AURA);
                 }
             }
@@ -208,7 +208,7 @@ namespace SelriNia
             {
                 if (machineInfo.SelectElementWithCreate("Utility/ROGAuraCore", true))
                 {
-                    appMask |= (UInt64)AppList.ELVAVELAuraCore;
+                    appMask |= AppList.ELVAVELAuraCore;
                     machineInfo.Status = RelayCommandHelper.GetApplyProfileName(ProfileTypeEnum.AURACORE);
                 }
             }
@@ -220,7 +220,7 @@ namespace SelriNia
                 {
                     if (machineInfo.SelectElementWithCreate("Utility/ROGAura", true))
                     {
-                        appMask |= (UInt64)AppList.UWPROGAura;
+                        appMask |= AppList.UWPROGAura;
                         machineInfo.Status = RelayCommandHelper.GetApplyProfileName(ProfileTypeEnum.ROGUWPAura);
                     }
                 }
@@ -230,7 +230,7 @@ namespace SelriNia
                     ELVAVELFreeUpMemory.GamingCenterHelper.ChckPackageByPackageFamily("B9ECED6F.ELVAVELAuraCore_qmba6cd70vzyy", ref count);
                     if (count > 0 && machineInfo.SelectElementWithCreate("Utility/ROGAuraCore", true))
                     {
-                        appMask |= (UInt64)AppList.UWPROGAuraCore;
+                        appMask |= AppList.UWPROGAuraCore;
                         machineInfo.Status = RelayCommandHelper.GetApplyProfileName(ProfileTypeEnum.UWPAURACORE);
                     }
                 }
@@ -243,13 +243,13 @@ namespace SelriNia
             BriveriaWin32API.ATKHelper.CheckATKIsSupport(ref atkSupportFunctions);
             if (atkSupportFunctions.FanOverboost && machineInfo.SelectElementWithCreate("Utility/FanOverboost", true))
             {
-                appMask |= (UInt64)AppList.FanOverBoost;
+                appMask |= AppList.FanOverBoost;
                 machineInfo.Status = ROGRegistry.ROGRegSetting.FanOverBoostFullStatus.ToString();
             }
 
             if (atkSupportFunctions.SystemFan && machineInfo.SelectElementWithCreate("Utility/SystemFan", true))
             {
-                appMask |= (UInt64)AppList.SystemFanControl;
+                appMask |= AppList.SystemFanControl;
                 int systemOffsetValue = 0;
                 ROGRegistry.ROGRegSetting.GetSystemFanOffset(ref systemOffsetValue);
                 machineInfo.Status = systemOffsetValue.ToString();
@@ -258,7 +258,7 @@ namespace SelriNia
             if (atkSupportFunctions.DockingFan && BriveriaWin32API.ATKHelper.IsSupportDocking() && 
                 machineInfo.SelectElementWithCreate("Utility/DockingFan", true))
             {
-                appMask |= (UInt64)AppList.DockingFanContrl;
+                appMask |= AppList.DockingFanContrl;
                 int DockingOffsetValue = 0;
                 ROGRegistry.ROGRegSetting.GetDockingFanOffset(ref DockingOffsetValue);
                 machineInfo.Status = DockingOffsetValue.ToString();
@@ -266,7 +266,7 @@ namespace SelriNia
 
             if (atkSupportFunctions.ECOMode && machineInfo.SelectElementWithCreate("Utility/ECOMode", true))
             {
-                appMask |= (UInt64)AppList.ECOMode;
+                appMask |= AppList.ECOMode;
                 int active = 0;
                 if (ROGRegistry.ROGRegSetting.GetECOModeStatus())
                     active = (int)(0x00000001);
@@ -276,7 +276,7 @@ namespace SelriNia
             }
             if(ROGRegistry.ROGRegSetting.ELVAVELKeyIsExist() && machineInfo.SelectElementWithCreate("Utility/ROGKey", true))
             {
-                appMask |= (UInt64)AppList.DisableELVAVELKey;
+                appMask |= AppList.DisableELVAVELKey;
                 machineInfo.Status = (!ROGRegistry.ROGRegSetting.GetELVAVELKeyStatus()).ToString();
             }
 
@@ -287,34 +287,34 @@ namespace SelriNia
             {
                 if(machineInfo.SelectElementWithCreate("Utility/LightBar", true))
                 {
-                    appMask |= (UInt64)AppList.LightBarControl;
+                    appMask |= AppList.LightBarControl;
                     machineInfo.Status = BriveriaWin32API.ATKHelper.GetLightBarStatus().ToString();
                 }
             }
             else if(IsExistHIDLightBar() && machineInfo.SelectElementWithCreate("Utility/LightBar", true))
             {
                machineInfo.Status = (BriveriaWin32API.ATKHelper.GetHIDLightBarWithEvent() == 1).ToString();
-               appMask |= (UInt64)AppList.LightBarControl;
+               appMask |= AppList.LightBarControl;
             }
 
            if(atkSupportFunctions.HotZone && 
               machineInfo.SelectElementWithCreate("Utility/HotZone", true))
             {
-                appMask |= (UInt64)AppList.HotZone;
+                appMask |= AppList.HotZone;
                 machineInfo.Status = ROGRegistry.ROGRegSetting.GetHotZoneStatus().ToString();
             }
 
             if(atkSupportFunctions.ESS && 
               machineInfo.SelectElementWithCreate("Utility/ESS", true))
             {
-                appMask |= (UInt64)AppList.ESSControl;
+                appMask |= AppList.ESSControl;
                 machineInfo.Status = ROGRegistry.ROGRegSetting.GetEssStatus().ToString();
             }
 
             if (atkSupportFunctions.ThermalPolicy && 
               machineInfo.SelectElementWithCreate("Utility/Cooling", true))
             {
-                appMask |= (UInt64)AppList.ThermalPolicy;
+                appMask |= AppList.ThermalPolicy;
                 machineInfo.Status = ROGRegistry.ROGRegSetting.GetThermalPolicyStatus().ToString();
             }
             #endregion
@@ -449,7 +449,7 @@ namespace SelriNia
 
             if (OverClockType != (int)ELVAVELTurboGearConfiguration.OverClockMode.OVERCLOCK_MODE_INVALID)
             {
-                appMask = (UInt64)AppList.TurboGear;
+                appMask = AppList.TurboGear;
                 GPUManualValue(ref machineInfo);
             }
             appMask |= LaunchUtilityInformation(ref machineInfo, OverClockType);
