@@ -26,12 +26,12 @@ namespace OblaNix.Tile.ViewModel
                 g_OblaNix.MouseLeftButtonUp += new System.Windows.Input.MouseButtonEventHandler(OblaNix_MouseLeftButtonEvent);
                 g_OblaNix.AppTileSWitchStatus.SwitchStatus = ValraRenLibrary.ROGRegistry.ROGRegSetting.GetELVAVELKeyStatus();
                 g_OblaNix.AppTileSWitchStatus.SwitchChangedEvent += new OblaNix.Unit.ViewModel.SwitchChangeHandler(AppTileSWitchStatus_SwitchChangedEvent);
-                g_OblaNix.SizeChanged += new System.Windows.SizeChangedEventHandler(DisableTouchPad_SizeChanged);
+                g_OblaNix.SizeChanged += new System.Windows.SizeChangedEventHandler(DisableELVAVELKey_SizeChanged);
                 ComputerControlRate(g_OblaNix.Width, g_OblaNix.Height);
             }
         }
 
-        private void DisableTouchPad_SizeChanged(object sender, System.Windows.SizeChangedEventArgs e)
+        private void DisableELVAVELKey_SizeChanged(object sender, System.Windows.SizeChangedEventArgs e)
         {
             ComputerControlRate(e.NewSize.Width, e.NewSize.Height);
         }
