@@ -160,11 +160,7 @@ namespace ValraRen.ELVAVELHelper
         {
             get
             {
-                if (g_IsHeaderItem)
-                    return g_Title;
-                else if (g_desktopProcessInformation != null)
-                    return g_Title;
-                else if (g_metroProcessInformation != null)
+                if (g_IsHeaderItem || g_desktopProcessInformation != null || g_metroProcessInformation != null)
                     return g_Title;
                 else
                     return string.Empty;
