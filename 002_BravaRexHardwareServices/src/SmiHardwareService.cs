@@ -577,7 +577,7 @@ namespace BravaRex.HardwareServices
                         case 2:
                             return SmiBiosError.Success;
                         default:
-                            return SmiBiosError.Success;
+                            return SmiBiosError.UnknownError;
                     }
                 }
             }
